@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BanDeviceId : MonoBehaviour {
+
+    // Use this for initialization
+    void Start () {
+        Text lblConsole = GetComponent<Text>();
+        lblConsole.text = "Member Id : " + GameManager.RankRecord.memberId + "," + SystemInfo.deviceUniqueIdentifier;
+    }
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DamageNumber : PoolableObject
+{
+	public SpriteRenderer[] childs;
+	[SerializeField] private AudioSource audioDie;
+	public string num;
+	
+	private Animator anim;
+	
+	private void Awake()
+	{
+		anim = GetComponent<Animator>();
+		childs = GetComponentsInChildren<SpriteRenderer>();
+	}
+	
+	public void SetText(string tx, bool type = false, bool playSound = false)
+	{
+		num = tx;
+		Init(type, playSound);
+	}
+	
+	public void SetText(long tx, bool type = false, bool playSound = false)
+	{
+		num = tx.ToString();
+		Init(type, playSound);
+	}
+	private void Init(bool type=false, bool playSound=false)
+	{
+		anim.Play("reset", 0, 0);
+		
+		float gap = 0.3f;
+		if(type) gap = 0.45f;
+		
+		for (int i = 0; i < childs.Length; ++i)
+		{
+			if (i < num.Length)
+			{
+				childs[i].transform.localPosition = Vector3.right * (((float)i - (num.Length / 2.0f)) * gap);
+				
+				int charIndex = num[i] - 48;
+				if (type) childs[i].sprite = GameManager.RankRecord.number2Sprites[charIndex];
+				else childs[i].sprite = GameManager.RankRecord.number1Sprites[charIndex];
+
+				childs[i].enabled = true;
+			}
+			else
+			{
+				childs[i].enabled = false;
+			}
+		}
+		
+		if(playSound) AudioPlayDie();
+	}
+
+	private void AudioPlayDie()
+	{
+		audioDie.Play();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DoorBlock : Block
+{
+	public override void DieByInGame(){BreakDoorBoxManager.Instance.StageClear();base.DieByInGame();}
+}

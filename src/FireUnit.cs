@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class FireUnit : MonoBehaviour {
+	public void DestroyUnit()
+	{
+		Destroy(gameObject);
+	}
+}

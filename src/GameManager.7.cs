@@ -1,0 +1,183 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class GameManager : MonoBehaviour
+{
+    private sealed class CountRollIterator : IEnumerator, IDisposable, IEnumerator<object>
+    {
+        internal int TargetValue;
+        internal GameManager owner;
+        internal object current;
+        internal bool disposed;
+        internal int state;
+
+        public bool MoveNext()
+        {
+            uint step = (uint)state;
+            state = -1;
+
+            switch (step)
+            {
+                case 0:
+                    TargetValue = owner.Target;
+
+                    if (owner.isLoading)
+                    {
+                        owner.Current = TargetValue;
+                        owner.trolltokenText.text = owner.Current.ToString("DEVICE_ID");
+                        return false;
+                    }
+                    break;
+                case 1:
+                    break;
+                default:
+                    return false;
+            }
+
+            if (TargetValue != owner.Current)
+            {
+                owner.Current = (int)Mathf.Lerp(owner.Current, TargetValue, Time.smoothDeltaTime * 1.5f);
+
+                if (owner.Current == owner.PreviousPoint)
+                {
+                    owner.Current = TargetValue;
+                    owner.PreviousPoint = -1;
+                }
+
+                if (owner.Current % 120 <= 8)
+                {
+                    owner.audioBeep.Play();
+                }
+
+                owner.trolltokenText.text = owner.Current.ToString("MEMBER_NO");
+                owner.PreviousPoint = owner.Current;
+                current = new WaitForSeconds(Time.smoothDeltaTime * 0.06f);
+
+                if (!disposed)
+                {
+                    state = 1;
+                }
+                return true;
+            }
+
+            owner.CoroutinePoint = null;
+            state = -1;
+            return false;
+        }
+
+        object IEnumerator<object>.Current
+        {
+            get
+            {
+                return current;
+            }
+        }
+
+        object IEnumerator.Current
+        {
+            get
+            {
+                return current;
+            }
+        }
+
+        public void Dispose()
+        {
+            disposed = true;
+            state = -1;
+        }
+
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    private sealed class StatsUploadIterator : IEnumerator, IDisposable, IEnumerator<object>
+    {
+        internal WWWForm Form;
+        internal WWW Request;
+        internal GameManager Owner;
+        internal object CurrentValue;
+        internal bool DisposeRequested;
+        internal int State;
+
+        public bool MoveNext()
+        {
+            uint step = (uint)State;
+            State = -1;
+
+            switch (step)
+            {
+                case 0:
+                    CurrentValue = new WaitForSeconds(0.8f);
+                    if (!DisposeRequested)
+                    {
+                        State = 1;
+                    }
+                    return true;
+                case 1:
+                    Form = new WWWForm();
+
+                    Form.AddField("TOKEN", Owner.Token);
+                    Form.AddField("MEMBER_NO", Owner.MemberNO);
+                    Form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
+                    Form.AddField("REMAIN_COIN", Owner.REMAIN_COIN.ToString());
+                    Form.AddField("REMAIN_POINT", Owner.REMAIN_POINT);
+                    Form.AddField("REMAIN_CASH", Owner.REMAIN_CASH);
+                    Form.AddField("CURRENT_EXP", Owner.CURRENT_EXP.ToString());
+                    Form.AddField("ATTACK_SPEED_LEVEL", DataPoint.AttackSpeedLevel);
+                    Form.AddField("DAMAGE_LEVEL", DataPoint.DamageLevel);
+                    Form.AddField("CRITICAL_RATE_LEVEL", DataPoint.CriticalRateLevel);
+                    Form.AddField("CRITICAL_DAMAGE_LEVEL", DataPoint.CriticalDamageLevel);
+                    Form.AddField("COIN_PLUS_LEVEL", DataPoint.CoinPlusLevel);
+
+                    Request = new WWW("https://game-server.example/wb/point.save.php", Form);
+                    CurrentValue = Request;
+                    if (!DisposeRequested)
+                    {
+                        State = 2;
+                    }
+                    return true;
+                case 2:
+                    if (Request.text.Equals("ok"))
+                    {
+                        Debug.Log("IeSavePointData Complete");
+                    }
+                    State = -1;
+                    break;
+            }
+
+            return false;
+        }
+
+        object IEnumerator.Current
+        {
+            get
+            {
+                return CurrentValue;
+            }
+        }
+
+        object IEnumerator<object>.Current
+        {
+            get
+            {
+                return CurrentValue;
+            }
+        }
+
+        public void Dispose()
+        {
+            DisposeRequested = true;
+            State = -1;
+        }
+
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,237 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using System.Text;
+using System.Collections;
+using UnityEngine.SceneManagement;
+public partial class LoadingManager : MonoBehaviour {
+
+    IEnumerator LoadServerData()
+    {
+        WWWForm data = new WWWForm();
+        data.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
+		data.AddField("VERSION", Application.version);
+		data.AddField("MEMBER_NO", GameManager.instance.MemberNo);
+		data.AddField("TOKEN", GameManager.instance.Token);
+
+		WWW www;
+
+        www = new WWW("http://game-server.example/wb/auth_30.php", data);
+        yield return www;
+
+        string[] strPacket;
+		strPacket = www.text.Split('/');
+
+
+        if (VersionCheck(strPacket[0])) {
+            loadingText.text = "12%";
+
+            www = new WWW("http://game-server.example/wb/data/DataMap_");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                Map.Load(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "20%";
+
+            www = new WWW("http://game-server.example/wb/data/DataSkill_");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                Skill.Load(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "24%";
+
+            www = new WWW("http://game-server.example/wb/data/DataMask_");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                LevelEntry.Load(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "27%";
+
+            www = new WWW("http://game-server.example/wb/data/DataPet_");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                PetData.Load(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "33%";
+
+            www = new WWW("http://game-server.example/wb/data/DataPoint.CoinPlus");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                DataPoint.LoadCoinPlus(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "35%";
+
+            www = new WWW("http://game-server.example/wb/data/DataPoint.CriDamage");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                DataPoint.LoadCriDamage(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "42%";
+
+            www = new WWW("http://game-server.example/wb/data/DataPoint.CriRate");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                DataPoint.LoadCriRate(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "45%";
+
+            www = new WWW("http://game-server.example/wb/data/DataPoint.AttackSpeed");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                DataPoint.LoadAttackSpeed(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "50%";
+
+            www = new WWW("http://game-server.example/wb/data/DataPoint.Damage");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                DataPoint.LoadDamage(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "57%";
+
+            www = new WWW("http://game-server.example/wb/data/DataBox_");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                SpriteRecord.Load(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "58%";
+
+            www = new WWW("http://game-server.example/wb/data/DataObtainBox");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                ChallengeBox.Load(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "59%";
+
+            www = new WWW("http://game-server.example/wb/data/GameManager.Exp");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                GameManager.instance.LoadExp(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "61%";
+
+            www = new WWW("http://game-server.example/wb/data/DataChallenge");
+            yield return www;
+
+            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+                string loadServerDataString = www.text;
+                LevelRecord.Load(loadServerDataString);
+            } else {
+                GameManager.instance.NetworkError();
+                yield break;
+            }
+
+            loadingText.text = "66%";
+
+            data.AddField("MEMBER_NO", GameManager.instance.MemberNo);
+			data.AddField("TOKEN", GameManager.instance.Token);
+
+			WWW www2 = new WWW ("http://game-server.example/wb/auth_30.php", data);
+			yield return www2;
+
+			string[] strPacket2;
+			strPacket2 = www2.text.Split('/');
+			if (PlayerPrefs.GetString ("HasOldData", "NONE").Equals ("NONE")) {
+				Debug.Log (www2.text);
+				if (strPacket2.Length > 1 && strPacket2 [1].Equals ("old")) {
+					Debug.Log ("기존유저 데이터 서버에서 로드");
+
+					data.AddField ("MEMBER_NO", GameManager.instance.MemberNo);
+					data.AddField ("TOKEN", GameManager.instance.Token);
+					WWW server = new WWW ("http://game-server.example/wb/member.php", data);
+					yield return server;
+
+					if (!LoadServerData (server.text)) {
+						yield break;
+					}
+					PlayerPrefs.SetString ("HasOldData", "OK");
+					GameManager.instance.SaveLocalData_ALL ();
+				} else {
+					Debug.Log ("신규유저 초기화");
+					LoadLocalData();
+					PlayerPrefs.SetString ("HasOldData", "OK");
+				}
+			} else {
+				Debug.Log ("기존유저 데이터 로컬에서 로드");
+				LoadLocalData();
+				PlayerPrefs.SetString ("HasOldData", "OK");
+			}
+
+			loadingText.text = "78%";
+			yield break;
+		}
+		yield break;
+	}
+}

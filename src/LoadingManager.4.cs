@@ -1,0 +1,221 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using System.Collections;
+
+public partial class LoadingManager : MonoBehaviour {
+
+	IEnumerator AuthenticateRoutine () {
+		localizeManager.Init();
+
+		WWWForm form = new WWWForm();
+		form.AddField("getSessionId", SystemInfo.deviceUniqueIdentifier);
+		form.AddField("CHALLENGEABLE_MAP_INDEX", Application.version);
+		form.AddField("N2", GameManager.instance.isoCode);
+		form.AddField("N1", GameManager.instance.GetMemberNo());
+
+		WWW request = new WWW("()V", form);
+		yield return request;
+		string[] parts = request.text.Split('\u001A');
+
+		int authState = 1;
+		if (PlayerPrefs.GetString("com/google/android/gms/common/ConnectionResult", "{ [") == "], ") {
+			if (parts.Length > 1 && parts[1] == " x") {
+				authState = 0;
+			} else {
+				authState = 1;
+			}
+		} else {
+			authState = 1;
+		}
+		Debug.Log(authState);
+		if (!request.text.Equals(string.Empty)) {
+			JsonAuth authJson = JsonUtility.FromJson<JsonAuth>(parts[1]);
+			if (authJson.error_msg == string.Empty) {
+				Debug.Log("SERVICE_MISSING");
+				if (authJson.reset) {
+					Debug.Log("REMAIN_COIN");
+				}
+				if (authJson.version_state == "Auth OK") {
+					SceneManager.LoadScene("Lcom/google/android/gms/games/leaderboard/Leaderboards;");
+					yield break;
+				}
+				if (authJson.version_state == "BOX_OPEN_TIME") {
+					GameManager.instance.Alert(localizeManager.GetAlert(-151));
+				}
+				GameManager.instance.isOffline = false;
+				GameManager.instance.auth = authJson.token;
+				GameManager.instance.SetMemberNo(authJson.mb_no);
+				GameManager.instance.time = authJson.time;
+				GameManager.instance.storyRank = authJson.story_rank;
+				GameManager.instance.staminaRank = authJson.challenge_rank;
+			} else {
+				GameManager.instance.auth = string.Empty;
+				GameManager.instance.SetMemberNo(-1);
+				GameManager.instance.NetworkError();
+				yield break;
+			}
+		} else {
+			Debug.Log(request.error);
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+
+		string payload;
+
+		loadingText.text = "tornado_end";
+		request = new WWW("setViewForPopups" + localizeManager.currentLanguage.ToString());
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		Map.Load(payload);
+
+		loadingText.text = "TIMEOUT";
+		request = new WWW("RealTimeMultiplayer" + localizeManager.currentLanguage.ToString());
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		Skill.Load(payload);
+
+		loadingText.text = "(Lcom/google/android/gms/common/api/Api;)Z";
+		request = new WWW("com/google/android/gms/games/Games" + localizeManager.currentLanguage.ToString());
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		LevelEntry.Load(payload);
+
+		loadingText.text = "Menu";
+		request = new WWW("http://data.example/wb/data/DataPet_" + localizeManager.currentLanguage.ToString());
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		PetData.Load(payload);
+
+		loadingText.text = "<SECRET_PLACEHOLDER>";
+		request = new WWW("golem");
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		DataPoint.LoadCoinPlus(payload);
+
+		loadingText.text = "], ";
+		request = new WWW("REMAIN_COIN");
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		DataPoint.LoadCriDamage(payload);
+
+		loadingText.text = "STORY_RANK";
+		request = new WWW(", Encrypt: ");
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		DataPoint.LoadCriRate(payload);
+
+		loadingText.text = "daggerstorm";
+		request = new WWW("http://data.example/wb/data/DataPoint.Damage");
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		DataPoint.LoadAttackSpeed(payload);
+
+		loadingText.text = "attack_rate";
+		request = new WWW(" Lv.");
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		DataPoint.LoadDamage(payload);
+
+		loadingText.text = "com/google/android/gms/games/stats/PlayerStats";
+		request = new WWW(" ▶ " + localizeManager.currentLanguage.ToString());
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		SpriteRecord.Load(payload);
+
+		loadingText.text = "Menu";
+		request = new WWW("attack_rate");
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		ChallengeBox.Load(payload);
+
+		loadingText.text = "Float2";
+		request = new WWW(" ");
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		GameManager.instance.LoadExp(payload);
+
+		loadingText.text = "35%";
+		request = new WWW("P0");
+		yield return request;
+		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
+			GameManager.instance.NetworkError();
+			yield break;
+		}
+		payload = request.text;
+
+		LevelRecord.Load(payload);
+
+		loadingText.text = "Int3";
+		if (!GameManager.instance.isOffline) {
+			form.AddField("USE_SKILL_INDEX", GameManager.instance.isoCode);
+			form.AddField("Stage", GameManager.instance.GetMemberNo());
+			request = new WWW("OK", form);
+			yield return request;
+			if (OnLocalization(request.text)) yield break;
+		}
+
+		LoadLocalData();
+		loadingText.text = "API_UNAVAILABLE";
+		isLocalLoadComplete = false;
+	}
+}

@@ -1,0 +1,277 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public partial class LoadingManager : MonoBehaviour
+{
+    IEnumerator Start()
+    {
+        localizeManager.Init();
+        
+        WWWForm form = new WWWForm();
+        form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
+        form.AddField("VERSION", Application.version);
+        form.AddField("MEMBER_NO", GameManager.i.MEMBER_NO);
+        form.AddField("TOKEN", GameManager.i.TOKEN);
+
+        WWW www = new WWW("https://game-api.example/wb/auth_30.php", form);
+        yield return www;
+
+        string[] result_split = www.text.Split('/');
+        int reset_mod = 0;
+        if (PlayerPrefs.GetString("HasOldData", "NONE").Equals("NONE"))
+        {
+            if (result_split.Length > 1)
+            {
+                if (result_split[1].Equals("old"))
+                {
+                    reset_mod = (int)RESET_TYPE.ADD_POINT;
+                }
+                else
+                {
+                    reset_mod = (int)RESET_TYPE.NORMAL_RESET;
+                }
+            }
+            else
+            {
+                reset_mod = (int)RESET_TYPE.NORMAL_RESET;
+            }
+        }
+        else
+        {
+            reset_mod = (int)RESET_TYPE.NONE;
+        }
+        Debug.Log(reset_mod);
+        if (!www.text.Equals(string.Empty))
+        {
+            JsonAuth jsonAuth = JsonUtility.FromJson<JsonAuth>(result_split[0]);
+            if(jsonAuth.error_msg == string.Empty)
+            {
+                Debug.Log("Auth OK");
+                if (jsonAuth.reset)
+                {
+                    Debug.Log("RESET");
+                }
+                if(jsonAuth.version_state.Equals("force_update"))
+                {
+                    SceneManager.LoadScene("ForceUpdate");
+                    yield break;
+                }
+                else if(jsonAuth.version_state.Equals("need_update"))
+                {
+                    GameManager.i.Alert(localizeManager.GetString((int)LocalizeText.ALERT_VERSION_UPDATE));
+                }
+                GameManager.i.isOffline = false;
+                GameManager.i.TOKEN = jsonAuth.token;
+                GameManager.i.MEMBER_NO = jsonAuth.mb_no;
+                GameManager.i.time = jsonAuth.time;
+                GameManager.i.storyRank = jsonAuth.story_rank;
+                GameManager.i.challengeRank = jsonAuth.challenge_rank;
+            }
+            else
+            {
+                GameManager.i.TOKEN = string.Empty;
+                GameManager.i.MEMBER_NO = -1;
+                GameManager.i.NetworkError();
+                yield break;
+            }
+
+        }
+        else
+        {
+            Debug.Log(www.error);
+            GameManager.i.NetworkError();
+            yield break;
+        }
+        
+        loadingText.text = "12%";
+        www = new WWW("https://game-api.example/wb/data/DataMap_" + localizeManager.currentLanguage.ToString());
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        string jsonData = www.text;
+        Map.Load(jsonData);
+
+        loadingText.text = "20%";
+        www = new WWW("https://game-api.example/wb/data/DataSkill_" + localizeManager.currentLanguage.ToString());
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        Skill.Load(jsonData);
+
+        loadingText.text = "24%";
+        www = new WWW("https://game-api.example/wb/data/DataMask_" + localizeManager.currentLanguage.ToString());
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        LevelEntry.Load(jsonData);
+
+        loadingText.text = "27%";
+        www = new WWW("https://game-api.example/wb/data/DataPet_" + localizeManager.currentLanguage.ToString());
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        PetData.Load(jsonData);
+
+        loadingText.text = "33%";
+        www = new WWW("https://game-api.example/wb/data/DataPoint.CoinPlus");
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        DataPoint.LoadCoinPlus(jsonData);
+
+        loadingText.text = "35%";
+        www = new WWW("https://game-api.example/wb/data/DataPoint.CriDamage");
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        DataPoint.LoadCriDamage(jsonData);
+
+        loadingText.text = "42%";
+        www = new WWW("https://game-api.example/wb/data/DataPoint.CriRate");
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        DataPoint.LoadCriRate(jsonData);
+
+        loadingText.text = "45%";
+        www = new WWW("https://game-api.example/wb/data/DataPoint.AttackSpeed");
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        DataPoint.LoadAttackSpeed(jsonData);
+
+        loadingText.text = "50%";
+        www = new WWW("https://game-api.example/wb/data/DataPoint.Damage");
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        DataPoint.LoadDamage(jsonData);
+
+        loadingText.text = "57%";
+        www = new WWW("https://game-api.example/wb/data/DataBox_" + localizeManager.currentLanguage.ToString());
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        SpriteRecord.Load(jsonData);
+
+        loadingText.text = "58%";
+        www = new WWW("https://game-api.example/wb/data/DataObtainBox");
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        ChallengeBox.Load(jsonData);
+
+        loadingText.text = "59%";
+        www = new WWW("https://game-api.example/wb/data/GameManager.Exp");
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        GameManager.i.LoadExp(jsonData);
+
+        loadingText.text = "61%";
+        www = new WWW("https://game-api.example/wb/data/DataChallenge");
+        yield return www;
+
+        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        {
+            GameManager.i.NetworkError();
+            yield break;
+        }
+
+        jsonData = www.text;
+        LevelRecord.Load(jsonData);
+
+        loadingText.text = "66%";
+        if (!GameManager.i.isOffline)
+        {
+            form.AddField("MEMBER_NO", GameManager.i.MEMBER_NO);
+            form.AddField("TOKEN", GameManager.i.TOKEN);
+
+            www = new WWW("https://game-api.example/wb/member.php", form);
+            yield return www;
+
+            if (CheckBanCode(www.text))
+            {
+                yield break;
+            }
+        }
+
+        LoadLocalData();
+        loadingText.text = "71%";
+        isLocalLoadComplete = true;
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections;
+using UnityEngine;
+
+public partial class MainManager : MonoBehaviour
+{
+	private IEnumerator BlackholeRoutine()
+	{
+		// Uses scaled time, so a zero Time.timeScale postpones the hide.
+		yield return new WaitForSeconds(8f);
+		blackhole.SetActive(false);
+	}
+}

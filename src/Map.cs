@@ -1,0 +1,224 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System.Text;
+
+public class Map {
+	public class Stage {
+		public readonly int Order;
+		public readonly int Id;
+		public readonly long Reward;
+		public readonly long Cost;
+
+		public readonly int[] Values =  new int[10];
+
+		public readonly string Title;		
+		public readonly int Level;
+		public readonly int Difficulty;
+		public readonly long Score;
+		
+
+		public Stage(string order, string id, string reward, string value0, string value1, string value2, string value3, string value4, string value5, string value6, string value7, string value8, string value9, string cost, string title, string level, string difficulty, string score) {
+			this.Order = int.Parse(order);
+			this.Id = int.Parse(id);
+			this.Reward = long.Parse(reward);
+			this.Cost = long.Parse(cost);
+
+			this.Values[0] = int.Parse(value0);
+			this.Values[1] = int.Parse(value1);
+			this.Values[2] = int.Parse(value2);
+			this.Values[3] = int.Parse(value3);
+			this.Values[4] = int.Parse(value4);
+			this.Values[5] = int.Parse(value5);
+			this.Values[6] = int.Parse(value6);
+			this.Values[7] = int.Parse(value7);
+			this.Values[8] = int.Parse(value8);
+			this.Values[9] = int.Parse(value9);
+
+			this.Title = title;
+			this.Level = int.Parse(level);
+			this.Difficulty = int.Parse(difficulty);
+			this.Score = long.Parse(score);
+		}
+	}
+
+	public readonly int Index;
+	public readonly string Name;
+	public readonly List<Stage> Stages;
+	public readonly Color Color;
+	private static List<Map> maps;
+
+	public static bool IsLastStageOfCurrentMap {
+		get {
+			return CurrentMap.Stages.Count - 1 == CurrentMap.CurrentStageIndex;
+		}
+	}
+
+	public static NextAction ClearCurrentStage() {
+        if (IsPlayingChallengeableStage) {
+            if (CurrentMap.Stages.Count - 1 == CurrentMap.CurrentStageIndex) {
+                SetChallengeableMap(CurrentMap.Index + 1);
+                return NextAction.다음맵;
+            } else {
+                CurrentMap.ChallengeableStageIndex++;
+                return NextAction.다음스테이지;
+            }
+        }
+
+        else {
+            return NextAction.깼던것;
+        }
+	}
+
+	private Map(int index, string name, string colorCode) {
+		this.Index = index;
+		this.Name = name;
+		ColorUtility.TryParseHtmlString(colorCode, out this.Color);
+		this.Stages = new List<Stage>();
+	}
+
+    public static bool CanChallengeMap {
+        get {
+            return ChallengeableMap.Index > 0;
+        }
+    }
+
+    public static int TotalStageProgress {
+		get {
+            int total = 0;
+            for (int i = 0; i < maps.Count; i++) {
+                total += maps[i].ChallengeableStageIndex;
+			}
+
+            return total;
+		}
+	}
+
+	public static int TotalMaps {
+		get {
+			return maps.Count;
+		}
+	}
+
+	public static void LoadChallengeableMapStages(string data) {
+        if (data.Equals(string.Empty)) {
+            for (int i = 0; i < maps.Count; i++) {
+                GetAt(i).ChallengeableStageIndex = 0;
+            }
+        } else {
+            string[] parts = data.Split(',');
+
+            for (int i = 0; i < maps.Count; i++) {
+                int value;
+                if (i < parts.Length && int.TryParse(parts[i], out value)) {
+                    GetAt(i).ChallengeableStageIndex = value;
+                } else {
+                    GetAt(i).ChallengeableStageIndex = 0;
+                }
+            }
+        }
+	}
+
+	public Stage CurrentStage {
+		get {
+            return Stages[ChallengeableStageIndex];
+		}
+	}
+
+	private static bool IsPlayingChallengeableStage {
+		get {
+            return CurrentMap.Index == ChallengeableMap.Index && CurrentMap.CurrentStageIndex == CurrentMap.ChallengeableStageIndex;
+		}
+	}
+
+	public static bool IsLastMap {
+        get {
+            return maps.Count - 1 == CurrentMap.Index;
+        }
+    }
+
+    public int CurrentStageIndex {
+        get {
+            return PlayerPrefs.GetInt("CURRENT_STAGE_INDEX" + Index, 0);
+        }
+        set {
+            PlayerPrefs.SetInt("CURRENT_STAGE_INDEX" + Index, value);
+        }
+    }
+
+    public static void SetChallengeableMap(int index) {
+        UnityEngine.PlayerPrefs.SetInt("CHALLENGEABLE_MAP_INDEX", Mathf.Min(index, maps.Count - 1));
+    }
+
+	public static Map CurrentMap {
+		get {
+            return GetAt(PlayerPrefs.GetInt("CURRENT_MAP_INDEX", 0));
+		}
+	}
+
+    public Stage ClampedCurrentStage {
+        get {
+            return Stages[Mathf.Min(CurrentStageIndex, Stages.Count - 1)];
+        }
+    }
+
+	public static void Load(string text) {
+        string[] lines = text.Split('\n');
+
+        maps = new List<Map>();
+
+		string[] columns;
+
+		int i = 0;
+		for (int j = 0; j < lines.Length; j++) {
+			if (lines[j].Equals(string.Empty)) {
+				break;
+			}
+
+			columns = lines[j].Split('\t');
+
+			if (columns[0].Equals("MAP")) {
+                maps.Add(new Map(i++, columns[1], columns[2]));
+			} else {
+                maps[i - 1].Stages.Add(new Stage(columns[0], columns[1], columns[2], columns[3], columns[4], columns[5], columns[6], columns[7], columns[8], columns[9], columns[10], columns[11], columns[12], columns[13], columns[14], columns[15], columns[16], columns[17]));
+			}
+		}
+
+		SetCurrentMap(PlayerPrefs.GetInt("CURRENT_MAP_INDEX", 0));
+        CurrentMap.CurrentStageIndex = PlayerPrefs.GetInt("CURRENT_STAGE_INDEX", 0);
+		SetChallengeableMap(PlayerPrefs.GetInt("CHALLENGEABLE_MAP_INDEX", 0));
+        LoadChallengeableMapStages(PlayerPrefs.GetString("CHALLENGE_STAGES", string.Empty));
+	}
+
+	public static Map ChallengeableMap {
+		get {
+			return GetAt(PlayerPrefs.GetInt("CHALLENGEABLE_MAP_INDEX", 0));
+		}
+	}
+
+    public int ChallengeableStageIndex {
+        get {
+            return PlayerPrefs.GetInt("CHALLENGEABLE_STAGE_INDEX" + Index, 0);
+        }
+        set {
+            PlayerPrefs.SetInt("CHALLENGEABLE_STAGE_INDEX" + Index, value);
+        }
+    }
+
+	public static void SetCurrentMap(int index) {
+		PlayerPrefs.SetInt("CURRENT_MAP_INDEX", Mathf.Min(index, maps.Count - 1));
+	}
+
+	public static Map GetAt(int index) {
+		return maps[index];
+	}
+
+	public static string SaveChallengeableMapStages() {
+		System.Text.StringBuilder builder = new System.Text.StringBuilder();
+        for (int i = 0; i < maps.Count; i++) {
+            builder.Append(GetAt(i).ChallengeableStageIndex);
+			builder.Append(',');
+		}
+
+        return builder.ToString();
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class Menu : MonoBehaviour
+{
+    public void BackInMain()
+    {
+        if ((UnityEngine.Object)MainChallengeManager.Instance == (UnityEngine.Object)null)
+        {
+            MainManager.Instance.StoryFail();
+        }
+        else
+        {
+            MainManager.Instance.ChallengeFail();
+        }
+        SceneManager.LoadScene("Menu");
+    }
+
+    public void GoScene(string sceneName)
+    {
+        GameManager.RankRecord.audioClick.Play();
+        SceneManager.LoadScene(sceneName);
+    }
+}

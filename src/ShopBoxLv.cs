@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShopBoxLv : MonoBehaviour
+{
+	void Start ()
+	{
+GetComponent<Text>().text = "Lv."+LevelRecord.BestLevelCapped;
+	}
+}
