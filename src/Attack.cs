@@ -8,6 +8,7 @@ public class Attack : MonoBehaviour {
 	public Vector2 Velocity = Vector2.zero;
     public bool isCri, isForce;
     public float etc_rate = 1.0f;
+    public float speed;
 	private float _result = 1.0f;
     Mask magicSetting;
 

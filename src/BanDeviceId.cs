@@ -6,6 +6,6 @@ public class BanDeviceId : MonoBehaviour {
     // Use this for initialization
     void Start () {
         Text lblConsole = GetComponent<Text>();
-        lblConsole.text = "Member Id : " + GameManager.RankRecord.memberId + "," + SystemInfo.deviceUniqueIdentifier;
+        lblConsole.text = "Member Id : " + GameManager.Instance.MemberNo + "," + SystemInfo.deviceUniqueIdentifier;
     }
 }

@@ -49,7 +49,7 @@ public class BitmapFont : MonoBehaviour
                 }
 
                 int charIndex = num[num.Length - i - 1] - 48;
-                childs[num.Length - i - 1].sprite = GameManager.RankRecord.number1Sprites[charIndex];
+                childs[num.Length - i - 1].sprite = GameManager.Instance.number1Sprites[charIndex];
                 childs[num.Length - i - 1].enabled = true;
             } else {
                 childs[i].enabled = false;

@@ -82,7 +82,7 @@ public class Block : PoolableObject, HealthComponent {
 			BreakDoorBoxManager.Instance.Count--;
 		}
 		if(MainChallengeManager.Instance) {
-			MainChallengeManager.Instance.Count--;
+			MainChallengeManager.Instance.Progress--;
 		}
 	}
 
@@ -124,7 +124,7 @@ public class Block : PoolableObject, HealthComponent {
 			BreakDoorBoxManager.Instance.Count++;
 		}
 		if(MainChallengeManager.Instance != null) {
-			MainChallengeManager.Instance.Count++;
+			MainChallengeManager.Instance.Progress++;
 		}
 	}
 	#endregion

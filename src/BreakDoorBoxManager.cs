@@ -64,9 +64,9 @@ public class BreakDoorBoxManager : MonoBehaviour
         boxManyGenCoroutine = StartCoroutine(IeBoxManyGen());
 
         hintDoor.SetActive(true);
-        for ( int i = 0; i < Map.CurrentMap.ClampedCurrentStage.BlockPoolIndexArray.Length; ++i )
+        for ( int i = 0; i < Map.CurrentMap.ClampedCurrentStage.BlockCounts.Length; ++i )
         {
-            int blockCount = Map.CurrentMap.ClampedCurrentStage.BlockPoolIndexArray[i];
+            int blockCount = Map.CurrentMap.ClampedCurrentStage.BlockCounts[i];
             if ( blockCount > 0 )
             {
                 StartCoroutine (IeBoxGen ( i, blockCount ));

@@ -22,6 +22,6 @@ public class BtnCoupon : MonoBehaviour {
             return;
 
         CouponInputField.instance.inputField.text += btnText.text;
-        GameManager.RankRecord.audioBeep.Play();
+        GameManager.Instance.audioBeep.Play();
     }
 }

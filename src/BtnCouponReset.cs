@@ -11,8 +11,8 @@ public class BtnCouponReset : MonoBehaviour {
 
     void PushCouponCode()
     {
-        GameManager.RankRecord.audioBeep.Play();
-        GameManager.RankRecord.CouponSubmit(CouponInputField.instance.inputField.text);
+        GameManager.Instance.audioBeep.Play();
+        GameManager.Instance.CouponSubmit(CouponInputField.instance.inputField.text);
         CouponInputField.instance.inputField.text = string.Empty;
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using I2.Loc;
 using System.Text;
 
 /// <summary>
@@ -25,7 +24,7 @@ public class ChallengeBox
     #region Get
     public void OpenStart()
     {
-        PlayerPrefs.SetInt("BOX_OPEN_TIME" + SlotIndex, GameManager.RankRecord.MOEDFBCHAJM - 1);
+        PlayerPrefs.SetInt("BOX_OPEN_TIME" + SlotIndex, GameManager.Instance.ElapsedTime - 1);
     }
 
 
@@ -113,7 +112,7 @@ public class ChallengeBox
             if (OpenTime == -1)
                 return LevelData.Category;
 
-            return LevelData.Category - (GameManager.RankRecord.MOEDFBCHAJM - OpenTime);
+            return LevelData.Category - (GameManager.Instance.ElapsedTime - OpenTime);
         }
     }
 

@@ -14,7 +14,7 @@ public class CouponInputField : MonoBehaviour {
 
     public void DeleteBtn(bool isBackSpace)
     {
-        GameManager.RankRecord.audioBeep.Play();
+        GameManager.Instance.audioBeep.Play();
 
         if (isBackSpace == true && inputField.text.Length > 0)
         {

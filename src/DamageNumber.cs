@@ -40,8 +40,8 @@ public class DamageNumber : PoolableObject
 				childs[i].transform.localPosition = Vector3.right * (((float)i - (num.Length / 2.0f)) * gap);
 				
 				int charIndex = num[i] - 48;
-				if (type) childs[i].sprite = GameManager.RankRecord.number2Sprites[charIndex];
-				else childs[i].sprite = GameManager.RankRecord.number1Sprites[charIndex];
+				if (type) childs[i].sprite = GameManager.Instance.number2Sprites[charIndex];
+				else childs[i].sprite = GameManager.Instance.number1Sprites[charIndex];
 
 				childs[i].enabled = true;
 			}

@@ -46,7 +46,7 @@ public class Damaged : MonoBehaviour {
 			if (gameObject.activeInHierarchy) ani.Play ("block", 0, 0f);
 			
 			h.OnDamaged (d);
-			gn.gen (d, aa.isCri, h.PGCOIJJBBPA <= 0);
+			gn.gen (d, aa.isCri, h.Hp <= 0);
 			
 			rig.AddTorque(Random.Range(-30f,30f));
             if (aa.Velocity == Vector2.zero)
@@ -88,7 +88,7 @@ public class Damaged : MonoBehaviour {
 		if (gameObject.activeInHierarchy) ani.Play ("block", 0, 0f);
 
 		h.OnDamaged (damage);
-		gn.gen (damage, attack.isCri, h.PGCOIJJBBPA <= 0);
+		gn.gen (damage, attack.isCri, h.Hp <= 0);
 
 		rig.AddTorque(Random.Range(-30f,30f));
 		if (attack.Velocity == Vector2.zero)

@@ -44,11 +44,11 @@ public partial class GameManager : MonoBehaviour
 	{
 		WWWForm form = new WWWForm();
 
-		form.AddField("Int2", GetAccountUserId());
-		form.AddField("..", LocalizeManager.instance.languageKey);
+		form.AddField("Int2", MemberNo);
+		form.AddField("..", LocalizeManager.instance.currentLanguage.ToString());
 		form.AddField("Int2", SystemInfo.deviceUniqueIdentifier);
-		form.AddField("  +", GetCoin().ToString());
-		form.AddField("CHALLENGE_CURRENT_LEVEL", GetCash());
+		form.AddField("  +", Coin.ToString());
+		form.AddField("CHALLENGE_CURRENT_LEVEL", RemainCash);
 		form.AddField("(Lcom/google/android/gms/common/api/ResultCallback;)V", Payload);
 
 		WWW request = new WWW("http://game-server.example/wb/etc.Coupon.php", form);
@@ -65,37 +65,34 @@ public partial class GameManager : MonoBehaviour
 
 				if(json.coin > 0)
 				{
-					SetCoin(GetCoin() + json.coin);
-					sb.Append(LocalizeManager.instance.GetString("com/google/android/gms/common/ConnectionResult$OnConnectionFailedListener"));
+					Coin = Coin + json.coin;
 					sb.Append(json.coin);
 					sb.AppendLine();
 				}
 
 				if(json.cash > 0)
 				{
-					SetCash(GetCash() + json.cash);
-					sb.Append(LocalizeManager.instance.GetString("L1"));
+					RemainCash = RemainCash + json.cash;
 					sb.Append(json.cash);
 					sb.AppendLine();
 				}
 
 				if(json.point > 1)
 				{
-					SetPoint(GetPoint() + json.point);
-					sb.Append(LocalizeManager.instance.GetString("MON_"));
+					RemainPoint = RemainPoint + json.point;
 					sb.Append(json.point);
 					sb.AppendLine();
 				}
 
-				AdSoundMgr.instance.audioAlert.Play();
+				audioAlert.Play();
 				Alert(sb.ToString());
 			}
 			else
 			{
-				AdSoundMgr.instance.audioAlert.Play();
+				audioAlert.Play();
 				Alert(json.error_msg);
 			}
 		}
-		this.InputFieldClicked = null;
+		this.couponCoroutine = null;
 	}
 }

@@ -5,9 +5,9 @@ using UnityEngine.SceneManagement;
 
 public partial class GameManager : MonoBehaviour {
 	public bool isLoading = true;
-	private long cachedTime = -1;
-	private int cachedIndex = -1;
-	private int cachedLevel = -1;
+	private long lastCoinStep = -1;
+	private int lastCashStep = -1;
+	private int previousDisplayedTrolltoken = -1;
 
 	/* instance method */
 

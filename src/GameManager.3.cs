@@ -14,7 +14,7 @@ public partial class GameManager : MonoBehaviour
         form.AddField("TOKEN", Token);
         form.AddField("MEMBER_NO", MemberNo);
         form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
-        form.AddField("REMAIN_COIN", RemainCoin.ToString());
+        form.AddField("REMAIN_COIN", Coin.ToString());
         form.AddField("REMAIN_POINT", RemainPoint);
         form.AddField("REMAIN_CASH", RemainCash);
         form.AddField("CURRENT_EXP", CurrentExp.ToString());

@@ -1,7 +1,5 @@
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
-using GooglePlayGames.OurUtils;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,10 +13,10 @@ public partial class GameManager : MonoBehaviour
     IEnumerator IeSaveBuyCash(int BuyCashAmount)
     {
         WWWForm form = new WWWForm();
-        form.AddField("TOKEN", OJGKHFMJNOD);
-        form.AddField("MEMBER_NO", BOKHEBPKKFC);
+        form.AddField("TOKEN", Token);
+        form.AddField("MEMBER_NO", MemberNo);
         form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
-        form.AddField("REMAIN_CASH", AHHDONJDOMJ);
+        form.AddField("REMAIN_CASH", RemainCash);
         form.AddField("BUY_CASH", BuyCashAmount);
         WWW www = new WWW("https://gameserver.example/wb/buy.cash.php", form);
         yield return www;
@@ -29,8 +27,8 @@ public partial class GameManager : MonoBehaviour
     IEnumerator IeClearData()
     {
         WWWForm form = new WWWForm();
-        form.AddField("TOKEN", OJGKHFMJNOD);
-        form.AddField("MEMBER_NO", BOKHEBPKKFC);
+        form.AddField("TOKEN", Token);
+        form.AddField("MEMBER_NO", MemberNo);
         form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
         WWW www = new WWW("https://gameserver.example/wb/clear.data.php", form);
         yield return www;

@@ -4,9 +4,9 @@ using UnityEngine;
 public partial class GameManager : MonoBehaviour
 {
 	#region DOOR BOX COUNTER
-	IEnumerator AnimateCoinCount()
+	IEnumerator IeCoinUpdate()
 	{
-		long targetCoins = coinCount;
+		long targetCoins = Coin;
 
 		if (isLoading)
 		{
@@ -27,12 +27,12 @@ public partial class GameManager : MonoBehaviour
 			yield return new WaitForSeconds(0.01f);
 		}
 
-		counterRoutine = null;
+		coinCoroutine = null;
 	}
 
 	IEnumerator AnimateCashCount()
 	{
-		int targetCash = cashCount;
+		int targetCash = RemainCash;
 
 		if (isLoading)
 		{
@@ -53,7 +53,7 @@ public partial class GameManager : MonoBehaviour
 			yield return new WaitForSeconds(0.01f);
 		}
 
-		counterRoutine = null;
+		cashRoutine = null;
 	}
 	#endregion
 }

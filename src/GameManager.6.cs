@@ -22,7 +22,7 @@ public partial class GameManager : MonoBehaviour
 			switch (num)
 			{
 			case 0U:
-				this.TargetValue = this.owner.CurrentTrolltoken;
+				this.TargetValue = this.owner.RemainTrollToken;
 				if (this.owner.isLoading)
 				{
 					this.owner.displayedTrolltoken = this.TargetValue;
@@ -56,7 +56,7 @@ public partial class GameManager : MonoBehaviour
 				}
 				return true;
 			}
-			this.owner.trolltokenRollRoutine = null;
+			this.owner.trollTokenCoroutine = null;
 			this.state = -1;
 			return false;
 		}

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public partial class GameManager : MonoBehaviour
 {
-    private sealed class CountRollIterator : IEnumerator, IDisposable, IEnumerator<object>
+    private sealed partial class CountRollIterator : IEnumerator, IDisposable, IEnumerator<object>
     {
         internal int TargetValue;
         internal GameManager owner;
@@ -13,85 +13,12 @@ public partial class GameManager : MonoBehaviour
         internal bool disposed;
         internal int state;
 
-        public bool MoveNext()
-        {
-            uint step = (uint)state;
-            state = -1;
-
-            switch (step)
-            {
-                case 0:
-                    TargetValue = owner.Target;
-
-                    if (owner.isLoading)
-                    {
-                        owner.Current = TargetValue;
-                        owner.trolltokenText.text = owner.Current.ToString("DEVICE_ID");
-                        return false;
-                    }
-                    break;
-                case 1:
-                    break;
-                default:
-                    return false;
-            }
-
-            if (TargetValue != owner.Current)
-            {
-                owner.Current = (int)Mathf.Lerp(owner.Current, TargetValue, Time.smoothDeltaTime * 1.5f);
-
-                if (owner.Current == owner.PreviousPoint)
-                {
-                    owner.Current = TargetValue;
-                    owner.PreviousPoint = -1;
-                }
-
-                if (owner.Current % 120 <= 8)
-                {
-                    owner.audioBeep.Play();
-                }
-
-                owner.trolltokenText.text = owner.Current.ToString("MEMBER_NO");
-                owner.PreviousPoint = owner.Current;
-                current = new WaitForSeconds(Time.smoothDeltaTime * 0.06f);
-
-                if (!disposed)
-                {
-                    state = 1;
-                }
-                return true;
-            }
-
-            owner.CoroutinePoint = null;
-            state = -1;
-            return false;
-        }
-
-        object IEnumerator<object>.Current
-        {
-            get
-            {
-                return current;
-            }
-        }
-
         object IEnumerator.Current
         {
             get
             {
                 return current;
             }
-        }
-
-        public void Dispose()
-        {
-            disposed = true;
-            state = -1;
-        }
-
-        public void Reset()
-        {
-            throw new NotSupportedException();
         }
     }
 
@@ -122,12 +49,12 @@ public partial class GameManager : MonoBehaviour
                     Form = new WWWForm();
 
                     Form.AddField("TOKEN", Owner.Token);
-                    Form.AddField("MEMBER_NO", Owner.MemberNO);
+                    Form.AddField("MEMBER_NO", Owner.MemberNo);
                     Form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
-                    Form.AddField("REMAIN_COIN", Owner.REMAIN_COIN.ToString());
-                    Form.AddField("REMAIN_POINT", Owner.REMAIN_POINT);
-                    Form.AddField("REMAIN_CASH", Owner.REMAIN_CASH);
-                    Form.AddField("CURRENT_EXP", Owner.CURRENT_EXP.ToString());
+                    Form.AddField("REMAIN_COIN", Owner.Coin.ToString());
+                    Form.AddField("REMAIN_POINT", Owner.RemainPoint);
+                    Form.AddField("REMAIN_CASH", Owner.RemainCash);
+                    Form.AddField("CURRENT_EXP", Owner.CurrentExp.ToString());
                     Form.AddField("ATTACK_SPEED_LEVEL", DataPoint.AttackSpeedLevel);
                     Form.AddField("DAMAGE_LEVEL", DataPoint.DamageLevel);
                     Form.AddField("CRITICAL_RATE_LEVEL", DataPoint.CriticalRateLevel);

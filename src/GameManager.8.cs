@@ -5,6 +5,14 @@ using System.Collections.Generic;
 public partial class GameManager : MonoBehaviour
 {
     private sealed partial class LevelUpRoutine : System.Collections.IEnumerator, System.IDisposable, System.Collections.Generic.IEnumerator<object> {
+        internal GameManager Owner;
+        internal object current;
+        internal bool IsDisposed;
+        internal int state;
+        private long StartingExp;
+        private int targetLevel;
+        private float TargetRate;
+        private int BonusExp;
 
         public object Current {
             get { return current; }
@@ -25,8 +33,8 @@ public partial class GameManager : MonoBehaviour
             state = -1;
             switch (resumeState) {
             case 0:
-                StartingExp = Owner.Exp;
-                targetLevel = Owner.Level;
+                StartingExp = Owner.CurrentExp;
+                targetLevel = Owner.CurrentLevelIndex;
                 TargetRate = Owner.ExpRate(targetLevel);
                 if (Owner.isLoading) {
                     Owner.displayExpRate = TargetRate;
@@ -38,7 +46,7 @@ public partial class GameManager : MonoBehaviour
                 Owner.audioLeveGauge.Play();
                 BonusExp = (targetLevel - Owner.displayLevel) * 4;
                 if (BonusExp > 0) {
-                    Owner.BonusPoint += BonusExp;
+                    Owner.RemainPoint += BonusExp;
                 }
                 break;
             case 1:
@@ -90,7 +98,7 @@ public partial class GameManager : MonoBehaviour
                 }
                 return true;
             }
-            Owner.levelUpCoroutine = null;
+            Owner.expCoroutine = null;
             state = -1;
             return false;
         }

@@ -7,70 +7,70 @@ public partial class GameManager : MonoBehaviour
 {
     private IEnumerator SetLevelExpAnimation()
     {
-        long StartingExp = collectTotalExp;
-        int targetLevel = ReturnLevel(StartingExp);
-        float TargetRate = ReturnRemainExpRate(targetLevel);
+        long StartingExp = CurrentExp;
+        int targetLevel = CurrentLevelIndex;
+        float TargetRate = ExpRate(targetLevel);
 
         if (isLoading)
         {
-            prevRemainExpRate = TargetRate;
-            prevLevel = targetLevel;
+            displayExpRate = TargetRate;
+            displayLevel = targetLevel;
 
-            levelText.text = "Level" + prevLevel;
-            levelGage.transform.localScale = new Vector3(prevRemainExpRate, 1.0f, 1.0f);
-            remainExpRateText.text = prevRemainExpRate.ToString("F1");
+            levelText.text = "Level" + displayLevel;
+            levelGage.transform.localScale = new Vector3(displayExpRate, 1.0f, 1.0f);
+            remainExpRateText.text = displayExpRate.ToString("F1");
 
             yield break;
         } 
         
         audioLeveGauge.Play();
 
-        int BonusExp = targetLevel - prevLevel;
+        int BonusExp = targetLevel - displayLevel;
 
         if (BonusExp > 0)
         {
-            PointValue += BonusExp * 1; //레벨당 1포인트씩 보상.
+            RemainPoint += BonusExp * 1; //레벨당 1포인트씩 보상.
         }
         
-        while (prevLevel < targetLevel)
+        while (displayLevel < targetLevel)
         {
             OnLevelUp();
 
-            while (prevRemainExpRate < 100)
+            while (displayExpRate < 100)
             {
-                prevRemainExpRate = Mathf.Lerp(prevRemainExpRate, 100, Time.deltaTime * 6.0f);
-                levelGage.transform.localScale = new Vector3(prevRemainExpRate, 1.0f, 1.0f);
-                remainExpRateText.text = prevRemainExpRate.ToString("F1");
+                displayExpRate = Mathf.Lerp(displayExpRate, 100, Time.deltaTime * 6.0f);
+                levelGage.transform.localScale = new Vector3(displayExpRate, 1.0f, 1.0f);
+                remainExpRateText.text = displayExpRate.ToString("F1");
                 yield return new WaitForSeconds(0.05f);
             }   
 
-            prevLevel++;
+            displayLevel++;
 
-            levelText.text = " + " + prevLevel;
-            prevRemainExpRate = 01f;
-            levelGage.transform.localScale = new Vector3(prevRemainExpRate, 1.0f, 1.0f);
-            remainExpRateText.text = prevRemainExpRate.ToString("F1");
+            levelText.text = " + " + displayLevel;
+            displayExpRate = 01f;
+            levelGage.transform.localScale = new Vector3(displayExpRate, 1.0f, 1.0f);
+            remainExpRateText.text = displayExpRate.ToString("F1");
         }
 
-        while (TargetRate - prevRemainExpRate >= 1)
+        while (TargetRate - displayExpRate >= 1)
         {
-            prevRemainExpRate = Mathf.Lerp(prevRemainExpRate, TargetRate, Time.deltaTime * 5.0f);
-            levelGage.transform.localScale = new Vector3(prevRemainExpRate, 1.0f, 1.0f);
-            remainExpRateText.text = prevRemainExpRate.ToString("F1");
+            displayExpRate = Mathf.Lerp(displayExpRate, TargetRate, Time.deltaTime * 5.0f);
+            levelGage.transform.localScale = new Vector3(displayExpRate, 1.0f, 1.0f);
+            remainExpRateText.text = displayExpRate.ToString("F1");
             yield return new WaitForSeconds(0.3f);
         } 
 
-        levelRoutine = null;
+        expCoroutine = null;
     }
 
-    IEnumerator RedeemCoupon(string Payload)
+    IEnumerator IeCouponSubmit(string Payload)
     {
         WWWForm form = new WWWForm();
-        form.AddField("TOKEN", userToken);
-        form.AddField("MEMBER_NO", memberNo);
+        form.AddField("TOKEN", Token);
+        form.AddField("MEMBER_NO", MemberNo);
         form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
-        form.AddField("REMAIN_COIN", CoinValue.ToString());
-        form.AddField("REMAIN_CASH", CashValue);
+        form.AddField("REMAIN_COIN", Coin.ToString());
+        form.AddField("REMAIN_CASH", RemainCash);
         form.AddField("COUPON", Payload);
         WWW request = new WWW("https://game-server.example/wb/coupon.php", form);
         yield return request;
@@ -82,30 +82,30 @@ public partial class GameManager : MonoBehaviour
                 var _sb = new System.Text.StringBuilder();
                 if (_json.coin > 0)
                 {
-                    CoinValue += _json.coin;
+                    Coin += _json.coin;
                     _sb.Append(LocalizeManager.instance.GetString(38) + " + ");
                     _sb.Append(_json.coin);
                     _sb.AppendLine();
                 }
                 if (_json.cash > 0)
                 {
-                    CashValue += _json.cash;
+                    RemainCash += _json.cash;
                     _sb.Append(LocalizeManager.instance.GetString(39) + " + ");
                     _sb.Append(_json.cash);
                     _sb.AppendLine();
                 }
                 if (_json.point > 0)
                 {
-                    PointValue += _json.point;
+                    RemainPoint += _json.point;
                     _sb.Append(LocalizeManager.instance.GetString(9) + " + ");
                     _sb.Append(_json.point);
                     _sb.AppendLine();
                 }
-                RankRecord.audioAlert.Play();
+                Instance.audioAlert.Play();
                 Alert(_sb.ToString());
             } else
             {
-                RankRecord.audioAlert.Play();
+                Instance.audioAlert.Play();
                 Alert(_json.error_msg);
             }
         }
@@ -113,6 +113,6 @@ public partial class GameManager : MonoBehaviour
         {
             NetworkError();
         }
-        couponRoutine = null;        
+        couponCoroutine = null;        
     }
 }

@@ -194,7 +194,7 @@ public partial class GameManager : MonoBehaviour
 
     IEnumerator InitializeDataCoroutine()
     {
-        return new RequestEnumerator { Owner = this };
+        return IeClearData();
     }
 
     // ================================================================ Network
@@ -228,7 +228,18 @@ public partial class GameManager : MonoBehaviour
 
     IEnumerator IeSaveSkillData()
     {
-        return new ServerSyncRoutine { Owner = this };
+        WWWForm form = new WWWForm();
+        form.AddField("TOKEN", Token);
+        form.AddField("MEMBER_NO", MemberNo);
+        form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
+        form.AddField("SKILL_DATA", Skill.SaveData());
+        form.AddField("USE_SKILL", Skill.UsedSaveData());
+        form.AddField("UNLOCK_LEVEL", Skill.UnlockLevel);
+
+        WWW request = new WWW("https://gameserver.example/wb/skill.save.php", form);
+        yield return request;
+
+        if (request.text.Equals("ok")) Debug.Log("IeSaveSkillData Complete");
     }
 
     // 1. 로컬
@@ -250,11 +261,6 @@ public partial class GameManager : MonoBehaviour
         StartCoroutine(IeSaveBuyCash(tempRemainCash));
     }
 
-    IEnumerator IeSaveBuyCash(int tempRemainCash)
-    {
-        return new BuyCashIterator { BuyCashAmount = tempRemainCash, Owner = this };
-    }
-
     // 마스크 변경
     public void SaveObtainMaskAndBox()
     {
@@ -263,7 +269,7 @@ public partial class GameManager : MonoBehaviour
 
     IEnumerator IeSaveObtainMaskAndBox()
     {
-        return new RequestSequence { Owner = this };
+        return IePostWatchVideoCount();
     }
 
     IEnumerator IeSavePointData()
@@ -279,18 +285,47 @@ public partial class GameManager : MonoBehaviour
 
     IEnumerator SaveToServer()
     {
-        return new SaveDataEnumerator { Manager = this };
+        return SaveDataTimerFunc();
     }
 
     // 스테이지 클리어
     IEnumerator IeSaveStageClear()
     {
-        return new StageClearSaver { Owner = this };
+        WWWForm form = new WWWForm();
+        form.AddField("TOKEN", Token);
+        form.AddField("MEMBER_NO", MemberNo);
+        form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
+        form.AddField("SKILL_DATA", Skill.SaveData());
+        form.AddField("USE_SKILL", Skill.UsedSaveData());
+        form.AddField("CHALLENGE_STAGES", Map.SaveChallengeableMapStages());
+        form.AddField("CHALLENGEABLE_MAP_INDEX", Map.ChallengeableMap.Index);
+        form.AddField("CURRENT_MAP_INDEX", Map.CurrentMap.Index);
+        form.AddField("CURRENT_STAGE_INDEX", Map.CurrentMap.CurrentStageIndex);
+        form.AddField("STORY_SCORE", Map.TotalStageProgress);
+        form.AddField("OBTAIN_MASK", Mask.Summary);
+        form.AddField("OBTAIN_MASK_USE_INDEX", Mask.UsedIndex);
+        form.AddField("OBTAIN_PET_DATA", Pet.SaveData);
+        form.AddField("OBTAIN_PET_USE_INDEX", Pet.UsedIndex);
+        form.AddField("OBTAIN_BOX", ChallengeBox.SlotSummary);
+        form.AddField("REMAIN_COIN", Coin.ToString());
+        form.AddField("REMAIN_CASH", RemainCash);
+        form.AddField("CURRENT_EXP", CurrentExp.ToString());
+        form.AddField("CHALLENGE_BEST_LEVEL", LevelRecord.BestChallengeLevel);
+
+        WWW request = new WWW("https://gameserver.example/wb/stage.clear.php", form);
+        yield return request;
+
+        if (!request.text.Equals(string.Empty))
+        {
+            JsonSaveStageClear json = JsonUtility.FromJson<JsonSaveStageClear>(request.text);
+            StoryRank = json.story_rank;
+            ChallengeRank = json.challenge_rank;
+        }
     }
 
     IEnumerator IeNetworkError(string _error = "")
     {
-        return new ErrorAlertEnumerator { Manager = this };
+        return ConnectDefaultAccountTimerFunc();
     }
 
     public void CouponSubmit(string _couponString)
@@ -359,7 +394,12 @@ public partial class GameManager : MonoBehaviour
     Coroutine cashRoutine = null;
     IEnumerator IeCashUpdate()
     {
-        return new CashCountEnumerator { owner = this };
+        return AnimateCashCount();
+    }
+
+    IEnumerator IeTrollTokenUpdate()
+    {
+        return new CountRollIterator { owner = this };
     }
 
     Coroutine trollTokenCoroutine = null;
@@ -560,13 +600,13 @@ public partial class GameManager : MonoBehaviour
         return true;
     }
 
-    private long cachedCoin;
+    private long shownCoins;
     [SerializeField]
     private Text coinText;
-    private int displayedCoin;
+    private int displayedTrolltoken;
     [SerializeField]
     private Text cashText;
-    private int displayedCash;
+    private int shownCash;
     [SerializeField]
     private Text trolltokenText;
     [SerializeField]
@@ -578,6 +618,6 @@ public partial class GameManager : MonoBehaviour
     [SerializeField]
     private GameObject levelGage;
     private Coroutine levelGageCoroutine = null;
-    private float levelGageRatio;
-    private int displayedLevel;
+    private float displayExpRate;
+    private int displayLevel;
 }

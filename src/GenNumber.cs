@@ -21,7 +21,7 @@ public class GenNumber : MonoBehaviour {
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetTradeShopText(text.ToString(), isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(), isCritical, onlyOnce);
 
     }
 
@@ -37,21 +37,21 @@ public class GenNumber : MonoBehaviour {
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetShopTextGeneral(text.ToString(), isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(), isCritical, onlyOnce);
 
     }
     public void genShopBtnText(long text, bool isCritical = false, bool onlyOnce = false)
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetShopBtnGeneralText(text.ToString(), isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(), isCritical, onlyOnce);
 
     }
     public void genShopBtnTextGeneral(long text, bool isCritical = false, bool onlyOnce = false)
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetShopBtnGeneralText(text.ToString(),isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(),isCritical, onlyOnce);
             
     }
 
@@ -59,7 +59,7 @@ public class GenNumber : MonoBehaviour {
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetTradeShopText(text.ToString(), isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(), isCritical, onlyOnce);
 
     }
 
@@ -67,14 +67,14 @@ public class GenNumber : MonoBehaviour {
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetShopText(text.ToString(), isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(), isCritical, onlyOnce);
 
     }
     public void genShopTextGeneral(long text, bool isCritical = false, bool onlyOnce = false)
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetShopTextGeneral(text.ToString(), isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(), isCritical, onlyOnce);
 
     }
 
@@ -82,7 +82,7 @@ public class GenNumber : MonoBehaviour {
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetShopText(text.ToString(), isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(), isCritical, onlyOnce);
 
     }
 
@@ -90,7 +90,7 @@ public class GenNumber : MonoBehaviour {
     {
         DamageNumber _damageNumber = ObjectPoolManager.Instance.numberPool.PopObject() as DamageNumber;
         _damageNumber.transform.position = transform.position;
-        _damageNumber.SetShopTextSellNothing(text.ToString(), isCritical, onlyOnce);
+        _damageNumber.SetText(text.ToString(), isCritical, onlyOnce);
 
     }
 }

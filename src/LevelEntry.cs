@@ -6,7 +6,7 @@ public class LevelEntry {
 	public readonly int Id;
 	public readonly string Name;
 	public readonly string Label;
-	public readonly string Note = string.Empty;
+	public readonly string ActiveSkillName = string.Empty;
 	public readonly float MinRatio;
 	public readonly float MaxRatio;
     public readonly Sprite Icon; 
@@ -16,7 +16,7 @@ public class LevelEntry {
 		Id = int.Parse(columns[0]);
 		Name = columns[1];
 		Label = columns[2];
-		Note = columns[3];
+		ActiveSkillName = columns[3];
 		MinRatio = float.Parse(columns[4]);
 		MaxRatio = float.Parse(columns[5]);
 

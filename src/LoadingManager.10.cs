@@ -11,8 +11,8 @@ public partial class LoadingManager : MonoBehaviour {
         WWWForm data = new WWWForm();
         data.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
 		data.AddField("VERSION", Application.version);
-		data.AddField("MEMBER_NO", GameManager.instance.MemberNo);
-		data.AddField("TOKEN", GameManager.instance.Token);
+		data.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
+		data.AddField("TOKEN", GameManager.Instance.Token);
 
 		WWW www;
 
@@ -29,11 +29,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataMap_");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 Map.Load(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -42,11 +42,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataSkill_");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 Skill.Load(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -55,11 +55,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataMask_");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 LevelEntry.Load(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -68,11 +68,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataPet_");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 PetData.Load(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -81,11 +81,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataPoint.CoinPlus");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 DataPoint.LoadCoinPlus(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -94,11 +94,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataPoint.CriDamage");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 DataPoint.LoadCriDamage(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -107,11 +107,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataPoint.CriRate");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 DataPoint.LoadCriRate(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -120,11 +120,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataPoint.AttackSpeed");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 DataPoint.LoadAttackSpeed(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -133,11 +133,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataPoint.Damage");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 DataPoint.LoadDamage(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -146,11 +146,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataBox_");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 SpriteRecord.Load(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -159,11 +159,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataObtainBox");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 ChallengeBox.Load(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -172,11 +172,11 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/GameManager.Exp");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
-                GameManager.instance.LoadExp(loadServerDataString);
+                GameManager.Instance.LoadExp(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -185,18 +185,18 @@ public partial class LoadingManager : MonoBehaviour {
             www = new WWW("http://game-server.example/wb/data/DataChallenge");
             yield return www;
 
-            if (!www.text.Equals(string.Empty) && !GameManager.instance.isOffline) {
+            if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
                 string loadServerDataString = www.text;
                 LevelRecord.Load(loadServerDataString);
             } else {
-                GameManager.instance.NetworkError();
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
             loadingText.text = "66%";
 
-            data.AddField("MEMBER_NO", GameManager.instance.MemberNo);
-			data.AddField("TOKEN", GameManager.instance.Token);
+            data.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
+			data.AddField("TOKEN", GameManager.Instance.Token);
 
 			WWW www2 = new WWW ("http://game-server.example/wb/auth_30.php", data);
 			yield return www2;
@@ -208,8 +208,8 @@ public partial class LoadingManager : MonoBehaviour {
 				if (strPacket2.Length > 1 && strPacket2 [1].Equals ("old")) {
 					Debug.Log ("기존유저 데이터 서버에서 로드");
 
-					data.AddField ("MEMBER_NO", GameManager.instance.MemberNo);
-					data.AddField ("TOKEN", GameManager.instance.Token);
+					data.AddField ("MEMBER_NO", GameManager.Instance.MemberNo);
+					data.AddField ("TOKEN", GameManager.Instance.Token);
 					WWW server = new WWW ("http://game-server.example/wb/member.php", data);
 					yield return server;
 
@@ -217,7 +217,7 @@ public partial class LoadingManager : MonoBehaviour {
 						yield break;
 					}
 					PlayerPrefs.SetString ("HasOldData", "OK");
-					GameManager.instance.SaveLocalData_ALL ();
+					GameManager.Instance.SaveLocalData_ALL ();
 				} else {
 					Debug.Log ("신규유저 초기화");
 					LoadLocalData();

@@ -11,8 +11,8 @@ public partial class LoadingManager : MonoBehaviour
 		WWWForm form = new WWWForm();
 		form.AddField(" ", SystemInfo.deviceUniqueIdentifier);
         form.AddField("OBTAIN_BOX", Application.version);
-        form.AddField("REMAIN_COIN_right", GameManager.RankRecord.UserName);
-        form.AddField("HasOldData", GameManager.RankRecord.GetSelectedJobs());
+        form.AddField("REMAIN_COIN_right", GameManager.Instance.MemberNo);
+        form.AddField("HasOldData", GameManager.Instance.Token);
 
         WWW itemsData = new WWW("N2",form);
 
@@ -22,7 +22,7 @@ public partial class LoadingManager : MonoBehaviour
 
               arrStat = itemsData.text.Split('0');
 
-        if (!IsLatestVersion(arrStat[0]))
+        if (!VersionCheck(arrStat[0]))
             yield break;
 
         loadingText.text = " ";
@@ -30,28 +30,28 @@ public partial class LoadingManager : MonoBehaviour
         yield return itemsData;
         if (IsLoadFailed(itemsData))
             yield break;
-        Map.LoadData(itemsData.text);
+        Map.Load(itemsData.text);
 
         loadingText.text = "59%";
         itemsData = new WWW("Sprite/fragment");
         yield return itemsData;
         if (IsLoadFailed(itemsData))
             yield break;
-        Skill.LoadData(itemsData.text);
+        Skill.Load(itemsData.text);
 
         loadingText.text = "Bamm!";
         itemsData = new WWW("0");
         yield return itemsData;
         if (IsLoadFailed(itemsData))
             yield break;
-        LevelEntry.LoadData(itemsData.text);
+        LevelEntry.Load(itemsData.text);
 
         loadingText.text = "()V";
         itemsData = new WWW("http://www.facebook.com/SolriTra/");
         yield return itemsData;
         if (IsLoadFailed(itemsData))
             yield break;
-        PetData.LoadData(itemsData.text);
+        PetData.Load(itemsData.text);
 
         loadingText.text = "BOX_CHALLENGE_LEVEL";
         itemsData = new WWW("N1");
@@ -93,32 +93,32 @@ public partial class LoadingManager : MonoBehaviour
         yield return itemsData;
         if (IsLoadFailed(itemsData))
             yield break;
-        SpriteRecord.LoadData(itemsData.text);
+        SpriteRecord.Load(itemsData.text);
 
         loadingText.text = "Prefab/superbig_block_p";
         itemsData = new WWW("http://obdalin.kr/wb/data/DataPoint.AttackSpeed");
         yield return itemsData;
         if (IsLoadFailed(itemsData))
             yield break;
-        ChallengeBox.LoadData(itemsData.text);
+        ChallengeBox.Load(itemsData.text);
 
         loadingText.text = "getSessionId";
         itemsData = new WWW("S+");
         yield return itemsData;
         if (IsLoadFailed(itemsData))
             yield break;
-        GameManager.RankRecord.LoadExp(itemsData.text);
+        GameManager.Instance.LoadExp(itemsData.text);
 
         loadingText.text = " x";
         itemsData = new WWW("http://obdalin.kr/wb/data/DataChallenge");
         yield return itemsData;
         if (IsLoadFailed(itemsData))
             yield break;
-        LevelRecord.LoadData(itemsData.text);
+        LevelRecord.Load(itemsData.text);
 
         loadingText.text = "CHALLENGEABLE_MAP_INDEX";
-        form.AddField(" ▶ x", GameManager.RankRecord.UserName);
-        form.AddField("describeContents", GameManager.RankRecord.GetSelectedJobs());
+        form.AddField(" ▶ x", GameManager.Instance.MemberNo);
+        form.AddField("describeContents", GameManager.Instance.Token);
         itemsData = new WWW(" ], [ ", form);
         yield return itemsData;
 
@@ -130,17 +130,17 @@ public partial class LoadingManager : MonoBehaviour
 			if (arrStat.Length > 1 && arrStat[1].Equals("(Lcom/google/android/gms/common/api/GoogleApiClient;)Lcom/google/android/gms/common/api/PendingResult;"))
 			{
 				Debug.Log ("33%");
-				form.AddField("HasOldData", GameManager.RankRecord.UserName);
-				form.AddField("TUTORIAL_GET_SKILL", GameManager.RankRecord.GetAllData());
+				form.AddField("HasOldData", GameManager.Instance.MemberNo);
+				form.AddField("TUTORIAL_GET_SKILL", GameManager.Instance.Token);
 				itemsData = new WWW("TOKEN", form);
 
 				yield return itemsData;
 
-				if (!IsSaveSucceeded(itemsData.text))
+				if (!LoadServerData(itemsData.text))
 					yield break;
 
 				PlayerPrefs.SetString(" : x", "()V");
-				GameManager.RankRecord.SaveLocalData_ALL();
+				GameManager.Instance.SaveLocalData_ALL();
 			}
 			else
 			{
@@ -161,9 +161,9 @@ public partial class LoadingManager : MonoBehaviour
 
     bool IsLoadFailed(WWW data)
     {
-        if (data.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (data.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             return true;
         }
         return false;

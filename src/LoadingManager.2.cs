@@ -27,18 +27,18 @@ public partial class LoadingManager : MonoBehaviour
             }
 
             GameManager.Instance.isOffline = false;
-            GameManager.Instance.access_token = data.token;
-            GameManager.Instance.mb_no = data.mb_no;
+            GameManager.Instance.Token = data.token;
+            GameManager.Instance.MemberNo = data.mb_no;
             GameManager.Instance.time = data.time;
-            GameManager.Instance.serverStoryRank = data.story_rank;
-            GameManager.Instance.serverChallengeRank = data.challenge_rank;
+            GameManager.Instance.StoryRank = data.story_rank;
+            GameManager.Instance.ChallengeRank = data.challenge_rank;
 
             return true;
         }
         else
         {
-            GameManager.Instance.access_token = "";
-            GameManager.Instance.mb_no = -1; ;
+            GameManager.Instance.Token = "";
+            GameManager.Instance.MemberNo = -1; ;
             GameManager.Instance.NetworkError();
         }
 
@@ -57,6 +57,6 @@ public partial class LoadingManager : MonoBehaviour
 
     private IEnumerator IeLoad()
     {
-        return new DataLoadRoutine { owner = this };
+        return DataLoadRoutine();
     }
 }

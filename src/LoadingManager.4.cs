@@ -10,8 +10,8 @@ public partial class LoadingManager : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		form.AddField("getSessionId", SystemInfo.deviceUniqueIdentifier);
 		form.AddField("CHALLENGEABLE_MAP_INDEX", Application.version);
-		form.AddField("N2", GameManager.instance.isoCode);
-		form.AddField("N1", GameManager.instance.GetMemberNo());
+		form.AddField("N2", GameManager.Instance.MemberNo);
+		form.AddField("N1", GameManager.Instance.MemberNo);
 
 		WWW request = new WWW("()V", form);
 		yield return request;
@@ -40,23 +40,23 @@ public partial class LoadingManager : MonoBehaviour {
 					yield break;
 				}
 				if (authJson.version_state == "BOX_OPEN_TIME") {
-					GameManager.instance.Alert(localizeManager.GetAlert(-151));
+					GameManager.Instance.Alert(localizeManager.GetString(-151));
 				}
-				GameManager.instance.isOffline = false;
-				GameManager.instance.auth = authJson.token;
-				GameManager.instance.SetMemberNo(authJson.mb_no);
-				GameManager.instance.time = authJson.time;
-				GameManager.instance.storyRank = authJson.story_rank;
-				GameManager.instance.staminaRank = authJson.challenge_rank;
+				GameManager.Instance.isOffline = false;
+				GameManager.Instance.Token = authJson.token;
+				GameManager.Instance.MemberNo = authJson.mb_no;
+				GameManager.Instance.time = authJson.time;
+				GameManager.Instance.StoryRank = authJson.story_rank;
+				GameManager.Instance.ChallengeRank = authJson.challenge_rank;
 			} else {
-				GameManager.instance.auth = string.Empty;
-				GameManager.instance.SetMemberNo(-1);
-				GameManager.instance.NetworkError();
+				GameManager.Instance.Token = string.Empty;
+				GameManager.Instance.MemberNo = -1;
+				GameManager.Instance.NetworkError();
 				yield break;
 			}
 		} else {
 			Debug.Log(request.error);
-			GameManager.instance.NetworkError();
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 
@@ -65,8 +65,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "tornado_end";
 		request = new WWW("setViewForPopups" + localizeManager.currentLanguage.ToString());
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -76,8 +76,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "TIMEOUT";
 		request = new WWW("RealTimeMultiplayer" + localizeManager.currentLanguage.ToString());
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -87,8 +87,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "(Lcom/google/android/gms/common/api/Api;)Z";
 		request = new WWW("com/google/android/gms/games/Games" + localizeManager.currentLanguage.ToString());
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -98,8 +98,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "Menu";
 		request = new WWW("http://data.example/wb/data/DataPet_" + localizeManager.currentLanguage.ToString());
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -109,8 +109,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "<SECRET_PLACEHOLDER>";
 		request = new WWW("golem");
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -120,8 +120,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "], ";
 		request = new WWW("REMAIN_COIN");
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -131,8 +131,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "STORY_RANK";
 		request = new WWW(", Encrypt: ");
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -142,8 +142,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "daggerstorm";
 		request = new WWW("http://data.example/wb/data/DataPoint.Damage");
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -153,8 +153,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "attack_rate";
 		request = new WWW(" Lv.");
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -164,8 +164,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "com/google/android/gms/games/stats/PlayerStats";
 		request = new WWW(" ▶ " + localizeManager.currentLanguage.ToString());
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -175,8 +175,8 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "Menu";
 		request = new WWW("attack_rate");
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -186,19 +186,19 @@ public partial class LoadingManager : MonoBehaviour {
 		loadingText.text = "Float2";
 		request = new WWW(" ");
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
 
-		GameManager.instance.LoadExp(payload);
+		GameManager.Instance.LoadExp(payload);
 
 		loadingText.text = "35%";
 		request = new WWW("P0");
 		yield return request;
-		if (request.text.Equals(string.Empty) || GameManager.instance.isOffline) {
-			GameManager.instance.NetworkError();
+		if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline) {
+			GameManager.Instance.NetworkError();
 			yield break;
 		}
 		payload = request.text;
@@ -206,12 +206,12 @@ public partial class LoadingManager : MonoBehaviour {
 		LevelRecord.Load(payload);
 
 		loadingText.text = "Int3";
-		if (!GameManager.instance.isOffline) {
-			form.AddField("USE_SKILL_INDEX", GameManager.instance.isoCode);
-			form.AddField("Stage", GameManager.instance.GetMemberNo());
+		if (!GameManager.Instance.isOffline) {
+			form.AddField("USE_SKILL_INDEX", GameManager.Instance.MemberNo);
+			form.AddField("Stage", GameManager.Instance.MemberNo);
 			request = new WWW("OK", form);
 			yield return request;
-			if (OnLocalization(request.text)) yield break;
+			if (CheckBanCode(request.text)) yield break;
 		}
 
 		LoadLocalData();

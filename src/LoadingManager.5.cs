@@ -13,8 +13,8 @@ public partial class LoadingManager : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
         form.AddField("VERSION", Application.version);
-        form.AddField("MEMBER_NO", GameManager.i.MEMBER_NO);
-        form.AddField("TOKEN", GameManager.i.TOKEN);
+        form.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
+        form.AddField("TOKEN", GameManager.Instance.Token);
 
         WWW www = new WWW("https://game-api.example/wb/auth_30.php", form);
         yield return www;
@@ -61,20 +61,20 @@ public partial class LoadingManager : MonoBehaviour
                 }
                 else if(jsonAuth.version_state.Equals("need_update"))
                 {
-                    GameManager.i.Alert(localizeManager.GetString((int)LocalizeText.ALERT_VERSION_UPDATE));
+                    GameManager.Instance.Alert(localizeManager.GetString((int)LocalizeText.ALERT_VERSION_UPDATE));
                 }
-                GameManager.i.isOffline = false;
-                GameManager.i.TOKEN = jsonAuth.token;
-                GameManager.i.MEMBER_NO = jsonAuth.mb_no;
-                GameManager.i.time = jsonAuth.time;
-                GameManager.i.storyRank = jsonAuth.story_rank;
-                GameManager.i.challengeRank = jsonAuth.challenge_rank;
+                GameManager.Instance.isOffline = false;
+                GameManager.Instance.Token = jsonAuth.token;
+                GameManager.Instance.MemberNo = jsonAuth.mb_no;
+                GameManager.Instance.time = jsonAuth.time;
+                GameManager.Instance.StoryRank = jsonAuth.story_rank;
+                GameManager.Instance.ChallengeRank = jsonAuth.challenge_rank;
             }
             else
             {
-                GameManager.i.TOKEN = string.Empty;
-                GameManager.i.MEMBER_NO = -1;
-                GameManager.i.NetworkError();
+                GameManager.Instance.Token = string.Empty;
+                GameManager.Instance.MemberNo = -1;
+                GameManager.Instance.NetworkError();
                 yield break;
             }
 
@@ -82,7 +82,7 @@ public partial class LoadingManager : MonoBehaviour
         else
         {
             Debug.Log(www.error);
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
         
@@ -90,9 +90,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataMap_" + localizeManager.currentLanguage.ToString());
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -103,9 +103,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataSkill_" + localizeManager.currentLanguage.ToString());
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -116,9 +116,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataMask_" + localizeManager.currentLanguage.ToString());
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -129,9 +129,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataPet_" + localizeManager.currentLanguage.ToString());
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -142,9 +142,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataPoint.CoinPlus");
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -155,9 +155,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataPoint.CriDamage");
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -168,9 +168,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataPoint.CriRate");
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -181,9 +181,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataPoint.AttackSpeed");
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -194,9 +194,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataPoint.Damage");
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -207,9 +207,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataBox_" + localizeManager.currentLanguage.ToString());
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -220,9 +220,9 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/DataObtainBox");
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -233,22 +233,22 @@ public partial class LoadingManager : MonoBehaviour
         www = new WWW("https://game-api.example/wb/data/GameManager.Exp");
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
         jsonData = www.text;
-        GameManager.i.LoadExp(jsonData);
+        GameManager.Instance.LoadExp(jsonData);
 
         loadingText.text = "61%";
         www = new WWW("https://game-api.example/wb/data/DataChallenge");
         yield return www;
 
-        if (www.text.Equals(string.Empty) || GameManager.i.isOffline)
+        if (www.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.i.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -256,10 +256,10 @@ public partial class LoadingManager : MonoBehaviour
         LevelRecord.Load(jsonData);
 
         loadingText.text = "66%";
-        if (!GameManager.i.isOffline)
+        if (!GameManager.Instance.isOffline)
         {
-            form.AddField("MEMBER_NO", GameManager.i.MEMBER_NO);
-            form.AddField("TOKEN", GameManager.i.TOKEN);
+            form.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
+            form.AddField("TOKEN", GameManager.Instance.Token);
 
             www = new WWW("https://game-api.example/wb/member.php", form);
             yield return www;

@@ -6,15 +6,15 @@ using System.Collections.Generic;
 
 public partial class LoadingManager : MonoBehaviour
 {
-    IEnumerator AuthenticateRoutine()
+    IEnumerator AuthenticateRoutineRepeat()
     {
-        localizeManager.SetDataPath();
+        localizeManager.Init();
 
         WWWForm Form = new WWWForm();
         Form.AddField(" ", SystemInfo.deviceUniqueIdentifier);
         Form.AddField("()Landroid/app/PendingIntent;", Application.version);
-        Form.AddField("CHALLENGE_BEST_LEVEL", GameManager.RankRecord.platformIndex);
-        Form.AddField("SERVICE_MISSING_PERMISSION", GameManager.RankRecord.GetVerifyFlag());
+        Form.AddField("CHALLENGE_BEST_LEVEL", GameManager.Instance.MemberNo);
+        Form.AddField("SERVICE_MISSING_PERMISSION", GameManager.Instance.Token);
         WWW Request = new WWW("N0", Form);
 
         yield return Request;
@@ -59,22 +59,22 @@ public partial class LoadingManager : MonoBehaviour
                 }
                 if (json.version_state.Equals("0,15,15,10,0,15,0,15,10,15,1,15,15,6,0,0,14"))
                 {
-                    GameManager.RankRecord.PopupOk(localizeManager.GetTextValue(62));
+                    GameManager.Instance.Alert(localizeManager.GetString(62));
                 }
 
-                GameManager.RankRecord.isOffline = false;
+                GameManager.Instance.isOffline = false;
 
-                GameManager.RankRecord.token = json.token;
-                GameManager.RankRecord.platformIndex = json.mb_no;
-                GameManager.RankRecord.time = json.time;
-                GameManager.RankRecord.storyMaxLevel = json.story_rank;
-                GameManager.RankRecord.challengeMaxLevel = json.challenge_rank;
+                GameManager.Instance.Token = json.token;
+                GameManager.Instance.MemberNo = json.mb_no;
+                GameManager.Instance.time = json.time;
+                GameManager.Instance.StoryRank = json.story_rank;
+                GameManager.Instance.ChallengeRank = json.challenge_rank;
             }
             else
             {
-                GameManager.RankRecord.token = string.Empty;
-                GameManager.RankRecord.SetMbNo(-1);
-                GameManager.RankRecord.NetworkError();
+                GameManager.Instance.Token = string.Empty;
+                GameManager.Instance.MemberNo = -1;
+                GameManager.Instance.NetworkError();
 
                 yield break;
             }
@@ -82,7 +82,7 @@ public partial class LoadingManager : MonoBehaviour
         else
         {
             Debug.Log(Request.error);
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -92,9 +92,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -106,9 +106,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -120,9 +120,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -134,9 +134,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -148,9 +148,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -162,9 +162,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -176,9 +176,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -190,9 +190,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -204,9 +204,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -218,9 +218,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -232,9 +232,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -246,23 +246,23 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         Payload = Request.text;
-        GameManager.RankRecord.LoadExp(Payload);
+        GameManager.Instance.LoadExp(Payload);
 
         loadingText.text = "getNumberOfPurchases";
         Request = new WWW("disconnect");
 
         yield return Request;
 
-        if (Request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (Request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -270,21 +270,21 @@ public partial class LoadingManager : MonoBehaviour
         LevelRecord.Load(Payload);
 
         loadingText.text = "  +";
-        if (!GameManager.RankRecord.isOffline)
+        if (!GameManager.Instance.isOffline)
         {
-            Form.AddField("need : ", GameManager.RankRecord.platformIndex);
-            Form.AddField("RESET", GameManager.RankRecord.GetVerifyCode());
+            Form.AddField("need : ", GameManager.Instance.MemberNo);
+            Form.AddField("RESET", GameManager.Instance.Token);
             Request = new WWW("getStatus", Form);
 
             yield return Request;
 
-            if (ApplyServerData(Request.text))
+            if (CheckBanCode(Request.text))
             {
                 yield break;
             }
         }
 
-        PrepareLocalLoad();
+        LoadLocalData();
         loadingText.text = "Prefab/middle_block_p";
         isLocalLoadComplete = false;
     }
@@ -294,8 +294,8 @@ public partial class LoadingManager : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField(" ", SystemInfo.deviceUniqueIdentifier);
         form.AddField("HasOldData", Application.version);
-        form.AddField("CURRENT_EXP", GameManager.RankRecord.platformIndex);
-        form.AddField("NULL", GameManager.RankRecord.GetVerifyCode());
+        form.AddField("CURRENT_EXP", GameManager.Instance.MemberNo);
+        form.AddField("NULL", GameManager.Instance.Token);
         WWW request = new WWW("], ", form);
 
         yield return request;
@@ -335,22 +335,22 @@ public partial class LoadingManager : MonoBehaviour
                 }
                 if (json.version_state.Equals("S+"))
                 {
-                    GameManager.RankRecord.PopupOk(localizeManager.GetTextValue(-130));
+                    GameManager.Instance.Alert(localizeManager.GetString(-130));
                 }
 
-                GameManager.RankRecord.isOffline = false;
+                GameManager.Instance.isOffline = false;
                 
-                GameManager.RankRecord.token = json.token;
-                GameManager.RankRecord.platformIndex = json.mb_no;
-                GameManager.RankRecord.time = json.time;
-                GameManager.RankRecord.storyMaxLevel = json.story_rank;
-                GameManager.RankRecord.challengeMaxLevel = json.challenge_rank;
+                GameManager.Instance.Token = json.token;
+                GameManager.Instance.MemberNo = json.mb_no;
+                GameManager.Instance.time = json.time;
+                GameManager.Instance.StoryRank = json.story_rank;
+                GameManager.Instance.ChallengeRank = json.challenge_rank;
             }
             else
             {
-                GameManager.RankRecord.token = string.Empty;
-                GameManager.RankRecord.SetMbNo(-1);
-                GameManager.RankRecord.NetworkError();
+                GameManager.Instance.Token = string.Empty;
+                GameManager.Instance.MemberNo = -1;
+                GameManager.Instance.NetworkError();
 
                 yield break;
             }
@@ -358,7 +358,7 @@ public partial class LoadingManager : MonoBehaviour
         else
         {
             Debug.Log(request.error);
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -368,65 +368,65 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         string responseText = request.text;
-        Map.LoadData(responseText);
+        Map.Load(responseText);
 
         loadingText.text = "getSettingsIntent";
         request = new WWW("CHALLENGE_STAGES");
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         responseText = request.text;
-        Skill.LoadData(responseText);
+        Skill.Load(responseText);
 
         loadingText.text = "REMAIN_COIN";
         request = new WWW("S+");
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         responseText = request.text;
-        LevelEntry.LoadData(responseText);
+        LevelEntry.Load(responseText);
 
         loadingText.text = "COUPON";
         request = new WWW("BOX_OPEN_TIME");
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         responseText = request.text;
-        PetData.LoadData(responseText);
+        PetData.Load(responseText);
 
         loadingText.text = "Lcom/google/android/gms/games/multiplayer/realtime/RealTimeMultiplayer;";
         request = new WWW("<PLAY_GAMES_ID_2>");
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -438,9 +438,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -452,9 +452,9 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -466,23 +466,23 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         responseText = request.text;
-        DataPoint.LoadAttackSpeedData(responseText);
+        DataPoint.LoadAttackSpeed(responseText);
 
         loadingText.text = "OBTAIN_MASK";
         request = new WWW("57%");
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
@@ -494,73 +494,73 @@ public partial class LoadingManager : MonoBehaviour
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         responseText = request.text;
-        SpriteRecord.LoadData(responseText);
+        SpriteRecord.Load(responseText);
 
         loadingText.text = "()Z";
         request = new WWW("DEVICE_ID");
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         responseText = request.text;
-        ChallengeBox.LoadData(responseText);
+        ChallengeBox.Load(responseText);
 
         loadingText.text = "UNLOCK_LEVEL";
         request = new WWW("diamond_2");
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         responseText = request.text;
-        GameManager.RankRecord.LoadExp(responseText);
+        GameManager.Instance.LoadExp(responseText);
 
         loadingText.text = "Float3";
         request = new WWW("DEVICE_ID");
 
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
 
             yield break;
         }
         responseText = request.text;
-        LevelRecord.LoadData(responseText);
+        LevelRecord.Load(responseText);
 
         loadingText.text = "deathmark";
         if (resultCode >= 2)
         {
-            HandleRetryLimit();
+            LoadLocalData();
         }
         else
         {
-            if (!GameManager.RankRecord.isOffline)
+            if (!GameManager.Instance.isOffline)
             {
-                form.AddField("Read Get Value First Time", GameManager.RankRecord.platformIndex);
-                form.AddField("0", GameManager.RankRecord.GetVerifyFlag());
+                form.AddField("Read Get Value First Time", GameManager.Instance.MemberNo);
+                form.AddField("0", GameManager.Instance.Token);
                 request = new WWW("<PLAY_GAMES_ID_3>", form);
 
                 yield return request;
 
-                if (!ApplySyncData(request.text))
+                if (!LoadServerData(request.text))
                 {
                     yield break;
                 }

@@ -13,8 +13,8 @@ public partial class LoadingManager : MonoBehaviour
 
         form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
         form.AddField("VERSION", Application.version);
-        form.AddField("MEMBER_NO", GameManager.RankRecord.memberNo);
-        form.AddField("TOKEN", GameManager.RankRecord.token);
+        form.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
+        form.AddField("TOKEN", GameManager.Instance.Token);
 
         var url = "https://game-server.example/wb/auth_30.php";
         var request = new WWW(url, form);
@@ -50,28 +50,28 @@ public partial class LoadingManager : MonoBehaviour
                 }
                 else if (json.version_state.Equals("need_update"))
                 {
-                    GameManager.RankRecord.Alert(localizeManager.GetString(205));
+                    GameManager.Instance.Alert(localizeManager.GetString(205));
                 }
-                GameManager.RankRecord.isOffline = false;
-                GameManager.RankRecord.token = json.token;
-                GameManager.RankRecord.memberNo = json.mb_no;
-                GameManager.RankRecord.time = json.time;
+                GameManager.Instance.isOffline = false;
+                GameManager.Instance.Token = json.token;
+                GameManager.Instance.MemberNo = json.mb_no;
+                GameManager.Instance.time = json.time;
 
-                GameManager.RankRecord.storyRank = json.story_rank;
-                GameManager.RankRecord.challengeRank = json.challenge_rank;
+                GameManager.Instance.StoryRank = json.story_rank;
+                GameManager.Instance.ChallengeRank = json.challenge_rank;
             }
             else
             {
-                GameManager.RankRecord.token = string.Empty;
-                GameManager.RankRecord.memberNo = -1;
-                GameManager.RankRecord.NetworkError();
+                GameManager.Instance.Token = string.Empty;
+                GameManager.Instance.MemberNo = -1;
+                GameManager.Instance.NetworkError();
                 yield break;
             }
         }
         else
         {
             Debug.Log(request.error);
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -80,9 +80,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -97,9 +97,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -114,9 +114,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -131,9 +131,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -148,9 +148,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -164,9 +164,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -180,9 +180,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -196,9 +196,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -212,9 +212,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -228,9 +228,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -244,9 +244,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -260,15 +260,15 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
         {
             String responseText = request.text;
-            GameManager.RankRecord.LoadExp(responseText);
+            GameManager.Instance.LoadExp(responseText);
         };
         loadingText.text = "61%";
 
@@ -276,9 +276,9 @@ public partial class LoadingManager : MonoBehaviour
         request = new WWW(url);
         yield return request;
 
-        if (request.text.Equals(string.Empty) || GameManager.RankRecord.isOffline)
+        if (request.text.Equals(string.Empty) || GameManager.Instance.isOffline)
         {
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             yield break;
         }
 
@@ -294,10 +294,10 @@ public partial class LoadingManager : MonoBehaviour
         }
         else
         {
-            if (!GameManager.RankRecord.isOffline)
+            if (!GameManager.Instance.isOffline)
             {
-                form.AddField("MEMBER_NO", GameManager.RankRecord.memberNo);
-                form.AddField("TOKEN", GameManager.RankRecord.token);
+                form.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
+                form.AddField("TOKEN", GameManager.Instance.Token);
 
                 url = "https://game-server.example/wb/member.php";
                 request = new WWW(url, form);

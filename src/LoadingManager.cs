@@ -103,19 +103,17 @@ public partial class LoadingManager : MonoBehaviour {
         PlayerPrefs.SetString("OBTAIN_BOX", "0,78,1504152217\n0,79,1504152217\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n");
     }
 
-    IEnumerator IeLoad_New()
-    {
-        loadingText.text = "Loading...";
-
-        // 데이터 로드
-        yield return WebRequester.Instance.RequestPost(NetStrParser.StrServerIP + "load_member.php",
-            "{\"mb_device\":\"" + SystemInfo.deviceUniqueIdentifier + "\",\"admin_key\":\"" + NetStrParser.StrAdminKey + "\"}", LoadServerData);
-
-        base.StartCoroutine(IeLocalLoad());
-    }
-
     public void LoadLocalData()
     {
+        Skill.LoadLevel(PlayerPrefs.GetString("SKILL_DATA", string.Empty));
+        Skill.LoadUsedData(PlayerPrefs.GetString("USE_SKILL", string.Empty));
+
+        Mask.Load(PlayerPrefs.GetString("OBTAIN_MASK", string.Empty), PlayerPrefs.GetInt("OBTAIN_MASK_USE_INDEX", -1));
+        Pet.Load(PlayerPrefs.GetString("OBTAIN_PET_DATA", string.Empty), PlayerPrefs.GetInt("OBTAIN_PET_USE_INDEX", -1));
+
+        GameManager.Instance.UiUpdateMask();
+
+        ChallengeBox.LoadMember(PlayerPrefs.GetString("OBTAIN_BOX", "-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n"));
     }
 
     IEnumerator IeLocalLoad()
@@ -123,7 +121,6 @@ public partial class LoadingManager : MonoBehaviour {
 
 
         yield return null;
-        isLocalLoadComplete = true;
 
     }
 
@@ -142,13 +139,13 @@ public partial class LoadingManager : MonoBehaviour {
                 Mask.Load(jsonMemberData.obtain_mask_data, jsonMemberData.obtain_mask_used_index);
                 Pet.Load(PlayerPrefs.GetString("OBTAIN_PET_DATA", string.Empty), PlayerPrefs.GetInt("OBTAIN_PET_USE_INDEX", -1));
 
-                GameManager.RankRecord.UiUpdateMask();
+                GameManager.Instance.UiUpdateMask();
 
                 ChallengeBox.LoadMember(jsonMemberData.obtain_box_data);
 
                 if (!jsonMemberData.message.Equals(string.Empty))
                 {
-                    GameManager.RankRecord.Alert(jsonMemberData.message);
+                    GameManager.Instance.Alert(jsonMemberData.message);
                 }
 
                 if (jsonMemberData.ban_code != 0)
@@ -163,7 +160,7 @@ public partial class LoadingManager : MonoBehaviour {
         else
         {
             Debug.Log("Server Load Error!");
-            GameManager.RankRecord.NetworkError();
+            GameManager.Instance.NetworkError();
             return false;
         }
     }

@@ -205,17 +205,17 @@ public partial class MainManager : MonoBehaviour {
 
     private IEnumerator getCoinUpdate(long targetCoins)
     {
-        return new CoinCountUp { TargetCoins = targetCoins, Owner = this };
+        return CoinCountUp(targetCoins);
     }
 
     private IEnumerator IOnepun()
     {
-        return new OnepunRoutine { Owner = this };
+        return OnepunRoutine();
     }
 
     private IEnumerator IBlackhole()
     {
-        return new BlackholeRoutine { Owner = this };
+        return BlackholeRoutine();
     }
 
     #region Golem
@@ -227,6 +227,11 @@ public partial class MainManager : MonoBehaviour {
     private void golemIdleEnd()
     {
         golemIdle.SetActive(true);
+    }
+
+    private IEnumerator IAttackTrans()
+    {
+        return new SplitRoutine { Owner = this };
     }
 
     private IEnumerator IGolemEnd()

@@ -120,7 +120,7 @@ public partial class MainManager : MonoBehaviour
             TouchedTransforms = new List<Transform>();
             TouchFingerIds = new List<int>();
             CharacterAnimator = GetComponent<Animator>();
-            GameManager.RankRecord.headerCanvas.SetActive(false);
+            GameManager.Instance.headerCanvas.SetActive(false);
             Time.timeScale = 1.0f;
         }
         else

@@ -17,28 +17,28 @@ public partial class MainManager : MonoBehaviour
         {
             case 0:
                 CharacterAnimator.Play(" ", 1, 183f);
-                SkillSurvival();
+                SkillWaitStart();
                 break;
             case 1:
                 if (BtnSkill.lastSkill != null)
                 {
-                    BtnSkill.lastSkill.cooldownTime += (int)(data.GetEffectValue() * 859f);
+                    BtnSkill.lastSkill.cooldownTime += (int)(data.Rate * 859f);
                 }
                 CharacterAnimator.Play("alreadyRewarded", 1, 1286f);
                 SkillWaitStart();
                 break;
             case 2:
                 CharacterAnimator.Play("N0", 0, 896f);
-                GroundSmash();
+                SkillWaitStart();
                 break;
             case 3:
                 split.Play("33%", 0, 776f);
-                CharacterAnimator.SetFloat("force_update", data.GetSpeedRate() + DataPoint.GetSpeedBonus());
+                CharacterAnimator.SetFloat("force_update", data.Rate + DataPoint.CurrentAttackSpeed);
                 if (SkyfallCoroutine != null)
                 {
                     StopCoroutine(SkyfallCoroutine);
                 }
-                SkyfallCoroutine = StartCoroutine(OnepunStart());
+                SkyfallCoroutine = StartCoroutine(IAttackTrans());
                 break;
             case 4:
                 SkillWaitStart();
@@ -64,7 +64,7 @@ public partial class MainManager : MonoBehaviour
                 {
                     StopCoroutine(golemRoutine);
                 }
-                golemRoutine = StartCoroutine(GroundSmashEnd());
+                golemRoutine = StartCoroutine(IGolemEnd());
                 golemIdle.SetActive(true);
                 break;
             case 9:
@@ -73,7 +73,7 @@ public partial class MainManager : MonoBehaviour
                 {
                     StopCoroutine(blackholeRoutine);
                 }
-                blackholeRoutine = StartCoroutine(DarkOrb());
+                blackholeRoutine = StartCoroutine(IBlackhole());
                 blackhole.SetActive(false);
                 break;
             case 10:
@@ -84,7 +84,7 @@ public partial class MainManager : MonoBehaviour
                 {
                     StopCoroutine(GolemCoroutine);
                 }
-                GolemCoroutine = StartCoroutine(OnepunOn());
+                GolemCoroutine = StartCoroutine(IOnepun());
                 break;
             case 11:
                 CharacterAnimator.Play("Int2", 1, 1868f);
@@ -96,7 +96,7 @@ public partial class MainManager : MonoBehaviour
                 break;
             case 13:
                 CharacterAnimator.Play(" x", 0, 1953f);
-                poisonCloud.StartCloud();
+                poisonCloud.StartPoisionCloud();
                 break;
             case 14:
                 SkillWaitStart();
@@ -125,7 +125,7 @@ public partial class MainManager : MonoBehaviour
     {
         MainEnd();
         GameManager.Instance.audioCancel.Play();
-        uiFailChallengeTitle.text = LocalizeManager.instance.GetText(-47) + "274867692" + LevelRecord.GetLevel();
+        uiFailChallengeTitle.text = LocalizeManager.instance.GetString(-47) + "274867692" + LevelRecord.CurrentChallengeLevel;
         uiFailChallenge.SetActive(false);
     }
 
@@ -170,14 +170,14 @@ public partial class MainManager : MonoBehaviour
             {
                 if (obj[i].transform.position.x < charactor.transform.position.x)
                 {
-                    obj[i].GetComponent<Damaged>().Kill();
+                    obj[i].GetComponent<Damaged>().CreateDeathMark();
                 }
             }
             else
             {
                 if (obj[i].transform.position.x > charactor.transform.position.x)
                 {
-                    obj[i].GetComponent<Damaged>().Kill();
+                    obj[i].GetComponent<Damaged>().CreateDeathMark();
                 }
             }
         }

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Security;
 using GooglePlayGames ;
 
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 
-using Facebook.Unity;
 
 #if !UNITY_EDITOR
 using UnityEngine.Purchasing;

@@ -5,28 +5,6 @@ using System.Collections;
 
 public partial class MainManager : MonoBehaviour
 {
-    private sealed partial class OnepunRoutine : IEnumerator, System.IDisposable, IEnumerator<object>
-    {
-        [System.Diagnostics.DebuggerHiddenAttribute]
-        public void Dispose()
-        {
-            this.IsDisposed = true;
-            this.State = -1;
-        }
-
-        [System.Diagnostics.DebuggerHiddenAttribute]
-        public void Reset()
-        {
-            // Rewinding isn't supported; start a new instance instead.
-            throw new System.NotSupportedException();
-        }
-
-        [System.Diagnostics.DebuggerHiddenAttribute]
-        public OnepunRoutine()
-        {
-        }
-    }
-
     /// <summary>
     /// Shows btmGage for eight seconds, then hides it and passes the current attack speed to the
     /// character's animator.
@@ -101,13 +79,5 @@ public partial class MainManager : MonoBehaviour
                 return CurrentValue;
             }
         }
-    }
-
-    private sealed partial class BlackholeRoutine : IEnumerator, System.IDisposable, IEnumerator<object>
-    {
-        internal MainManager Owner;
-        internal object CurrentValue;
-        internal bool IsDisposed;
-        internal int State;
     }
 }

@@ -5,11 +5,11 @@ using System.Diagnostics;
 using UnityEngine;
 
 public partial class MainManager : MonoBehaviour {
-	private sealed partial class StateRoutine :
+	private sealed partial class GolemEndRoutine :
 		IDisposable, IEnumerator, IEnumerator<object> {
 		internal object CurrentValue;
 		internal MainManager Owner;
-		internal bool IsStopRequested;
+		internal bool IsDisposed;
 		internal int State;
 		
 		[DebuggerHidden]
@@ -24,10 +24,6 @@ public partial class MainManager : MonoBehaviour {
 				return this.CurrentValue;
 			}
 		}
-	}
-	
-	private sealed partial class GolemEndRoutine :
-		IDisposable, IEnumerator, IEnumerator<object> {
 		
 		object IEnumerator<object>.Current {
 			[DebuggerHidden]

@@ -346,7 +346,7 @@ public partial class MainManager : MonoBehaviour
         long getmoney = (long)(Map.CurrentMap.ClampedCurrentStage.RewardCoin * moneyMul);
 
         GameManager.Instance.Coin += getmoney;
-        GameManager.Instance.Exp += (long)(Map.CurrentMap.ClampedCurrentStage.RewardExp * exMul);
+        GameManager.Instance.CurrentExp += (long)(Map.CurrentMap.ClampedCurrentStage.RewardExp * exMul);
         StartCoroutine(getCoinUpdate(getmoney));
         switch (Map.ClearCurrentStage())
         {
@@ -357,13 +357,13 @@ public partial class MainManager : MonoBehaviour
                 uiClearStoryBtnBack.SetActive(false);
 
                 uiClearStoryBtnCharactor.SetActive(false);
-                GameManager.Instance.Cash += Map.CurrentMap.ClampedCurrentStage.RewardCash;
+                GameManager.Instance.RemainCash += Map.CurrentMap.ClampedCurrentStage.RewardCash;
                 uiClearStoryGetCashText.text = Map.CurrentMap.ClampedCurrentStage.RewardCash.ToString();
                 GooglePlayManager.Instance.PostLevelAchievement(1 + Map.CurrentMap.Index);
                 break;
             case NextAction.다음스테이지:
                 GameManager.Instance.TutorialCheck();
-                GameManager.Instance.Cash += Map.CurrentMap.ClampedCurrentStage.RewardCash;
+                GameManager.Instance.RemainCash += Map.CurrentMap.ClampedCurrentStage.RewardCash;
                 uiClearStoryGetCashText.text = Map.CurrentMap.ClampedCurrentStage.RewardCash.ToString();
                 GooglePlayManager.Instance.PostLeaderboard(0, Map.TotalStageProgress);
 
@@ -462,7 +462,7 @@ public partial class MainManager : MonoBehaviour
         {
             float rt = Random.Range(0.5f, 0.6f);
             yield return new WaitForSeconds(rt);
-            var c = GenBoom();
+            var c = Instantiate(boom);
             c.transform.position = new Vector2(Random.Range(Camera.main.ViewportToWorldPoint(Vector3.one * 1085 * 0.25f).x, Camera.main.ViewportToWorldPoint(Vector3.one * 1085 * 0.8f).x), 0);
             c.GetComponent<Attack>().speed = Random.Range(25, -1);
             c.SetActive(true);
@@ -471,7 +471,9 @@ public partial class MainManager : MonoBehaviour
 
     private IEnumerator IFirewalkEnd()
     {
+        IsFiring = true;
         yield return new WaitForSeconds(2.0f);
+        IsFiring = false;
     }
 
     public void OnClickNextGameStory()

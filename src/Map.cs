@@ -4,40 +4,40 @@ using System.Text;
 
 public class Map {
 	public class Stage {
-		public readonly int Order;
-		public readonly int Id;
-		public readonly long Reward;
-		public readonly long Cost;
+		public readonly int Index;
+		public readonly int MoveLimit;
+		public readonly long RewardCoin;
+		public readonly long HitDamage;
 
-		public readonly int[] Values =  new int[10];
+		public readonly int[] BlockCounts =  new int[10];
 
-		public readonly string Title;		
-		public readonly int Level;
-		public readonly int Difficulty;
-		public readonly long Score;
+		public readonly string SceneName;		
+		public readonly int BoxCountForLevel;
+		public readonly int RewardCash;
+		public readonly long RewardExp;
 		
 
 		public Stage(string order, string id, string reward, string value0, string value1, string value2, string value3, string value4, string value5, string value6, string value7, string value8, string value9, string cost, string title, string level, string difficulty, string score) {
-			this.Order = int.Parse(order);
-			this.Id = int.Parse(id);
-			this.Reward = long.Parse(reward);
-			this.Cost = long.Parse(cost);
+			this.Index = int.Parse(order);
+			this.MoveLimit = int.Parse(id);
+			this.RewardCoin = long.Parse(reward);
+			this.HitDamage = long.Parse(cost);
 
-			this.Values[0] = int.Parse(value0);
-			this.Values[1] = int.Parse(value1);
-			this.Values[2] = int.Parse(value2);
-			this.Values[3] = int.Parse(value3);
-			this.Values[4] = int.Parse(value4);
-			this.Values[5] = int.Parse(value5);
-			this.Values[6] = int.Parse(value6);
-			this.Values[7] = int.Parse(value7);
-			this.Values[8] = int.Parse(value8);
-			this.Values[9] = int.Parse(value9);
+			this.BlockCounts[0] = int.Parse(value0);
+			this.BlockCounts[1] = int.Parse(value1);
+			this.BlockCounts[2] = int.Parse(value2);
+			this.BlockCounts[3] = int.Parse(value3);
+			this.BlockCounts[4] = int.Parse(value4);
+			this.BlockCounts[5] = int.Parse(value5);
+			this.BlockCounts[6] = int.Parse(value6);
+			this.BlockCounts[7] = int.Parse(value7);
+			this.BlockCounts[8] = int.Parse(value8);
+			this.BlockCounts[9] = int.Parse(value9);
 
-			this.Title = title;
-			this.Level = int.Parse(level);
-			this.Difficulty = int.Parse(difficulty);
-			this.Score = long.Parse(score);
+			this.SceneName = title;
+			this.BoxCountForLevel = int.Parse(level);
+			this.RewardCash = int.Parse(difficulty);
+			this.RewardExp = long.Parse(score);
 		}
 	}
 

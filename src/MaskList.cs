@@ -46,7 +46,7 @@ public class MaskList : SwiperListBase
 
         data = Mask.Get(SelfID);
 
-        skillIcon.sprite = data.Definition.sprite;
+        skillIcon.sprite = data.Definition.Icon;
 
         if (SelfID == Mask.UsedIndex)
         {
@@ -57,7 +57,7 @@ public class MaskList : SwiperListBase
             Unmark();
         }
 
-        levelText.text = data.Definition.name + "\n<size=20>Lv." + data.UpgradeCount + "</size>";
+        levelText.text = data.Definition.Name + "\n<size=20>Lv." + data.UpgradeCount + "</size>";
 
         grade.text = data.GradeText();
         grade.color = data.GradeColor();
@@ -66,7 +66,7 @@ public class MaskList : SwiperListBase
     public override void GoToPoint()
     {
         Select();
-        MaskManager.Instance.Go(Index);
+        MaskManager.Current.Go(Index);
     }
 
     public override void Select()

@@ -20,7 +20,7 @@ public class Menu : MonoBehaviour
 
     public void GoScene(string sceneName)
     {
-        GameManager.RankRecord.audioClick.Play();
+        GameManager.Instance.audioClick.Play();
         SceneManager.LoadScene(sceneName);
     }
 }

@@ -12,7 +12,7 @@ button = ((Component)this).GetComponent<Button>();
 	}
 	private void Update()
 	{
-if (MenuManager.Swiper.IsMoving)
+if (MenuManager.Instance.IsMoving)
 {
 ((UnityEngine.UI.Selectable)button).interactable = false;
 }

@@ -69,14 +69,14 @@ public class ObtainMaskManager : MonoBehaviour {
 			Pet pet = Pet.AddByPetGrade (GetRandomGradeForPet(), openBoxInfo.ChallengeLevel);
 			maskGrade.text = pet.GradeText ();
 			maskGrade.color = pet.GradeColor ();
-			maskName.text = pet.Record.name;
-			maskIcon.sprite = pet.Record.icon;
+			maskName.text = pet.Record.Name;
+			maskIcon.sprite = pet.Record.Icon;
 
 			isMask = false;
 		}
 		else
 		{
-			boxIcon.sprite = openBoxInfo.LevelData.icon;
+			boxIcon.sprite = openBoxInfo.LevelData.Icon;
 
 			float rand = Random.Range (0f, 100f);
 
@@ -86,8 +86,8 @@ public class ObtainMaskManager : MonoBehaviour {
 				Pet pet = Pet.AddByPetGrade (openBoxInfo.Grade, openBoxInfo.ChallengeLevel);
 				maskGrade.text = pet.GradeText ();
 				maskGrade.color = pet.GradeColor ();
-				maskName.text = pet.Record.name;
-				maskIcon.sprite = pet.Record.icon;
+				maskName.text = pet.Record.Name;
+				maskIcon.sprite = pet.Record.Icon;
 
 				isMask = false;
 			}
@@ -96,8 +96,8 @@ public class ObtainMaskManager : MonoBehaviour {
 				Mask mask = Mask.AddByMaskGrade (openBoxInfo.Grade, openBoxInfo.ChallengeLevel);
 				maskGrade.text = mask.GradeText ();
 				maskGrade.color = mask.GradeColor ();
-				maskName.text = mask.Definition.name;
-				maskIcon.sprite = mask.Definition.icon;
+				maskName.text = mask.Definition.Name;
+				maskIcon.sprite = mask.Definition.Icon;
 
 				isMask = true;
 			}

@@ -7,10 +7,10 @@ public class OnEventAudio : MonoBehaviour
 		switch (sound)
 		{
 			case 0:
-				GameManager.RankRecord.audioDanger.Play();
+				GameManager.Instance.audioDanger.Play();
 				break;
 			case 1:
-				GameManager.RankRecord.audioReady.Play();
+				GameManager.Instance.audioReady.Play();
 				break;
 		}
 	}

@@ -108,7 +108,7 @@ public class Pet
         Pet retValue = new Pet(petgrade, newPetKind, newgrade);
         pets.Add(retValue);
 
-        GameManager.RankRecord.SaveLocalData();
+        GameManager.Instance.SaveLocalData();
 
         return retValue;
     }
@@ -133,7 +133,7 @@ public class Pet
         Debug.Log("Level : " + level);        
         float newgrade = (pk.MaxValue - pk.MinValue) * (level + 1) * 0.01f + pk.MinValue;
         mperformance = newgrade;
-        GameManager.RankRecord.SaveLocalData();
+        GameManager.Instance.SaveLocalData();
     }
 
     public static void UpgradeAt(int index)

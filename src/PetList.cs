@@ -70,7 +70,7 @@ public class PetList : SwiperListBase
         base.Init(_index);
         id = _index;
         data = Pet.Get(id);
-        skillIcon.sprite = data.Record.LittleIcon;
+        skillIcon.sprite = data.Record.Icon;
         if (id == Pet.UsedIndex)
         {
             Mark();
@@ -79,7 +79,7 @@ public class PetList : SwiperListBase
         {
             Unmark();
         }
-        levelText.text = data.Record.PetName + "\n<size=20>Lv." + data.Level + "</size>";
+        levelText.text = data.Record.Name + "\n<size=20>Lv." + data.Level + "</size>";
         grade.text = data.GradeText();
         grade.color = data.GradeColor();
     }

@@ -82,6 +82,6 @@ public class PointList : SwiperListBase
 	public override void GoToPoint()
 	{
 		Select();
-		PointManager.Current.GoToPoint(Index);
+		PointManager.Current.Go(Index);
 	}
 }

@@ -42,22 +42,22 @@ public class PointManager : SwiperManagerBase
 
             Init();
             Go(0);
-            GameManager.RankRecord.BgmNormal();
-            GameManager.RankRecord.TutorialCheck();
+            GameManager.Instance.BgmNormal();
+            GameManager.Instance.TutorialCheck();
         }
     }
 
     private void Start()
     {
-        int pointCalc = GameManager.RankRecord.pointPerStep * 4 - DataPoint.DamageLevel - DataPoint.AttackSpeedLevel - DataPoint.CriticalRateLevel - DataPoint.CriticalDamageLevel - DataPoint.CoinPlusLevel;
+        int pointCalc = GameManager.Instance.CurrentLevelIndex * 4 - DataPoint.DamageLevel - DataPoint.AttackSpeedLevel - DataPoint.CriticalRateLevel - DataPoint.CriticalDamageLevel - DataPoint.CoinPlusLevel;
         if (pointCalc >= 0)
         {
-            GameManager.RankRecord.remainPoint = pointCalc;
+            GameManager.Instance.RemainPoint = pointCalc;
         }
         int resultSum = DataPoint.DamageLevel + DataPoint.AttackSpeedLevel + DataPoint.CriticalRateLevel + DataPoint.CriticalDamageLevel + DataPoint.CoinPlusLevel;
-        if (resultSum > GameManager.RankRecord.pointPerStep * 4)
+        if (resultSum > GameManager.Instance.CurrentLevelIndex * 4)
         {
-            GameManager.RankRecord.remainPoint = GameManager.RankRecord.pointPerStep * 4;
+            GameManager.Instance.RemainPoint = GameManager.Instance.CurrentLevelIndex * 4;
             DataPoint.DamageLevel = 0;
             DataPoint.AttackSpeedLevel = 0;
             DataPoint.CriticalRateLevel = 0;
@@ -81,10 +81,10 @@ public class PointManager : SwiperManagerBase
     //1포인트 하나 업그레이드 관련
     public void ButAndUpgrade(int Point)
     {
-        if (GameManager.RankRecord.remainPoint < Point)
+        if (GameManager.Instance.RemainPoint < Point)
         {
-            GameManager.RankRecord.audioCancel.Play();
-            GameManager.RankRecord.Alert(LocalizeManager.instance.GetString(LocalizeKeys.EP_MSG_LACK_REMAIN_POINT));
+            GameManager.Instance.audioCancel.Play();
+            GameManager.Instance.Alert(LocalizeManager.instance.GetString(LocalizeKeys.EP_MSG_LACK_REMAIN_POINT));
         }
         else
         {
@@ -130,20 +130,20 @@ public class PointManager : SwiperManagerBase
                     }
                     DataPoint.CoinPlusLevel++;
                 }
-                GameManager.RankRecord.remainPoint--;
+                GameManager.Instance.RemainPoint--;
             }
 
             items[currentIndex].Init(currentIndex);
 
-            GameManager.RankRecord.StartSavePointData();
-            GameManager.RankRecord.audioClick.Play();
+            GameManager.Instance.StartSavePointData();
+            GameManager.Instance.audioClick.Play();
             UpdateUiRemainPoint();
         }
     }
 
     void UpdateUiRemainPoint()
     {
-        if (GameManager.RankRecord.remainPoint >= 10)
+        if (GameManager.Instance.RemainPoint >= 10)
         {
             UpgradePoint10.gameObject.SetActive(true);
         }
@@ -151,7 +151,7 @@ public class PointManager : SwiperManagerBase
         {
             UpgradePoint10.gameObject.SetActive(false);
         }
-        remainPoint.text = LocalizeManager.instance.GetString(LocalizeKeys.EP_TITLE_REMAIN) + " : " + GameManager.RankRecord.remainPoint.ToString("N0") + " P";
+        remainPoint.text = LocalizeManager.instance.GetString(LocalizeKeys.EP_TITLE_REMAIN) + " : " + GameManager.Instance.RemainPoint.ToString("N0") + " P";
     }
 
     //초기화 관련
@@ -159,25 +159,25 @@ public class PointManager : SwiperManagerBase
     {
         int fee = DataPoint.TotalStageNumber;
 
-        if (GameManager.RankRecord.point < fee)
+        if (GameManager.Instance.RemainCash < fee)
         {
-            GameManager.RankRecord.audioCancel.Play();
-            GameManager.RankRecord.Alert(LocalizeManager.instance.GetString(LocalizeKeys.EP_MSG_LACK_RESET_COST));
+            GameManager.Instance.audioCancel.Play();
+            GameManager.Instance.Alert(LocalizeManager.instance.GetString(LocalizeKeys.EP_MSG_LACK_RESET_COST));
             return;
         }
 
         int changeValue = DataPoint.TotalLevel;
         if (changeValue == 0)
         {
-            GameManager.RankRecord.audioCancel.Play();
-            GameManager.RankRecord.Alert(LocalizeManager.instance.GetString(LocalizeKeys.EP_MSG_CANCEL_REFUND));
+            GameManager.Instance.audioCancel.Play();
+            GameManager.Instance.Alert(LocalizeManager.instance.GetString(LocalizeKeys.EP_MSG_CANCEL_REFUND));
             return;
         }
 
         DataPoint.ResetPoint();
-        GameManager.RankRecord.audioClick.Play();
-        GameManager.RankRecord.point -= fee;
-        GameManager.RankRecord.remainPoint += changeValue;
+        GameManager.Instance.audioClick.Play();
+        GameManager.Instance.RemainCash -= fee;
+        GameManager.Instance.RemainPoint += changeValue;
 
         UpdateUiRemainPoint();
 
@@ -187,12 +187,12 @@ public class PointManager : SwiperManagerBase
 
         Init();
 
-        GameManager.RankRecord.StartSavePointData();
+        GameManager.Instance.StartSavePointData();
     }
 
     public void OpenPointReset()
     {
-        GameManager.RankRecord.audioClick.Play();
+        GameManager.Instance.audioClick.Play();
         ResetText.text = DataPoint.TotalStageNumber.ToString("N0");
         PointReset.SetActive(true);
     }

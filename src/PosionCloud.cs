@@ -26,7 +26,7 @@ int currentCloudIndex = 0;
 			if (!Clouds[currentCloudIndex].gameObject.activeInHierarchy)
 			{   
                 if(currentCloudIndex%4==0)
-                    GameManager.RankRecord.audioPoisonCloud.Play();
+                    GameManager.Instance.audioPoisonCloud.Play();
 
 				Clouds[currentCloudIndex].gameObject.SetActive(true);
 				Clouds[currentCloudIndex].Play("Cloud",0, 0f);

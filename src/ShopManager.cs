@@ -95,7 +95,7 @@ public class ShopManager : SwiperManagerBase
 		{
 		case 0:
 			int price = GetNeedDiaForBox(currentIndex);
-			if (GameManager.Instance.SlotCapacity < price)
+			if (GameManager.Instance.RemainCash < price)
 			{
 				GameManager.Instance.audioCancel.Play();
 				GameManager.Instance.Alert(LocalizeManager.instance.GetString(33));
@@ -111,11 +111,11 @@ public class ShopManager : SwiperManagerBase
 				{
 					ObtainMaskManager.Instance.Open(box, false);
 				}
-				GameManager.Instance.GrowthValue += box.GrowthValue;
-				GameManager.Instance.SlotCapacity += box.SlotCapacity;
-				GameManager.Instance.BaseValue += box.BaseValue;
+				GameManager.Instance.Coin += box.GrowthValue;
+				GameManager.Instance.RemainCash += box.SlotCapacity;
+				GameManager.Instance.CurrentExp += box.BaseValue;
 				box.Remove();
-				GameManager.Instance.SlotCapacity -= price;
+				GameManager.Instance.RemainCash -= price;
 				GameManager.Instance.SaveObtainMaskAndBox();
 			}
 			break;

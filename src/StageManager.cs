@@ -29,7 +29,7 @@ public class StageManager : SwiperManagerBase
             // 초기화
             this.Init();
             // 선택된 스토리의 가장 마지막 플레이 가능 스테이지칸으로 이동 (스와이퍼매니저)
-            GoToPoint(Map.CurrentMap.CurrentStageIndex);
+            Go(Map.CurrentMap.CurrentStageIndex);
             // 버튼을 기존 다른 리스너가 끼어들지 못하게 미리 정리하고
             btnGo.onClick.RemoveAllListeners();
             // 버튼에 새 리스너를 추가한다

@@ -37,7 +37,7 @@ public class StoryList : SwiperListBase {
     }
 
     private void Update() {
-        if (MenuManager.instance.IsMoving) {
+        if (MenuManager.Instance.IsMoving) {
             this._button.interactable = false;
         } else {
             this._button.interactable = true;
@@ -45,6 +45,6 @@ public class StoryList : SwiperListBase {
     }
 
     private void GoToMap() {
-        MenuManager.instance.GoMap(this.MapIndex);
+        MenuManager.Instance.GoMap(this.MapIndex);
     }
 }

@@ -114,7 +114,7 @@ public class SwiperManagerBase : MonoBehaviour {
 			if (touchBlock != null) {
 				touchBlock.gameObject.SetActive (true);
 			}
-			GameManager.RankRecord.audioBeep.Play ();
+			GameManager.Instance.audioBeep.Play ();
 			
 			currentIndex = Mathf.Max (0, currentIndex);
 			items [currentIndex].Unselect ();

@@ -92,7 +92,7 @@ namespace UnityEngine
         public float angularVelocity;
         public float gravityScale = 1f;
         public float mass = 1f;
-        public bool isKinematic, simulated = true;
+        public bool isKinematic, simulated = true, freezeRotation;
         public RigidbodyType2D bodyType;
         public Vector2 LastForce;
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
