@@ -125,10 +125,10 @@ public class Pet
 
     public void Reset()
     {
-        mlevel = 0;
         mcost = costs[Grade];
         PetData pk = PetData.GetAt(PetId);
         int level = pk.GetPetLevel(mperformance, Level);
+        mlevel = 0;
 
         Debug.Log("Level : " + level);        
         float newgrade = (pk.MaxValue - pk.MinValue) * (level + 1) * 0.01f + pk.MinValue;
