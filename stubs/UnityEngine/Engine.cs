@@ -54,7 +54,7 @@ namespace UnityEngine
         {
             objects.Clear(); destroyQueue.Clear(); pendingAwake.Clear(); sceneBuilders.Clear(); prefabs.Clear();
             buildDepth = 0; pendingScene = null; ActiveScene = ""; Errors.Clear();
-            Time.Reset(); Input.Reset(); PlayerPrefs.Reset();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Application.Reset(); Debug.Lines.Clear();
         }
 
         public static void Step()
@@ -94,7 +94,7 @@ namespace UnityEngine
         internal static void LoadSceneNow(string name)
         {
             foreach (GameObject go in objects.ToArray())
-                if (go.transform.parentRef == null && !go.keptOnLoad && !go.destroyed) DestroyNow(go);
+                if (go.transform.parentRef == null && !go.keptOnLoad && !go.isAsset && !go.destroyed) DestroyNow(go);
             ActiveScene = name;
             if (!sceneBuilders.TryGetValue(name, out Action builder))
             {
@@ -103,6 +103,9 @@ namespace UnityEngine
             }
             Build(builder);
         }
+
+        // Every object of the live scenes, for the host.
+        public static GameObject[] Objects() { return LiveObjects().ToArray(); }
 
         internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(g => !g.destroyed && !g.isAsset).ToArray(); }
 

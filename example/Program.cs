@@ -1,0 +1,103 @@
+// The start: plays the host's part (scenes, prefabs, the player's fingers), loads "Loading" and runs
+// frames, reading one command a line from standard input:
+//   call Type.Method [args]   a button's or an animation event's call on the active Type
+//   click ObjectName          a Button's onClick
+//   touch x y | key Escape    a touch at screen point (x, y) / a key press
+//   wait SECONDS              run the game that long
+//   show                      every active Text with its object's name
+//   quit
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace WallBreaker.Example
+{
+    public static class Program
+    {
+        public static int Main()
+        {
+            Scenes.Register();
+            SceneManager.LoadScene("Loading");
+            Engine.Run(2f);
+            string line;
+            while (!Application.isQuitting && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line == "quit") break;
+                try { Console.WriteLine(Run(line)); }
+                catch (Exception e) { Console.WriteLine("! " + (e is TargetInvocationException ? e.InnerException : e).Message); }
+            }
+            return 0;
+        }
+
+        // Runs one command and the frame after it; answers what the command saw.
+        public static string Run(string line)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string answer = "> " + line;
+            switch (words[0])
+            {
+                case "call": Call(words[1], words.Skip(2).ToArray()); break;
+                case "click": Click(words[1]); break;
+                case "touch":
+                    Input.FeedTouch(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)), TouchPhase.Began);
+                    Engine.Step();
+                    Input.FeedTouch(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)), TouchPhase.Ended);
+                    break;
+                case "key":
+                    Input.Feed((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), true);
+                    Engine.Step();
+                    Input.Feed((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), false);
+                    break;
+                case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); return answer;
+                case "show": return answer + "\n" + Show();
+                default: throw new ArgumentException("unknown command " + words[0]);
+            }
+            Engine.Step();
+            return answer;
+        }
+
+        public static string Show()
+        {
+            return "[" + Engine.ActiveScene + "]\n" + string.Join("\n", Host.ActiveTexts().Select(t => t.name + ": " + t.text.Replace("\n", " | ")));
+        }
+
+        public static void Click(string name)
+        {
+            Button button = Engine.Objects().Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+            if (button == null) throw new ArgumentException("no active button " + name);
+            if (!button.Click()) throw new ArgumentException(name + " is not interactable");
+        }
+
+        public static object Call(string target, params string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            Type type = typeof(GameManager).Assembly.GetType(target.Substring(0, dot)) ?? throw new ArgumentException("no type " + target.Substring(0, dot));
+            MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
+                ?? throw new ArgumentException("no method " + target);
+            object instance = null;
+            if (!method.IsStatic)
+            {
+                instance = Engine.Objects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null)
+                    ?? throw new ArgumentException("no active " + type.Name);
+            }
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] values = parameters.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+            object result = method.Invoke(instance, values);
+            if (result is System.Collections.IEnumerator routine && instance is MonoBehaviour mb) mb.StartCoroutine(routine);
+            return result;
+        }
+
+        private static object Convert(string text, Type type)
+        {
+            if (type.IsEnum) return Enum.Parse(type, text);
+            return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+    }
+}
