@@ -22,7 +22,7 @@ namespace WallBreaker.Example
             Pool("Prefab/blue_block_p", () => Block<Block>("blue_block_p", "box", 2f, blue: true));
             Pool("Prefab/superbig_block_p", () => Block<Block>("superbig_block_p", "bigbox", 12f, divideInto: 2));
             Pool("Prefab/bigblack_block_p", () => Block<Block>("bigblack_block_p", "blackbox", 8f, divideInto: 3));
-            Pool("Prefab/door_p", () => Block<DoorBlock>("door_p", "doorbox", 20f));
+            Pool("Prefab/door_p", () => Block<DoorBlock>("door_p", "doorbox", 20f, tag: "door"));
         }
 
         private static void Pool(string path, System.Func<GameObject> make)
@@ -60,11 +60,70 @@ namespace WallBreaker.Example
             return go;
         }
 
+        public static Tornado Tornado()
+        {
+            GameObject go = Obj("tornado");
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<Animator>();
+            Scenes.Attack("tornadoAttack", go.transform, "tornado");
+            Obj("fragments", go.transform).AddComponent<GenFragment>();
+            return go.AddComponent<Tornado>();
+        }
+
+        public static GameObject Boom()
+        {
+            GameObject go = Obj("boom");
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<Animator>();
+            go.AddComponent<BoxCollider2D>().size = Vector2.zero;
+            go.AddComponent<Attack>().skillname = "skyfall";
+            go.AddComponent<Boom>();
+            return go;
+        }
+
+        public static GameObject FireWalkUnit()
+        {
+            GameObject go = Obj("fireWalkUnit");
+            go.AddComponent<BoxCollider2D>().size = Vector2.zero;
+            go.AddComponent<Attack>().skillname = "firewalk";
+            go.AddComponent<FireUnit>();
+            return go;
+        }
+
+        // The challenge's bosses: 0 dashes, 1 throws blocks, 2 divides into two parts and heals.
+        public static Boss BossAsset(int kind)
+        {
+            return Engine.BuildAsset(() =>
+            {
+                GameObject go = Obj("boss" + kind);
+                go.tag = "box";
+                go.AddComponent<SpriteRenderer>();
+                go.AddComponent<Animator>();
+                go.AddComponent<Rigidbody2D>();
+                go.AddComponent<BoxCollider2D>().size = new Vector2(3f, 3f);
+                Boss boss = go.AddComponent<Boss>();
+                go.AddComponent<Damaged>();
+                Obj("deathmark", go.transform).AddComponent<Deathmark>();
+                Obj("number", go.transform).AddComponent<GenNumber>();
+                for (int i = 0; i < 3; i++) Add<AudioSource>("sound" + i, go.transform);
+                if (kind == 0) go.AddComponent<BossDash>();
+                if (kind == 1) go.AddComponent<BossMakeBlockOnDamaged>();
+                if (kind == 2)
+                {
+                    Set(go.AddComponent<BossDivide>(), "divideCount", 2);
+                    Set(go.GetComponent<BossDivide>(), "dividePrefab", BossAsset(3));
+                    go.AddComponent<BossRecovery>();
+                    go.AddComponent<StateEventClip>().Init("heal", "Heal");
+                }
+                return boss;
+            });
+        }
+
         // A breakable box: the block script, its hit handling (Damaged) and the children these look up.
-        public static GameObject Block<T>(string name, string sheet, float hpRate, int divideInto = -1, bool makes = false, bool blue = false) where T : Block
+        public static GameObject Block<T>(string name, string sheet, float hpRate, int divideInto = -1, bool makes = false, bool blue = false, string tag = "box") where T : Block
         {
             GameObject go = Obj(name);
-            go.tag = "box";
+            go.tag = tag;
             go.AddComponent<SpriteRenderer>();
             go.AddComponent<Animator>();
             go.AddComponent<Rigidbody2D>();

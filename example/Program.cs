@@ -3,6 +3,7 @@
 //   call Type.Method [args]   a button's or an animation event's call on the active Type
 //   click ObjectName          a Button's onClick
 //   touch x y | key Escape    a touch at screen point (x, y) / a key press
+//   hit AttackName [N]        the engine's trigger: that attack's collider enters the N nearest boxes
 //   wait SECONDS              run the game that long
 //   show                      every active Text with its object's name
 //   quit
@@ -54,6 +55,7 @@ namespace WallBreaker.Example
                     Engine.Step();
                     Input.Feed((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), false);
                     break;
+                case "hit": answer += " (" + Hit(words[1], words.Length > 2 ? int.Parse(words[2]) : 1) + " hit)"; break;
                 case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); return answer;
                 case "show": return answer + "\n" + Show();
                 default: throw new ArgumentException("unknown command " + words[0]);
@@ -65,6 +67,18 @@ namespace WallBreaker.Example
         public static string Show()
         {
             return "[" + Engine.ActiveScene + "]\n" + string.Join("\n", Host.ActiveTexts().Select(t => t.name + ": " + t.text.Replace("\n", " | ")));
+        }
+
+        // What the physics engine would report: the attack's collider entering the nearest boxes (and door).
+        public static int Hit(string attackName, int count)
+        {
+            Collider2D attack = Engine.Objects().Where(g => g.name == attackName && g.activeInHierarchy)
+                .Select(g => g.GetComponent<Collider2D>()).FirstOrDefault(c => c != null && c.GetComponent<Attack>() != null)
+                ?? throw new ArgumentException("no active attack " + attackName);
+            GameObject[] targets = Engine.Objects().Where(g => g.activeInHierarchy && (g.tag == "box" || g.tag == "door") && g.GetComponent<Damaged>() != null)
+                .OrderBy(g => (g.transform.position - attack.transform.position).magnitude).Take(count).ToArray();
+            foreach (GameObject target in targets) target.SendMessage("OnTriggerEnter2D", attack);
+            return targets.Length;
         }
 
         public static void Click(string name)

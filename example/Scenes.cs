@@ -14,11 +14,12 @@ namespace WallBreaker.Example
         public static void Register()
         {
             Prefabs.Register();
+            RegisterPlay();
             Engine.RegisterScene("Loading", Loading);
             Engine.RegisterScene("Menu", Menu);
             Engine.RegisterScene("Ban", Ban);
             Engine.RegisterScene("ForceUpdate", () => Obj("ForceUpdate").AddComponent<ForceUpdate>());
-            for (int i = 0; i < 2; i++) Engine.RegisterScene("Cartoon" + i, Cartoon);
+            for (int i = 0; i < 3; i++) Engine.RegisterScene("Cartoon" + i, Cartoon);
         }
 
         public static void Loading()

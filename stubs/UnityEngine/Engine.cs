@@ -29,7 +29,7 @@ namespace UnityEngine
         public static void RegisterPrefab(string path, GameObject template) { prefabs[path] = template; }
 
         // Creates prefab templates: objects made inside are assets, never live in a scene.
-        public static GameObject BuildAsset(Func<GameObject> make)
+        public static T BuildAsset<T>(Func<T> make)
         {
             bool was = BuildingAssets;
             BuildingAssets = true;

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WallBreaker.Example;
+using Program = WallBreaker.Example.Program;
 
 // A game started as the example starts it, against a server stand-in of its own on a free loopback port.
 public abstract class GameTest : EngineTest, IDisposable
@@ -31,6 +32,30 @@ public abstract class GameTest : EngineTest, IDisposable
 		if (Server == null) StartServer();
 		SceneManager.LoadScene("Loading");
 		Engine.Run(seconds);
+	}
+
+	// Runs the example's commands, as the player would type them.
+	protected static void Do(params string[] commands)
+	{
+		foreach (string command in commands) Program.Run(command);
+	}
+
+	// The story from the menu to the start of the current stage's play.
+	protected void PlayStage(int map = 0)
+	{
+		Do("call MenuManager.GoMap " + map, "wait 0.5", "click btnGo", "wait 0.5", "click BtnReady");
+		if (GameManager.Instance.tutorialMainHelp.activeSelf) Do("call GameManager.TutorialGetSkillNext 4");
+		Do("wait 0.5");
+	}
+
+	protected static T Find<T>() where T : Component
+	{
+		return Engine.Objects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+	}
+
+	protected static GameObject[] Boxes()
+	{
+		return Engine.Objects().Where(g => g.activeInHierarchy && g.tag == "box").ToArray();
 	}
 
 	protected static string TextOf(string name)

@@ -16,7 +16,7 @@ public class StartTests : GameTest
 
 		Assert.Equal("Menu", Engine.ActiveScene);
 		Assert.Empty(Engine.Errors);
-		Assert.Equal(2, Map.TotalMaps);
+		Assert.Equal(3, Map.TotalMaps);
 		Assert.Equal(17, Skill.SkillCount);
 		Assert.Equal(101, LevelRecord.RecordCount);
 		Assert.Equal(3, PetData.Count);
