@@ -15,11 +15,11 @@ namespace WallBreaker.Example
             Pool("Prefab/block_p", () => Block<Block>("block_p", "box", 1f));
             Pool("Prefab/middle_block_p", () => Block<Block>("middle_block_p", "middlebox", 3f, divideInto: 0));
             Pool("Prefab/big_block_p", () => Block<Block>("big_block_p", "bigbox", 6f, divideInto: 1));
-            Pool("Prefab/black_block_p", () => Block<Block>("black_block_p", "blackbox", 4f));
+            Pool("Prefab/black_block_p", () => Block<Block>("black_block_p", "blackbox", 4f, potencyMask: 3));
             Pool("Prefab/gen_block_p", () => Block<GenBlock>("gen_block_p", "genbox", 5f, makes: true));
             Pool("Prefab/ball_block_p", () => Block<Block>("ball_block_p", "ballbox", 0.5f));
-            Pool("Prefab/red_block_p", () => Block<Block>("red_block_p", "box", 2f));
-            Pool("Prefab/blue_block_p", () => Block<Block>("blue_block_p", "box", 2f, blue: true));
+            Pool("Prefab/red_block_p", () => Block<Block>("red_block_p", "box", 2f, potencyMask: 6));
+            Pool("Prefab/blue_block_p", () => Block<Block>("blue_block_p", "box", 2f, blue: true, potencyMask: 9));
             Pool("Prefab/superbig_block_p", () => Block<Block>("superbig_block_p", "bigbox", 12f, divideInto: 2));
             Pool("Prefab/bigblack_block_p", () => Block<Block>("bigblack_block_p", "blackbox", 8f, divideInto: 3));
             Pool("Prefab/door_p", () => Block<DoorBlock>("door_p", "doorbox", 20f, tag: "door"));
@@ -120,7 +120,7 @@ namespace WallBreaker.Example
         }
 
         // A breakable box: the block script, its hit handling (Damaged) and the children these look up.
-        public static GameObject Block<T>(string name, string sheet, float hpRate, int divideInto = -1, bool makes = false, bool blue = false, string tag = "box") where T : Block
+        public static GameObject Block<T>(string name, string sheet, float hpRate, int divideInto = -1, bool makes = false, bool blue = false, string tag = "box", int potencyMask = -1) where T : Block
         {
             GameObject go = Obj(name);
             go.tag = tag;
@@ -131,6 +131,7 @@ namespace WallBreaker.Example
             T block = go.AddComponent<T>();
             Set(block, "sprites", Sprites(sheet));
             Set(block, "HpRate", hpRate);
+            Set(block, "AddDamageMaskNum", potencyMask);
             go.AddComponent<Damaged>();
             if (divideInto >= 0) Set(go.AddComponent<BlockDivide>(), "poolIndex", divideInto);
             if (makes) go.AddComponent<BlockMake>();

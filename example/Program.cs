@@ -3,7 +3,8 @@
 //   call Type.Method [args]   a button's or an animation event's call on the active Type
 //   click ObjectName          a Button's onClick
 //   touch x y | key Escape    a touch at screen point (x, y) / a key press
-//   hit AttackName [N]        the engine's trigger: that attack's collider enters the N nearest boxes
+//   hit Name [N]              the engine's trigger: the named attack's collider enters the N nearest
+//                             boxes (or, for an object with no attack, the N nearest boxes enter it)
 //   wait SECONDS              run the game that long
 //   show                      every active Text with its object's name
 //   quit
@@ -69,15 +70,19 @@ namespace WallBreaker.Example
             return "[" + Engine.ActiveScene + "]\n" + string.Join("\n", Host.ActiveTexts().Select(t => t.name + ": " + t.text.Replace("\n", " | ")));
         }
 
-        // What the physics engine would report: the attack's collider entering the nearest boxes (and door).
-        public static int Hit(string attackName, int count)
+        // What the physics engine would report: the attack's collider entering the nearest boxes (and
+        // door), or the nearest boxes entering the named object's trigger.
+        public static int Hit(string name, int count)
         {
-            Collider2D attack = Engine.Objects().Where(g => g.name == attackName && g.activeInHierarchy)
-                .Select(g => g.GetComponent<Collider2D>()).FirstOrDefault(c => c != null && c.GetComponent<Attack>() != null)
-                ?? throw new ArgumentException("no active attack " + attackName);
+            GameObject source = Engine.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy) ?? throw new ArgumentException("no active " + name);
             GameObject[] targets = Engine.Objects().Where(g => g.activeInHierarchy && (g.tag == "box" || g.tag == "door") && g.GetComponent<Damaged>() != null)
-                .OrderBy(g => (g.transform.position - attack.transform.position).magnitude).Take(count).ToArray();
-            foreach (GameObject target in targets) target.SendMessage("OnTriggerEnter2D", attack);
+                .OrderBy(g => (g.transform.position - source.transform.position).magnitude).Take(count).ToArray();
+            Collider2D attack = source.GetComponent<Attack>() != null ? source.GetComponent<Collider2D>() : null;
+            foreach (GameObject target in targets)
+            {
+                if (attack != null) target.SendMessage("OnTriggerEnter2D", attack);
+                else source.SendMessage("OnTriggerEnter2D", target.GetComponent<Collider2D>());
+            }
             return targets.Length;
         }
 

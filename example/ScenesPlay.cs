@@ -146,6 +146,7 @@ namespace WallBreaker.Example
             Pet_Muckbo muckbo = pets.petObjs[2].GetComponent<Pet_Muckbo>();
             muckbo.eatRange = Obj("eatRange", muckbo.transform);
             muckbo.eatAttack = Attack("eatAttack", muckbo.transform, string.Empty);
+            pets.petObjs[1].AddComponent<StateEventClip>().Init("Action", "RandomAction");
             Obj("ExitCatcher").AddComponent<CatchExitBox>();
             return main;
         }

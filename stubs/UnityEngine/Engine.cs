@@ -54,7 +54,7 @@ namespace UnityEngine
         {
             objects.Clear(); destroyQueue.Clear(); pendingAwake.Clear(); sceneBuilders.Clear(); prefabs.Clear();
             buildDepth = 0; pendingScene = null; ActiveScene = ""; Errors.Clear();
-            Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Application.Reset(); Debug.Lines.Clear();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Application.Reset(); Debug.Lines.Clear(); Random.InitState(0);
         }
 
         public static void Step()
