@@ -3,8 +3,8 @@
 //   call Type.Method [args]   a button's or an animation event's call on the active Type
 //   click ObjectName          a Button's onClick
 //   touch x y | key Escape    a touch at screen point (x, y) / a key press
-//   hit Name [N]              the engine's trigger: the named attack's collider enters the N nearest
-//                             boxes (or, for an object with no attack, the N nearest boxes enter it)
+//   hit Name [N] [Target]     the engine's trigger: the named attack's collider enters the N nearest
+//                             boxes (named Target...), or for an object with no attack, they enter it
 //   wait SECONDS              run the game that long
 //   show                      every active Text with its object's name
 //   quit
@@ -56,7 +56,7 @@ namespace WallBreaker.Example
                     Engine.Step();
                     Input.Feed((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), false);
                     break;
-                case "hit": answer += " (" + Hit(words[1], words.Length > 2 ? int.Parse(words[2]) : 1) + " hit)"; break;
+                case "hit": answer += " (" + Hit(words[1], words.Length > 2 ? int.Parse(words[2]) : 1, words.Length > 3 ? words[3] : "") + " hit)"; break;
                 case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); return answer;
                 case "show": return answer + "\n" + Show();
                 default: throw new ArgumentException("unknown command " + words[0]);
@@ -72,10 +72,10 @@ namespace WallBreaker.Example
 
         // What the physics engine would report: the attack's collider entering the nearest boxes (and
         // door), or the nearest boxes entering the named object's trigger.
-        public static int Hit(string name, int count)
+        public static int Hit(string name, int count, string prefix = "")
         {
             GameObject source = Engine.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy) ?? throw new ArgumentException("no active " + name);
-            GameObject[] targets = Engine.Objects().Where(g => g.activeInHierarchy && (g.tag == "box" || g.tag == "door") && g.GetComponent<Damaged>() != null)
+            GameObject[] targets = Engine.Objects().Where(g => g.activeInHierarchy && (g.tag == "box" || g.tag == "door") && g.name.StartsWith(prefix) && g.GetComponent<Damaged>() != null)
                 .OrderBy(g => (g.transform.position - source.transform.position).magnitude).Take(count).ToArray();
             Collider2D attack = source.GetComponent<Attack>() != null ? source.GetComponent<Collider2D>() : null;
             foreach (GameObject target in targets)

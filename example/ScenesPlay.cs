@@ -197,6 +197,7 @@ namespace WallBreaker.Example
             Button go = Button("btnGo", canvas.transform);
             Set(manager, "btnGo", go);
             Set(manager, "btnGoText", Label("btnGoText", go.transform, "GO"));
+            Set(manager, "title", Label("title", canvas.transform, LocalizeManager.instance.GetString(3)));
             GameObject warning = Obj("warning", canvas.transform, false);
             Set(manager, "warning", warning);
             Label("warningText", warning.transform, "The box storage is full");
