@@ -9,12 +9,13 @@ namespace WallBreaker.Example
 {
     public static partial class Scenes
     {
-        public static readonly string[] MenuScenes = { "Skill", "Point", "Mask", "Pet", "Shop", "Box", "Setting", "Coupon" };
+        public static readonly string[] MenuScenes = { "Skill", "Point", "Mask", "Pet", "Shop", "CashShop", "Box", "Setting", "Coupon" };
 
         public static void Register()
         {
             Prefabs.Register();
             RegisterPlay();
+            RegisterGrowth();
             Engine.RegisterScene("Loading", Loading);
             Engine.RegisterScene("Menu", Menu);
             Engine.RegisterScene("Ban", Ban);
