@@ -5,6 +5,7 @@
 //   touch x y | key Escape    a touch at screen point (x, y) / a key press
 //   hit Name [N] [Target]     the engine's trigger: the named attack's collider enters the N nearest
 //                             boxes (named Target...), or for an object with no attack, they enter it
+//   type ObjectName TEXT      the player types TEXT into that input field (its Text)
 //   wait SECONDS              run the game that long
 //   show                      every active Text with its object's name
 //   quit
@@ -57,6 +58,9 @@ namespace WallBreaker.Example
                     Input.Feed((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), false);
                     break;
                 case "hit": answer += " (" + Hit(words[1], words.Length > 2 ? int.Parse(words[2]) : 1, words.Length > 3 ? words[3] : "") + " hit)"; break;
+                case "type":
+                    (Engine.Objects().FirstOrDefault(g => g.name == words[1] && g.activeInHierarchy)?.GetComponent<Text>() ?? throw new ArgumentException("no active field " + words[1])).text = words.Length > 2 ? words[2] : "";
+                    break;
                 case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); return answer;
                 case "show": return answer + "\n" + Show();
                 default: throw new ArgumentException("unknown command " + words[0]);

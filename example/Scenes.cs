@@ -16,6 +16,7 @@ namespace WallBreaker.Example
             Prefabs.Register();
             RegisterPlay();
             RegisterGrowth();
+            RegisterSettings();
             Engine.RegisterScene("Loading", Loading);
             Engine.RegisterScene("Menu", Menu);
             Engine.RegisterScene("Ban", Ban);
@@ -80,7 +81,10 @@ namespace WallBreaker.Example
             Button("ExitOk", exit.transform, manager.Exit);
             Button("ExitCancel", exit.transform, () => exit.SetActive(false));
             Blanks(manager);
-            Button("BtnChallenge", canvas.transform, manager.GoChallenge);
+            Label("ChallengeLabel", Button("BtnChallenge", canvas.transform, manager.GoChallenge).transform).gameObject.AddComponent<LocalizeString>().index = 3;
+            LocalizeImage logo = Add<LocalizeImage>("Logo", canvas.transform);
+            logo.gameObject.AddComponent<Image>();
+            logo.sprites = Array.ConvertAll(Languages, l => Sprite.Create("logo_" + l));
             foreach (string scene in MenuScenes) Button("Btn" + scene, canvas.transform, () => menu.GoScene(scene));
         }
 

@@ -211,6 +211,7 @@ namespace WallBreaker.Example
             GameObject canvas = Obj("PlayCanvas");
             Main(canvas.transform);
             GameObject mode = Obj("MainChallenge");
+            mode.AddComponent<OnEventAudio>();
             mode.AddComponent<Animator>();
             MainChallengeManager manager = mode.AddComponent<MainChallengeManager>();
             Set(manager, "bossArray", new[] { Prefabs.BossAsset(0), Prefabs.BossAsset(1), Prefabs.BossAsset(2) });
@@ -224,6 +225,7 @@ namespace WallBreaker.Example
             GameObject canvas = Obj("PlayCanvas");
             Main(canvas.transform);
             GameObject mode = Obj(timeattack ? "Timeattack" : "BreakDoor");
+            mode.AddComponent<OnEventAudio>();
             Animator animator = mode.AddComponent<Animator>();
             if (timeattack)
             {

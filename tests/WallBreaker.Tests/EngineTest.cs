@@ -11,6 +11,11 @@ public abstract class EngineTest
 {
 	protected EngineTest()
 	{
+		ResetAll();
+	}
+
+	protected static void ResetAll()
+	{
 		Engine.Reset();
 		foreach (Type type in typeof(GameManager).Assembly.GetTypes())
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))

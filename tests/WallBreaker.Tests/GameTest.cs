@@ -19,6 +19,14 @@ public abstract class GameTest : EngineTest, IDisposable
 		Scenes.Register();
 	}
 
+	// A new start of the game on the same device and server: the saved PlayerPrefs go too.
+	protected void Restart()
+	{
+		ResetAll();
+		Scenes.Register();
+		StartGame();
+	}
+
 	protected void StartServer()
 	{
 		Server = new GameServer(Settings);
