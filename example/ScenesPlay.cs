@@ -58,9 +58,9 @@ namespace WallBreaker.Example
             Obj("Fragments", character.transform).AddComponent<GenFragment>();
             Set(main, "mask", Add<SpriteRenderer>("mask", character.transform));
             Attack("NormalAttack", root.transform, string.Empty);
-            foreach (string code in SkillCodes) Attack(code, root.transform, code);
-            Set(main, "onepun", root.transform.Find("onepunch").GetComponent<Attack>());
-            Set(main, "dagger", new[] { root.transform.Find("daggerstorm").GetComponent<Attack>() });
+            foreach (string code in SkillCodes) Attack("Attack_" + code, root.transform, code);
+            Set(main, "onepun", root.transform.Find("Attack_onepunch").GetComponent<Attack>());
+            Set(main, "dagger", new[] { root.transform.Find("Attack_daggerstorm").GetComponent<Attack>() });
 
             GameObject keys = Obj("keyWrap", root.transform, false);
             Set(main, "keyWrap", keys);
