@@ -15,7 +15,6 @@ namespace UnityEngine
         private readonly string content;
         public TextAsset(string text) { content = text; }
         public string text { get { return content; } }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
     }
 
     public class Texture : Object { public int width = 1, height = 1; }
@@ -24,13 +23,9 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture = new Texture2D(1, 1);
-        public Rect rect { get { return new Rect(0, 0, 1, 1); } }
         public static Sprite Create(string name) { return new Sprite { name = name }; }
     }
 
-    public class AudioClip : Object { public float length; }
-    public class Font : Object { }
-    public class Material : Object { }
 
     public static class Resources
     {
@@ -38,7 +33,6 @@ namespace UnityEngine
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             if (Engine.prefabs.TryGetValue(path, out GameObject prefab))
@@ -79,6 +73,5 @@ namespace UnityEngine
             NumberHandling = JsonNumberHandling.AllowReadingFromString,
         };
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
-        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
     }
 }

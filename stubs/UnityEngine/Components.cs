@@ -9,21 +9,15 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1f;
-        public bool mute, loop, playOnAwake = true;
         public bool isPlaying { get; private set; }
         public int PlayCount { get; private set; }
         public void Play() { isPlaying = true; PlayCount++; }
-        public void PlayOneShot(AudioClip c) { PlayCount++; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
     }
 
     public static class AudioListener
     {
         public static float volume = 1f;
-        public static bool pause;
     }
 
     public class Animator : Behaviour
@@ -35,32 +29,25 @@ namespace UnityEngine
         public void Play(string stateName, int layer) { Played.Add(stateName); }
         public void Play(string stateName, int layer, float normalizedTime) { Played.Add(stateName); }
         public void SetTrigger(string name) { Played.Add(name); parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public Material material;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Vector2 offset;
         internal virtual Vector2 Extents { get { return new Vector2(0.5f, 0.5f); } }
         internal bool Holds(Vector2 point)
@@ -81,7 +68,6 @@ namespace UnityEngine
         public float radius = 0.5f;
         internal override Vector2 Extents { get { return new Vector2(radius, radius); } }
     }
-    public class PolygonCollider2D : Collider2D { }
 
     public enum ForceMode2D { Force = 0, Impulse = 1 }
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
@@ -91,18 +77,13 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
-        public bool isKinematic, simulated = true, freezeRotation;
-        public RigidbodyType2D bodyType;
-        public Vector2 LastForce;
+        public bool freezeRotation;
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            LastForce = force;
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
         }
         public void AddTorque(float torque) { angularVelocity += torque; }
-        public void MovePosition(Vector2 position) { transform.position = position; }
     }
 
     public struct RaycastHit2D
@@ -131,7 +112,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 9.6f;
-        public bool orthographic = true;
         public Color backgroundColor = Color.black;
         private static Camera mainCamera;
 
@@ -170,16 +150,11 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 w) { return ViewportToScreenPoint(WorldToViewportPoint(w)); }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public int sortingOrder;
-        public Camera worldCamera;
     }
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }

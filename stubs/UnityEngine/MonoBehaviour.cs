@@ -19,20 +19,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSecondsRealtime(float time) { seconds = time; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -104,8 +90,6 @@ namespace UnityEngine
         [NonSerialized] internal bool startDone;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine c = new Coroutine(this, routine);
@@ -143,16 +127,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray()) StopCoroutine(c);
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(Delayed(methodName, time));
-        }
-        private IEnumerator Delayed(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Call(this, methodName);
-        }
-
         internal void StepCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray())
@@ -163,6 +137,5 @@ namespace UnityEngine
             }
         }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 }

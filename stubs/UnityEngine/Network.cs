@@ -13,10 +13,6 @@ namespace UnityEngine
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public byte[] data
-        {
-            get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; }
-        }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -30,7 +26,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public override bool keepWaiting { get { return false; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }

@@ -14,22 +14,18 @@ namespace UnityEngine
         public static Action<string> Output = Console.WriteLine;
         private static void Write(string line) { Lines.Add(line); Output?.Invoke(line); }
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogError(object message) { Write("Error: " + message); Engine.Errors.Add(message?.ToString()); }
         public static void LogException(Exception e) { Write("Exception: " + e); Engine.Errors.Add(e.ToString()); }
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
     public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Spanish = 34, Unknown = 42 }
 
     public static class Application
     {
         public static string version = Environment.GetEnvironmentVariable("APP_VERSION") ?? "1.0.0";
         public static int targetFrameRate = -1;
-        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static bool isQuitting { get; private set; }
         public static readonly List<string> OpenedUrls = new List<string>();
-        public static string persistentDataPath { get { return Path.GetTempPath(); } }
         public static SystemLanguage systemLanguage =
             Enum.TryParse(Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE"), out SystemLanguage l) ? l : SystemLanguage.English;
         public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
@@ -71,7 +67,6 @@ namespace UnityEngine
         private static readonly List<Touch> touches = new List<Touch>();
         private static bool mouseDown, mouseUp, mouseHeld;
         public static Vector3 mousePosition;
-        public static bool touchSupported = true;
 
         public static void Feed(KeyCode key, bool pressed)
         {
@@ -90,10 +85,8 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-        public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
 
@@ -120,17 +113,11 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Store.ContainsKey(key); }
-        public static void DeleteKey(string key) { Store.Remove(key); }
         public static void DeleteAll() { Store.Clear(); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return Store.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-        }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Store.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
         }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
@@ -138,7 +125,6 @@ namespace UnityEngine
             return Store.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         }
         public static void SetInt(string key, int value) { Store[key] = JsonSerializer.SerializeToElement(value); }
-        public static void SetFloat(string key, float value) { Store[key] = JsonSerializer.SerializeToElement(value); }
         public static void SetString(string key, string value) { Store[key] = JsonSerializer.SerializeToElement(value ?? ""); }
         public static void Save()
         {

@@ -4,8 +4,6 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static string GameId { get; private set; }
-        public static bool isInitialized { get { return GameId != null; } }
         public static void Initialize(string gameId) { GameId = gameId; }
-        public static void Initialize(string gameId, bool testMode) { GameId = gameId; }
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine.Purchasing
     public class Product
     {
         public ProductDefinition definition { get; internal set; }
-        public bool availableToPurchase { get { return true; } }
         public string transactionID { get; internal set; }
     }
 
@@ -28,7 +27,6 @@ namespace UnityEngine.Purchasing
     {
         internal readonly List<Product> products = new List<Product>();
         public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
-        public Product[] all { get { return products.ToArray(); } }
     }
 
     public class PurchaseEventArgs
@@ -59,7 +57,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreListener
@@ -107,7 +104,6 @@ namespace UnityEngine.Purchasing
                 product.transactionID = "T" + (++transactions);
                 listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
             }
-            public void ConfirmPendingPurchase(Product product) { }
         }
     }
 }

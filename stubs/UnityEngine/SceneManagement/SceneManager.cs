@@ -5,15 +5,11 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() { return !string.IsNullOrEmpty(name); }
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Debug.Log("LoadScene " + sceneName); Engine.RequestScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
         public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene }; }
     }
 }
