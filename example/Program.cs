@@ -35,6 +35,8 @@ namespace WallBreaker.Example
                 try { Console.WriteLine(Run(line)); }
                 catch (Exception e) { Console.WriteLine("! " + (e is TargetInvocationException ? e.InnerException : e).Message); }
             }
+            // The engine writes the saved data out when the application ends.
+            PlayerPrefs.Save();
             return 0;
         }
 
