@@ -57,9 +57,7 @@ namespace WallBreaker.Example
             GameObject canvas = Obj("MenuCanvas");
             Menu menu = canvas.AddComponent<Menu>();
             MenuManager manager = Add<MenuManager>("MenuManager", canvas.transform);
-            GameObject swiper = Obj("Swiper", manager.transform);
-            swiper.AddComponent<RectTransform>();
-            swiper.AddComponent<HorizontalLayoutGroup>();
+            GameObject swiper = Row(manager.transform);
             for (int i = 0; i < Map.TotalMaps; i++)
             {
                 Button item = Button("Map" + i, swiper.transform);

@@ -25,9 +25,7 @@ namespace WallBreaker.Example
             canvas = Obj(scene + "Canvas").transform;
             Menu menu = canvas.gameObject.AddComponent<Menu>();
             T manager = Add<T>(typeof(T).Name, canvas);
-            GameObject row = Obj("Swiper", manager.transform);
-            row.AddComponent<RectTransform>();
-            row.AddComponent<HorizontalLayoutGroup>();
+            Row(manager.transform);
             Button("BtnBack", canvas, () => menu.GoScene("Menu"));
             return manager;
         }
@@ -217,9 +215,7 @@ namespace WallBreaker.Example
             Transform canvas = manager.transform.parent;
             Menu menu = canvas.gameObject.AddComponent<Menu>();
             Set(manager, "shopIndex", shopIndex);
-            GameObject row = Obj("Swiper", manager.transform);
-            row.AddComponent<RectTransform>();
-            row.AddComponent<HorizontalLayoutGroup>();
+            GameObject row = Row(manager.transform);
             for (int i = 0; i < (shopIndex == 0 ? 4 : 6); i++)
             {
                 Button item = Button("ShopItem" + i, row.transform);

@@ -22,26 +22,30 @@ namespace WallBreaker.Example
             Engine.RegisterScene("MainChallenge", MainChallenge);
         }
 
-        public static void Stage()
+        // A numbered list (stages, challenge levels) with its item template and the go button.
+        private static TManager Levels<TManager, TItem>(string scene, string itemName, out Transform canvas) where TManager : SwiperManagerBase where TItem : SwiperListBase
         {
-            GameObject canvas = Obj("StageCanvas");
-            canvas.AddComponent<Menu>();
-            StageManager manager = Add<StageManager>("StageManager", canvas.transform);
-            GameObject swiper = Obj("Swiper", manager.transform);
-            swiper.AddComponent<RectTransform>();
-            swiper.AddComponent<HorizontalLayoutGroup>();
+            canvas = Obj(scene + "Canvas").transform;
+            Menu menu = canvas.gameObject.AddComponent<Menu>();
+            TManager manager = Add<TManager>(typeof(TManager).Name, canvas);
+            Row(manager.transform);
             Set(manager, "swiperListBase", Engine.BuildAsset(() =>
             {
-                GameObject item = Obj("StageItem");
+                GameObject item = Obj(itemName);
                 item.AddComponent<RectTransform>();
                 item.AddComponent<Text>();
-                return item.AddComponent<StageList>();
+                return item.AddComponent<TItem>();
             }));
-            Button go = Button("btnGo", canvas.transform);
+            Button go = Button("btnGo", canvas);
             Set(manager, "btnGo", go);
             Set(manager, "btnGoText", Label("btnGoText", go.transform, "GO"));
-            Blanks(manager);
-            Button("BtnBack", canvas.transform, () => canvas.GetComponent<Menu>().GoScene("Menu"));
+            Button("BtnBack", canvas, () => menu.GoScene("Menu"));
+            return manager;
+        }
+
+        public static void Stage()
+        {
+            Blanks(Levels<StageManager, StageList>("Stage", "StageItem", out Transform canvas));
         }
 
         // The part of a play scene that MainManager drives: character, attacks, keys, skill effects, panels.
@@ -181,29 +185,13 @@ namespace WallBreaker.Example
 
         public static void Challenge()
         {
-            GameObject canvas = Obj("ChallengeCanvas");
-            canvas.AddComponent<Menu>();
-            ChallengeManager manager = Add<ChallengeManager>("ChallengeManager", canvas.transform);
-            GameObject swiper = Obj("Swiper", manager.transform);
-            swiper.AddComponent<RectTransform>();
-            swiper.AddComponent<HorizontalLayoutGroup>();
-            Set(manager, "swiperListBase", Engine.BuildAsset(() =>
-            {
-                GameObject item = Obj("LevelItem");
-                item.AddComponent<RectTransform>();
-                item.AddComponent<Text>();
-                return item.AddComponent<ChallengeList>();
-            }));
-            Button go = Button("btnGo", canvas.transform);
-            Set(manager, "btnGo", go);
-            Set(manager, "btnGoText", Label("btnGoText", go.transform, "GO"));
-            Set(manager, "title", Label("title", canvas.transform, LocalizeManager.instance.GetString(3)));
-            GameObject warning = Obj("warning", canvas.transform, false);
+            ChallengeManager manager = Levels<ChallengeManager, ChallengeList>("Challenge", "LevelItem", out Transform canvas);
+            Set(manager, "title", Label("title", canvas, LocalizeManager.instance.GetString(3)));
+            GameObject warning = Obj("warning", canvas, false);
             Set(manager, "warning", warning);
             Label("warningText", warning.transform, "The box storage is full");
             Button("WarningOk", warning.transform, () => warning.SetActive(false));
             Blanks(manager);
-            Button("BtnBack", canvas.transform, () => canvas.GetComponent<Menu>().GoScene("Menu"));
         }
 
         public static void MainChallenge()
