@@ -57,7 +57,7 @@ public class Boss : MonoBehaviour, HealthComponent
 			if (dash != null) dash.Do();
 			if (blockMaker != null) blockMaker.Do();
 		}
-		if (health <= 0)
+		if (health < 0)
 		{
 			if (divide != null) divide.Divide();
 			Push();

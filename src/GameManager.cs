@@ -419,7 +419,7 @@ public partial class GameManager : MonoBehaviour
 
     public void Vibrate()
     {
-
+        if (VibrateOn) Handheld.Vibrate();
     }
 
     public void BgmBattle()
@@ -478,8 +478,8 @@ public partial class GameManager : MonoBehaviour
     {
         get
         {
-            // time plus seconds since launch, truncated to whole seconds.
-            return (int)(time + Time.realtimeSinceStartup);
+            // time plus whole seconds since launch.
+            return time + (int)Time.realtimeSinceStartup;
         }
     }
 

@@ -9,6 +9,7 @@ public partial class LoadingManager : MonoBehaviour
     IEnumerator Start()
     {
         localizeManager.Init();
+        localizeManager = LocalizeManager.instance;
         
         WWWForm form = new WWWForm();
         form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
@@ -264,13 +265,25 @@ public partial class LoadingManager : MonoBehaviour
             www = new WWW("https://game-api.example/wb/member.php", form);
             yield return www;
 
-            if (CheckBanCode(www.text))
+            if (reset_mod == (int)RESET_TYPE.ADD_POINT)
+            {
+                if (!LoadServerData(www.text))
+                {
+                    yield break;
+                }
+                GameManager.Instance.SaveLocalData_ALL();
+            }
+            else if (CheckBanCode(www.text))
             {
                 yield break;
             }
         }
 
-        LoadLocalData();
+        if (reset_mod != (int)RESET_TYPE.ADD_POINT)
+        {
+            LoadLocalData();
+        }
+        PlayerPrefs.SetString("HasOldData", "OK");
         loadingText.text = "71%";
         isLocalLoadComplete = true;
     }

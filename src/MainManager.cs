@@ -463,7 +463,7 @@ public partial class MainManager : MonoBehaviour
             float rt = Random.Range(0.5f, 0.6f);
             yield return new WaitForSeconds(rt);
             var c = Instantiate(boom);
-            c.transform.position = new Vector2(Random.Range(Camera.main.ViewportToWorldPoint(Vector3.one * 1085 * 0.25f).x, Camera.main.ViewportToWorldPoint(Vector3.one * 1085 * 0.8f).x), 0);
+            c.transform.position = new Vector2(Random.Range(Camera.main.ViewportToWorldPoint(Vector3.one * 0.25f).x, Camera.main.ViewportToWorldPoint(Vector3.one * 0.8f).x), 0);
             c.GetComponent<Attack>().speed = Random.Range(25, -1);
             c.SetActive(true);
         }

@@ -270,6 +270,7 @@ public class MaskManager : SwiperManagerBase
             GameManager.Instance.audioCoin.Play();
             GameManager.Instance.Coin -= needGold;
             Mask.UpgradeAt(currentIndex);
+            Select(items[currentIndex]);
             items[currentIndex].Init(currentIndex);
             GameManager.Instance.SaveObtainMaskAndBox();
         }

@@ -15,6 +15,7 @@ public class Menu : MonoBehaviour
         {
             MainManager.Instance.ChallengeFail();
         }
+        Time.timeScale = 1;
         SceneManager.LoadScene("Menu");
     }
 

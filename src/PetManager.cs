@@ -215,7 +215,7 @@ public class PetManager : SwiperManagerBase
 
     public void ChangeOptionBtn()
     {
-        int neTrollToken = needTrollTokens[Pet.Get(currentIndex).Grade];
+        int neTrollToken = GetCurrentPetNeedTrollToken();
         if (GameManager.Instance.RemainTrollToken < neTrollToken)
         {
             GameManager.Instance.audioCancel.Play();

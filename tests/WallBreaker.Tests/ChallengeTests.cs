@@ -149,7 +149,10 @@ public class ChallengeTests : GameTest
 		ChallengeBox.LoadMember(EmptyBoxes);
 		StartChallenge(3, 3);
 		Do("click BtnReady");
-		Boss.OnDamaged(Manager.Score + 1);
+		// A hit that leaves exactly zero leaves the boss standing, as the score does.
+		Boss.OnDamaged(Manager.Score);
+		Assert.True(Boss.gameObject.activeSelf);
+		Boss.OnDamaged(1);
 		Assert.Equal("Challenge 3 Clear!", TextOf("uiClearChallengeTitle"));
 		Assert.Equal(SpriteRecord.GetAt(ChallengeBox.GetAt(0).Grade).Name, TextOf("uiClearChallengeBoxName"));
 		Assert.Equal(4, LevelRecord.BestChallengeLevel);

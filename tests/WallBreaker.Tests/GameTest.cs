@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
@@ -19,12 +20,18 @@ public abstract class GameTest : EngineTest, IDisposable
 		Scenes.Register();
 	}
 
-	// A new start of the game on the same device and server: the saved PlayerPrefs go too.
-	protected void Restart()
+	// A new start of the game on the same device and server: the saved PlayerPrefs go too, unless the phone is the same.
+	protected void Restart(bool samePhone = false)
 	{
+		string file = Path.GetTempFileName();
+		Environment.SetEnvironmentVariable("PLAYER_PREFS", file);
+		if (samePhone) PlayerPrefs.Save();
+		else File.Delete(file);
 		ResetAll();
 		Scenes.Register();
 		StartGame();
+		Environment.SetEnvironmentVariable("PLAYER_PREFS", null);
+		File.Delete(file);
 	}
 
 	protected void StartServer()

@@ -95,6 +95,7 @@ public class GrowthTests : GameTest
 		Do("click btnBuy");
 		Assert.Equal(1, Mask.Get(0).UpgradeCount);
 		Assert.Equal(10000, GameManager.Instance.Coin);
+		Assert.Equal(Mask.Get(0).Exp.ToString("N0"), TextOf("btnBuyNeedCoinText"));
 		Assert.Equal(Mask.Summary, PlayerPrefs.GetString("OBTAIN_MASK"));
 
 		Do("click btnInfo");
@@ -125,7 +126,12 @@ public class GrowthTests : GameTest
 		Assert.Equal(1, Pet.Get(0).Level);
 		Assert.Equal("Bocksu <size=36>Lv.1</size>", TextOf("InfoLevelText"));
 		Assert.Equal(Pet.SaveData, PlayerPrefs.GetString("OBTAIN_PET_DATA"));
-		Do("click BtnRemove", "click BtnRemoveOk", "wait 0.2");
+		// A change of option checks the price it charges (7 at level 1), not the grade's base of 5.
+		GameManager.Instance.RemainTrollToken = 5;
+		Do("click BtnChangeOption");
+		Assert.Equal("Not enough troll tokens", TextOf("_alertMsg"));
+		Assert.Null(Active("changeOptionConfirmAlert"));
+		Do("click AlertOk", "click BtnRemove", "click BtnRemoveOk", "wait 0.2");
 		Assert.Equal(1, Pet.Count);
 		Assert.Equal(-1, Pet.UsedIndex);
 	}
@@ -138,9 +144,14 @@ public class GrowthTests : GameTest
 		Open("Box");
 		Assert.Equal("Iron box\nLv.3", TextOf("readyBoxName"));
 		Assert.Equal("10m 0s", TextOf("readyTime"));
+		// The clock counts whole seconds on the server's time (a float would move in 128 s steps).
+		GameManager.Instance.time = 1800000000;
 		Do("click BtnOpen0", "wait 2");
 		Assert.Equal(BoxStatus.OPENING, ChallengeBox.GetAt(0).Status);
 		Assert.StartsWith("9m 5", Engine.Objects().First(g => g.name == "Box0").transform.Find("opening/openingTime").GetComponent<Text>().text);
+		GameManager.Instance.time += 590;
+		Do("wait 1");
+		Assert.Equal(BoxStatus.OPENING, ChallengeBox.GetAt(0).Status);
 		Do("click BtnFinish0");
 		Assert.Equal("Not enough diamonds", TextOf("_alertMsg"));
 

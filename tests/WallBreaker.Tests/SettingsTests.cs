@@ -119,10 +119,17 @@ public class SettingsTests : GameTest
 		Do("call Map.SetChallengeableMap 1", "click BtnSkill", "wait 0.2", "click BtnBack", "wait 0.2");
 		Assert.Equal("1 th", TextOf("ChallengeRankTextUi"));
 
-		// The next start finds saved data on the server.
+		// A new phone with the same device finds the saved data on the server (reset mode ADD_POINT),
+		// takes it and alerts the server's notice; the start after that loads locally.
+		Settings.Notice = "Welcome back";
 		Restart();
-		// The auth answer says the server holds old data (reset mode ADD_POINT).
 		Assert.Contains(Debug.Lines, l => l == "1");
+		Assert.Equal(0, Skill.GetAt(0).Level);
+		Assert.Equal("Welcome back", TextOf("_alertMsg"));
+		Restart(samePhone: true);
+		Assert.Contains(Debug.Lines, l => l == "0");
+		Assert.Equal(0, Skill.GetAt(0).Level);
+		Assert.Null(TextOf("_alertMsg"));
 		Do("call GameManager.StartInitializeDataCoroutine", "wait 0.5");
 		Assert.Empty(Server.Members.Single().Saved);
 		Assert.True(Application.isQuitting);

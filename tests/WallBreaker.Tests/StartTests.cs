@@ -32,19 +32,30 @@ public class StartTests : GameTest
 	[Fact]
 	public void WithTheServerDownTheErrorAlertShowsAndLoadingIsTriedAgain()
 	{
-		WWW.Server = "http://127.0.0.1:1";
-		SceneManager.LoadScene("Loading");
-		Engine.Run(1f);
-		Assert.NotNull(Active("errorAlert"));
-		Engine.Run(5f);
-		// The loader waits for the tables instead of going on without them.
-		Assert.DoesNotContain("LoadScene Menu", Debug.Lines);
-		Assert.Equal(2, Debug.Lines.Count(l => l == "LoadScene Loading"));
-		Assert.Equal("Loading", Engine.ActiveScene);
+		Application.systemLanguage = SystemLanguage.Korean;
+		try
+		{
+			WWW.Server = "http://127.0.0.1:1";
+			SceneManager.LoadScene("Loading");
+			Engine.Run(1f);
+			Assert.NotNull(Active("errorAlert"));
+			Engine.Run(5f);
+			// The loader waits for the tables instead of going on without them.
+			Assert.DoesNotContain("LoadScene Menu", Debug.Lines);
+			Assert.Equal(2, Debug.Lines.Count(l => l == "LoadScene Loading"));
+			Assert.Equal("Loading", Engine.ActiveScene);
 
-		StartServer();
-		Engine.Run(8f);
-		Assert.Equal("Menu", Engine.ActiveScene);
+			// The retried Loading goes on with the first LocalizeManager, in the phone's language.
+			Settings.LatestVersion = "9.0.0";
+			WWW.Requests.Clear();
+			StartServer();
+			Engine.Run(8f);
+			Assert.Equal("Menu", Engine.ActiveScene);
+			Assert.Empty(Engine.Errors);
+			Assert.Contains(WWW.Requests, u => u.EndsWith("wb/data/DataMap_Korean"));
+			Assert.DoesNotContain(WWW.Requests, u => u.EndsWith("wb/data/DataMap_English"));
+		}
+		finally { Application.systemLanguage = SystemLanguage.English; }
 	}
 
 	[Fact]
