@@ -1,4 +1,5 @@
 // The engine's animation clips that the scripts rely on for timed events: the host plays them.
+using System.Collections;
 using UnityEngine;
 
 namespace WallBreaker.Example
@@ -63,7 +64,33 @@ namespace WallBreaker.Example
         {
             Animator animator = GetComponent<Animator>();
             for (; seen < animator.Played.Count; seen++)
-                if (animator.Played[seen] == state) SendMessage(eventName);
+                if (animator.Played[seen] == state) Reached();
+        }
+
+        protected virtual void Reached()
+        {
+            SendMessage(eventName);
+        }
+    }
+
+    // A clip that switches a part on when its state plays and whose last frame sends its event to the
+    // part (Bocksu's "Dampsirol" swings its punch's attack in, then calls the attack's Hide).
+    public class PartClip : StateEventClip
+    {
+        public GameObject part;
+        public float length = 0.5f;
+
+        protected override void Reached()
+        {
+            part.SetActive(true);
+            StopAllCoroutines();
+            StartCoroutine(End());
+        }
+
+        private IEnumerator End()
+        {
+            yield return new WaitForSeconds(length);
+            part.SendMessage(eventName);
         }
     }
 }

@@ -1,10 +1,13 @@
 // The start: plays the host's part (scenes, prefabs, the player's fingers), loads "Loading" and runs
 // frames, reading one command a line from standard input:
 //   call Type.Method [args]   a button's or an animation event's call on the active Type
-//   click ObjectName          a Button's onClick
-//   touch x y | key Escape    a touch at screen point (x, y) / a key press
+//   click ObjectName [I]      a Button's onClick (the I-th active one of that name, from 0)
+//   touch x y [S] [x2 y2]     a finger down at screen point (x, y), held S seconds (one frame when
+//                             none), moved to (x2, y2) when given, and lifted; it is the mouse too
+//   key Escape                a key press
 //   hit Name [N] [Target]     the engine's trigger: the named attack's collider enters the N nearest
 //                             boxes (named Target...), or for an object with no attack, they enter it
+//   exit Name [N] [Target]    the N nearest boxes (named Target...) leave the named trigger
 //   type ObjectName TEXT      the player types TEXT into that input field (its Text)
 //   wait SECONDS              run the game that long
 //   show                      every active Text with its object's name
@@ -48,18 +51,15 @@ namespace WallBreaker.Example
             switch (words[0])
             {
                 case "call": Call(words[1], words.Skip(2).ToArray()); break;
-                case "click": Click(words[1]); break;
-                case "touch":
-                    Input.FeedTouch(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)), TouchPhase.Began);
-                    Engine.Step();
-                    Input.FeedTouch(new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)), TouchPhase.Ended);
-                    break;
+                case "click": Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 0); break;
+                case "touch": Touch(words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray()); break;
                 case "key":
                     Input.Feed((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), true);
                     Engine.Step();
                     Input.Feed((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), false);
                     break;
                 case "hit": answer += " (" + Hit(words[1], words.Length > 2 ? int.Parse(words[2]) : 1, words.Length > 3 ? words[3] : "") + " hit)"; break;
+                case "exit": answer += " (" + Hit(words[1], words.Length > 2 ? int.Parse(words[2]) : 1, words.Length > 3 ? words[3] : "", "OnTriggerExit2D") + " left)"; break;
                 case "type":
                     (Engine.Objects().FirstOrDefault(g => g.name == words[1] && g.activeInHierarchy)?.GetComponent<Text>() ?? throw new ArgumentException("no active field " + words[1])).text = words.Length > 2 ? words[2] : "";
                     break;
@@ -76,9 +76,25 @@ namespace WallBreaker.Example
             return "[" + Engine.ActiveScene + "]\n" + string.Join("\n", Host.ActiveTexts().Select(t => t.name + ": " + t.text.Replace("\n", " | ")));
         }
 
+        // The finger of the touch command: down at (x, y), held for a[2] seconds while it moves toward
+        // (a[3], a[4]), then lifted; the engine stand-in's first finger is its mouse as well.
+        public static void Touch(float[] a)
+        {
+            Vector2 from = new Vector2(a[0], a[1]), to = a.Length > 4 ? new Vector2(a[3], a[4]) : from;
+            int frames = a.Length > 2 ? (int)(a[2] * 60) : 0;
+            Input.FeedTouch(from, TouchPhase.Began);
+            for (int i = 1; i <= frames; i++)
+            {
+                Engine.Step();
+                Input.FeedTouch(Vector2.Lerp(from, to, (float)i / frames), to == from ? TouchPhase.Stationary : TouchPhase.Moved);
+            }
+            Engine.Step();
+            Input.FeedTouch(to, TouchPhase.Ended);
+        }
+
         // What the physics engine would report: the attack's collider entering the nearest boxes (and
-        // door), or the nearest boxes entering the named object's trigger.
-        public static int Hit(string name, int count, string prefix = "")
+        // door), or the nearest boxes entering (or leaving) the named object's trigger.
+        public static int Hit(string name, int count, string prefix = "", string message = "OnTriggerEnter2D")
         {
             GameObject source = Engine.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy) ?? throw new ArgumentException("no active " + name);
             GameObject[] targets = Engine.Objects().Where(g => g.activeInHierarchy && (g.tag == "box" || g.tag == "door") && g.name.StartsWith(prefix) && g.GetComponent<Damaged>() != null)
@@ -86,15 +102,15 @@ namespace WallBreaker.Example
             Collider2D attack = source.GetComponent<Attack>() != null ? source.GetComponent<Collider2D>() : null;
             foreach (GameObject target in targets)
             {
-                if (attack != null) target.SendMessage("OnTriggerEnter2D", attack);
-                else source.SendMessage("OnTriggerEnter2D", target.GetComponent<Collider2D>());
+                if (attack != null) target.SendMessage(message, attack);
+                else source.SendMessage(message, target.GetComponent<Collider2D>());
             }
             return targets.Length;
         }
 
-        public static void Click(string name)
+        public static void Click(string name, int index = 0)
         {
-            Button button = Engine.Objects().Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+            Button button = Engine.Objects().Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<Button>()).Where(b => b != null).ElementAtOrDefault(index);
             if (button == null) throw new ArgumentException("no active button " + name);
             if (!button.Click()) throw new ArgumentException(name + " is not interactable");
         }

@@ -21,7 +21,8 @@ namespace WallBreaker.Example
             Engine.RegisterScene("Menu", Menu);
             Engine.RegisterScene("Ban", Ban);
             Engine.RegisterScene("ForceUpdate", () => Obj("ForceUpdate").AddComponent<ForceUpdate>());
-            for (int i = 0; i < 3; i++) Engine.RegisterScene("Cartoon" + i, Cartoon);
+            // Cartoon0 before the first map, then one after each map: the shipped map table has three.
+            for (int i = 0; i <= 3; i++) Engine.RegisterScene("Cartoon" + i, Cartoon);
         }
 
         public static void Loading()
@@ -45,6 +46,13 @@ namespace WallBreaker.Example
             game.tutorialGetPoint = Obj("tutorialGetPoint", game.transform, false);
             game.tutorialGetPoint.AddComponent<Animator>();
             Blanks(game);
+            // Each hint's button goes on with the step that GameManager gives that hint.
+            GameObject[] hints = { game.tutorialGetSkill, game.tutorialGetSkill, game.tutorialUpgradeSkill, game.tutorialMenuHelp, game.tutorialMainHelp, game.tutorialUpgradePoint };
+            for (int i = 0; i < hints.Length; i++)
+            {
+                int step = i;
+                Button("TutorialNext" + step, hints[step].transform, () => game.TutorialGetSkillNext(step));
+            }
 
             Add<LastLoadingManager>("LastLoadingManager").Manager = loading;
             Add<ObjectPoolManager>("ObjectPoolManager");

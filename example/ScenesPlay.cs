@@ -151,6 +151,11 @@ namespace WallBreaker.Example
             muckbo.eatRange = Obj("eatRange", muckbo.transform);
             muckbo.eatAttack = Attack("eatAttack", muckbo.transform, string.Empty);
             pets.petObjs[1].AddComponent<StateEventClip>().Init("Action", "RandomAction");
+            Attack punch = Attack("punchAttack", pets.petObjs[0].transform, string.Empty);
+            punch.gameObject.SetActive(false);
+            PartClip punchClip = pets.petObjs[0].AddComponent<PartClip>();
+            punchClip.Init("Dampsirol", "Hide");
+            punchClip.part = punch.gameObject;
             Obj("ExitCatcher").AddComponent<CatchExitBox>();
             return main;
         }

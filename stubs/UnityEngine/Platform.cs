@@ -73,9 +73,13 @@ namespace UnityEngine
             if (pressed) { held.Add(key); down.Add(key); }
             else { held.Remove(key); up.Add(key); }
         }
+        // As with simulateMouseWithTouches, the first finger also moves, presses and lifts the mouse.
         public static void FeedTouch(Vector2 position, TouchPhase phase, int fingerId = 0)
         {
             touches.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
+            if (fingerId != 0) return;
+            if (phase == TouchPhase.Began || phase == TouchPhase.Ended || phase == TouchPhase.Canceled) FeedMouse(position, phase == TouchPhase.Began);
+            else mousePosition = position;
         }
         public static void FeedMouse(Vector2 position, bool pressed)
         {

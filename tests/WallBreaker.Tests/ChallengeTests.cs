@@ -134,12 +134,11 @@ public class ChallengeTests : GameTest
 	{
 		StartChallenge(0, 0);
 		Do("click BtnReady", "wait 0.5");
-		GameObject catcher = Active("ExitCatcher");
 		Boss.transform.position = new Vector3(50, 50, 0);
-		catcher.SendMessage("OnTriggerExit2D", Boss.GetComponent<Collider2D>());
+		Do("exit ExitCatcher 1 boss");
 		Assert.Equal(Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0)).x, Boss.transform.position.x);
 		GameObject block = Boxes().First(b => b.GetComponent<Block>() != null);
-		catcher.SendMessage("OnTriggerExit2D", block.GetComponent<Collider2D>());
+		Do("exit ExitCatcher 1 " + block.name);
 		Assert.False(block.activeSelf);
 	}
 

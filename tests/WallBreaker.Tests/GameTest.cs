@@ -59,7 +59,7 @@ public abstract class GameTest : EngineTest, IDisposable
 	protected void PlayStage(int map = 0)
 	{
 		Do("call MenuManager.GoMap " + map, "wait 0.5", "click btnGo", "wait 0.5", "click BtnReady");
-		if (GameManager.Instance.tutorialMainHelp.activeSelf) Do("call GameManager.TutorialGetSkillNext 4");
+		if (GameManager.Instance.tutorialMainHelp.activeSelf) Do("click TutorialNext4");
 		Do("wait 0.5");
 	}
 

@@ -36,11 +36,13 @@ public class GrowthTests : GameTest
 		Do("click btnInfo");
 		Assert.Equal("Down Attack Lv.0", TextOf("InfoLevelText"));
 		Assert.Equal("Cooldown 10.0s ▶ 8.5s\nDamage x1.50 ▶ x2.00", TextOf("InfoSkillData"));
-		Do("click InfoParentClose");
+		Do("click InfoParentClose", "touch 700 960 0.5 500 960", "wait 1");
+		Assert.Equal(2, (int)Host.Get(SkillManager.Instance, "currentIndex"));
+		Do("call SkillManager.Go 0", "wait 1");
 
 		// The second slot is locked: its button opens the unlock offer for 500 coins.
 		GameManager.Instance.Coin = 900;
-		Engine.Objects().Where(g => g.name == "UsedSkill(Clone)").ElementAt(1).GetComponent<Button>().Click();
+		Do("click UsedSkill(Clone) 1");
 		Assert.Equal("500", TextOf("LockOpenNeedMoney"));
 		Do("click BtnLockOpenBuy");
 		Assert.Equal(2, Skill.UnlockLevel);

@@ -166,7 +166,7 @@ public class SettingsTests : GameTest
 		StartGame();
 		GameManager game = GameManager.Instance;
 		Assert.True(game.tutorialMenuHelp.activeSelf);
-		Do("call GameManager.TutorialGetSkillNext 3", "wait 0.2");
+		Do("click TutorialNext3", "wait 0.2");
 		Assert.Equal("Cartoon0", Engine.ActiveScene);
 		Do("click Page0", "click Page1", "click Page2", "wait 0.2", "click BtnBack", "wait 0.2");
 		Assert.False(game.tutorialMenuHelp.activeSelf);
@@ -175,10 +175,10 @@ public class SettingsTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("TUITORIAL_MAIN_"));
 		while (Boxes().Length > 0) Do("hit NormalAttack 10");
 		Assert.True(game.tutorialGetSkill.activeSelf);
-		Do("call GameManager.TutorialGetSkillNext 0", "call GameManager.TutorialGetSkillNext 1", "wait 0.2");
+		Do("click TutorialNext0", "click TutorialNext1", "wait 0.2");
 		Assert.Equal("Skill", Engine.ActiveScene);
 		Assert.True(game.tutorialUpgradeSkill.activeSelf);
-		Do("call GameManager.TutorialGetSkillNext 2");
+		Do("click TutorialNext2");
 		Assert.NotNull(Active("InfoParent"));
 
 		// The second stage's clear shows the point hint; its last step spends a point.
@@ -192,7 +192,7 @@ public class SettingsTests : GameTest
 		menu.GoScene("Point");
 		Do("wait 0.5");
 		Assert.True(game.tutorialUpgradePoint.activeSelf);
-		Do("call GameManager.TutorialGetSkillNext 5");
+		Do("click TutorialNext5");
 		Assert.Equal(1, DataPoint.DamageLevel);
 		Assert.Equal(2, PlayerPrefs.GetInt("TUTORIAL_GET_POINT"));
 	}

@@ -18,6 +18,11 @@ public class StoryTests : GameTest
 		Assert.Equal(1, (int)Host.Get(MenuManager.Instance, "currentIndex"));
 		Do("click BtnLeft", "wait 1");
 		Assert.Equal(0, (int)Host.Get(MenuManager.Instance, "currentIndex"));
+		// A finger dragged to the left moves the list on.
+		Do("touch 700 960 0.5 450 960", "wait 1");
+		Assert.Equal(1, (int)Host.Get(MenuManager.Instance, "currentIndex"));
+		Do("touch 450 960 0.5 700 960", "wait 1");
+		Assert.Equal(0, (int)Host.Get(MenuManager.Instance, "currentIndex"));
 		Do("call MenuManager.GoMap 0", "wait 0.2");
 		Assert.Equal("Stage", Engine.ActiveScene);
 		Assert.Equal("Forest", TextOf("title"));
