@@ -38,6 +38,9 @@ public class BitmapFont : MonoBehaviour
     {
         if (childs == null)
             childs = GetComponentsInChildren<SpriteRenderer>();
+        // Only the last digits that the renderers can hold are shown.
+        if (num.Length > childs.Length)
+            num = num.Substring(num.Length - childs.Length);
 
         for (int i = 0; i < childs.Length; ++i)
         {

@@ -214,7 +214,8 @@ public class ChallengeBox
 
             for (int i = 0; i < 5; i++)
             {
-                builder.Append(GetAt(i).ToString());
+                // A slot that was never loaded or made is empty, as FreeSlotIndex takes it.
+                builder.Append(GetAt(i) == null ? "-1,-1,-1" + System.Environment.NewLine : GetAt(i).ToString());
             }
 
             return builder.ToString();

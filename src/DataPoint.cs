@@ -153,7 +153,7 @@ public class DataPoint : MonoBehaviour
         attackSpeed = new float[length];
         for (int i = 1; i <= length; i++)
         {
-            attackSpeed[i - 1] = float.Parse(token[i]);
+            attackSpeed[i - 1] = float.Parse(token[i], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
     public static bool IsCoinPlusLastLevel
@@ -171,7 +171,7 @@ public class DataPoint : MonoBehaviour
         coinPlus = new float[length];
         for (int i = 1; i <= length; i++)
         {
-            coinPlus[i - 1] = float.Parse(token[i]);
+            coinPlus[i - 1] = float.Parse(token[i], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
     public static bool IsDamageLastLevel
@@ -207,7 +207,7 @@ public class DataPoint : MonoBehaviour
         criRate = new float[length];
         for (int i = 1; i <= length; i++)
         {
-            criRate[i - 1] = float.Parse(token[i]);
+            criRate[i - 1] = float.Parse(token[i], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
     private static float[] criDamage;
@@ -218,7 +218,7 @@ public class DataPoint : MonoBehaviour
         criDamage = new float[length];
         for (int i = 1; i <= length; i++)
         {
-            criDamage[i - 1] = float.Parse(token[i]);
+            criDamage[i - 1] = float.Parse(token[i], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
     /**

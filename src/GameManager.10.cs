@@ -51,7 +51,7 @@ public partial class GameManager : MonoBehaviour
 		form.AddField("CHALLENGE_CURRENT_LEVEL", RemainCash);
 		form.AddField("(Lcom/google/android/gms/common/api/ResultCallback;)V", Payload);
 
-		WWW request = new WWW("http://game-server.example/wb/etc.Coupon.php", form);
+		WWW request = new WWW("https://game-server.example/wb/etc.Coupon.php", form);
 		yield return request;
 		if(request.text.Equals(string.Empty))
 			NetworkError();
@@ -77,7 +77,7 @@ public partial class GameManager : MonoBehaviour
 					sb.AppendLine();
 				}
 
-				if(json.point > 1)
+				if(json.point > 0)
 				{
 					RemainPoint = RemainPoint + json.point;
 					sb.Append(json.point);

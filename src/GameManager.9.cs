@@ -36,7 +36,7 @@ public partial class GameManager : MonoBehaviour
         {
             OnLevelUp();
 
-            while (displayExpRate < 100)
+            while (displayExpRate < 99)
             {
                 displayExpRate = Mathf.Lerp(displayExpRate, 100, Time.deltaTime * 6.0f);
                 levelGage.transform.localScale = new Vector3(displayExpRate, 1.0f, 1.0f);
@@ -46,7 +46,7 @@ public partial class GameManager : MonoBehaviour
 
             displayLevel++;
 
-            levelText.text = " + " + displayLevel;
+            levelText.text = "Level" + displayLevel;
             displayExpRate = 01f;
             levelGage.transform.localScale = new Vector3(displayExpRate, 1.0f, 1.0f);
             remainExpRateText.text = displayExpRate.ToString("F1");
@@ -113,6 +113,7 @@ public partial class GameManager : MonoBehaviour
         {
             NetworkError();
         }
+        request.Dispose();
         couponCoroutine = null;        
     }
 }

@@ -17,8 +17,8 @@ public class LevelEntry {
 		Name = columns[1];
 		Label = columns[2];
 		ActiveSkillName = columns[3];
-		MinRatio = float.Parse(columns[4]);
-		MaxRatio = float.Parse(columns[5]);
+		MinRatio = float.Parse(columns[4], System.Globalization.CultureInfo.InvariantCulture);
+		MaxRatio = float.Parse(columns[5], System.Globalization.CultureInfo.InvariantCulture);
 
         Icon = sprites[Id + 1];
 	}

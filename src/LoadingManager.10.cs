@@ -16,7 +16,7 @@ public partial class LoadingManager : MonoBehaviour {
 
 		WWW www;
 
-        www = new WWW("http://game-server.example/wb/auth_30.php", data);
+        www = new WWW("https://game-server.example/wb/auth_30.php", data);
         yield return www;
 
         string[] strPacket;
@@ -26,7 +26,7 @@ public partial class LoadingManager : MonoBehaviour {
         if (VersionCheck(strPacket[0])) {
             loadingText.text = "12%";
 
-            www = new WWW("http://game-server.example/wb/data/DataMap_");
+            www = new WWW("https://game-server.example/wb/data/DataMap_");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -39,7 +39,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "20%";
 
-            www = new WWW("http://game-server.example/wb/data/DataSkill_");
+            www = new WWW("https://game-server.example/wb/data/DataSkill_");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -52,7 +52,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "24%";
 
-            www = new WWW("http://game-server.example/wb/data/DataMask_");
+            www = new WWW("https://game-server.example/wb/data/DataMask_");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -65,7 +65,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "27%";
 
-            www = new WWW("http://game-server.example/wb/data/DataPet_");
+            www = new WWW("https://game-server.example/wb/data/DataPet_");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -78,7 +78,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "33%";
 
-            www = new WWW("http://game-server.example/wb/data/DataPoint.CoinPlus");
+            www = new WWW("https://game-server.example/wb/data/DataPoint.CoinPlus");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -91,7 +91,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "35%";
 
-            www = new WWW("http://game-server.example/wb/data/DataPoint.CriDamage");
+            www = new WWW("https://game-server.example/wb/data/DataPoint.CriDamage");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -104,7 +104,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "42%";
 
-            www = new WWW("http://game-server.example/wb/data/DataPoint.CriRate");
+            www = new WWW("https://game-server.example/wb/data/DataPoint.CriRate");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -117,7 +117,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "45%";
 
-            www = new WWW("http://game-server.example/wb/data/DataPoint.AttackSpeed");
+            www = new WWW("https://game-server.example/wb/data/DataPoint.AttackSpeed");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -130,7 +130,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "50%";
 
-            www = new WWW("http://game-server.example/wb/data/DataPoint.Damage");
+            www = new WWW("https://game-server.example/wb/data/DataPoint.Damage");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -143,7 +143,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "57%";
 
-            www = new WWW("http://game-server.example/wb/data/DataBox_");
+            www = new WWW("https://game-server.example/wb/data/DataBox_");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -156,7 +156,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "58%";
 
-            www = new WWW("http://game-server.example/wb/data/DataObtainBox");
+            www = new WWW("https://game-server.example/wb/data/DataObtainBox");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -169,7 +169,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "59%";
 
-            www = new WWW("http://game-server.example/wb/data/GameManager.Exp");
+            www = new WWW("https://game-server.example/wb/data/GameManager.Exp");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -182,7 +182,7 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "61%";
 
-            www = new WWW("http://game-server.example/wb/data/DataChallenge");
+            www = new WWW("https://game-server.example/wb/data/DataChallenge");
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
@@ -198,7 +198,7 @@ public partial class LoadingManager : MonoBehaviour {
             data.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
 			data.AddField("TOKEN", GameManager.Instance.Token);
 
-			WWW www2 = new WWW ("http://game-server.example/wb/auth_30.php", data);
+			WWW www2 = new WWW ("https://game-server.example/wb/auth_30.php", data);
 			yield return www2;
 
 			string[] strPacket2;
@@ -210,7 +210,7 @@ public partial class LoadingManager : MonoBehaviour {
 
 					data.AddField ("MEMBER_NO", GameManager.Instance.MemberNo);
 					data.AddField ("TOKEN", GameManager.Instance.Token);
-					WWW server = new WWW ("http://game-server.example/wb/member.php", data);
+					WWW server = new WWW ("https://game-server.example/wb/member.php", data);
 					yield return server;
 
 					if (!LoadServerData (server.text)) {

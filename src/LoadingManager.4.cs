@@ -28,7 +28,7 @@ public partial class LoadingManager : MonoBehaviour {
 			authState = 1;
 		}
 		Debug.Log(authState);
-		if (!request.text.Equals(string.Empty)) {
+		if (!request.text.Equals(string.Empty) && parts.Length > 1) {
 			JsonAuth authJson = JsonUtility.FromJson<JsonAuth>(parts[1]);
 			if (authJson.error_msg == string.Empty) {
 				Debug.Log("SERVICE_MISSING");

@@ -10,5 +10,6 @@ public class LocalizeChangeBtn : MonoBehaviour
     public void ChangeLanguage()
     {
         LocalizeManager.instance.baseLanguage = language;
+        LocalizeManager.instance.currentLanguage = language;
     }
 }

@@ -154,7 +154,10 @@ public partial class MainManager : MonoBehaviour
 
     private void BoomStart()
     {
-        StartCoroutine(IGenBoom());
+        // One rain at a time: a new start replaces the one that falls.
+        if (boomRoutine != null)
+            StopCoroutine(boomRoutine);
+        boomRoutine = StartCoroutine(IGenBoom());
     }
 
     private void DeathMarkDoor()

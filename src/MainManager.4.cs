@@ -162,7 +162,7 @@ public partial class MainManager : MonoBehaviour
         bool onRight = false;
         if (charactor.transform.localScale.x > 1649f)
         {
-            onRight = false;
+            onRight = true;
         }
         for (int i = 0; i < obj.Length; i++)
         {

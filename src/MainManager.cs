@@ -173,6 +173,7 @@ public partial class MainManager : MonoBehaviour
     private Coroutine blackholeRoutine;
 
     private Coroutine SkyfallCoroutine;
+    private Coroutine boomRoutine;
     private Coroutine GolemCoroutine;
 
     public bool isSKillWait;
@@ -261,7 +262,7 @@ public partial class MainManager : MonoBehaviour
     {
 
         #region back key
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             OnClickPause();
         }
@@ -285,7 +286,7 @@ public partial class MainManager : MonoBehaviour
                     }
                 }
 
-                if (t.phase == TouchPhase.Ended)
+                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
                 {
                     for (int n = 0; n < TouchFingerIds.Count; n++)
                     {
@@ -413,7 +414,7 @@ public partial class MainManager : MonoBehaviour
         {
             case 0:
                 if (Skill.GetById("skyfall").Level != -1)
-                    StartCoroutine(IGenBoom());
+                    BoomStart();
                 break;
             case 1:
                 if (Skill.GetById("poisoncloud").Level != -1)

@@ -184,7 +184,7 @@ public class Map {
 		}
 
 		SetCurrentMap(PlayerPrefs.GetInt("CURRENT_MAP_INDEX", 0));
-        CurrentMap.CurrentStageIndex = PlayerPrefs.GetInt("CURRENT_STAGE_INDEX", 0);
+        CurrentMap.CurrentStageIndex = PlayerPrefs.GetInt("CURRENT_STAGE_INDEX" + CurrentMap.Index, PlayerPrefs.GetInt("CURRENT_STAGE_INDEX", 0));
 		SetChallengeableMap(PlayerPrefs.GetInt("CHALLENGEABLE_MAP_INDEX", 0));
         LoadChallengeableMapStages(PlayerPrefs.GetString("CHALLENGE_STAGES", string.Empty));
 	}

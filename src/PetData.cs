@@ -41,8 +41,8 @@ public class PetData
         Stats[1] = int.Parse(columns[4]);
         Stats[2] = int.Parse(columns[5]);
         Stats[3] = int.Parse(columns[6]);
-        MinValue = float.Parse(columns[7]);
-        MaxValue = float.Parse(columns[8]);
+        MinValue = float.Parse(columns[7], System.Globalization.CultureInfo.InvariantCulture);
+        MaxValue = float.Parse(columns[8], System.Globalization.CultureInfo.InvariantCulture);
 
         Icon = icons[Id + 1];
     }

@@ -11,7 +11,7 @@ public class Pet_Bocksu : PetAction {
     IEnumerator SkillCoroutine() {
         Debug.Log("복서 : 2초마다" + PetData.GetAt(Pet.UsedPet().PetId).Stats[Pet.UsedPet().Grade] + "% 확률");
         while (true) {
-            yield return new WaitForSeconds(1f);
+            yield return new WaitForSeconds(2f);
             if (Random.Range(0f, 100f) < PetData.GetAt(Pet.UsedPet().PetId).Stats[Pet.UsedPet().Grade]) {
                 PetAnimator.Play("Dampsirol");
             }

@@ -21,7 +21,7 @@ public class Skill
                 case 3:
                     if (Level == -1) str = LocalizeManager.instance.GetString(22) + " " + powers[0].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[0].ToString("N2");
                     else if (Level >= powers.Length - 1) str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[Level].ToString("N2");
-                    else str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + " ▶ " + powers[Level + 1].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[Level].ToString("N2") + " ▶ x" + rates[Level + 1].ToString("N1");
+                    else str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + " ▶ " + powers[Level + 1].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[Level].ToString("N2") + " ▶ x" + rates[Level + 1].ToString("N2");
                     break;
                 default:
                     if (Level == -1) str = LocalizeManager.instance.GetString(22) + " " + powers[0].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(26) + " x" + rates[0].ToString("N2");
@@ -70,8 +70,8 @@ public class Skill
         for (int i = 0; i < LevelCount; i++)
         {
             costs[i] = long.Parse(columns[5 + i]);
-            powers[i] = float.Parse(columns[5 + LevelCount + i]);
-            rates[i] = float.Parse(columns[5 + LevelCount * 2 + i]);
+            powers[i] = float.Parse(columns[5 + LevelCount + i], System.Globalization.CultureInfo.InvariantCulture);
+            rates[i] = float.Parse(columns[5 + LevelCount * 2 + i], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         Icon = icons[Id];

@@ -215,7 +215,7 @@ public class SkillManager : SwiperManagerBase {
         int num = Skill.CurrentSlotCost;
         if (GameManager.Instance.Coin < num) {
             GameManager.Instance.audioCancel.Play();
-            GameManager.Instance.Alert(LocalizeManager.instance.GetString(19));
+            GameManager.Instance.Alert(LocalizeManager.instance.GetString(20));
             LockOpen.SetActive(false);
         } else {
             GameManager.Instance.audioClick.Play();

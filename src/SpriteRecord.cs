@@ -36,7 +36,7 @@ public class SpriteRecord {
         string[] columns = line.Split('\t');
         Id = int.Parse(columns[0]);
         Name = columns[1];
-        Weight = float.Parse(columns[2]);
+        Weight = float.Parse(columns[2], System.Globalization.CultureInfo.InvariantCulture);
         Tier = int.Parse(columns[3]);
         Slot = int.Parse(columns[4]);
         Category = int.Parse(columns[5]);
@@ -54,6 +54,7 @@ public class SpriteRecord {
         sprites = Resources.LoadAll<Sprite>("Sprite/box_pack");
         for (int i = 0; i < lines.Length; i++) {
             if (lines[i].Equals(string.Empty)) {
+                System.Array.Resize(ref records, i);
                 break;
             }
             records[i] = new SpriteRecord(lines[i]);

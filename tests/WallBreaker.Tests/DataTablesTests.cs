@@ -135,6 +135,34 @@ public class DataTablesTests : EngineTest
 	}
 
 	[Fact]
+	public void TablesReadTheServersDecimalsOnAPhoneWithACommaLocaleAndEndAtTheirLastLine()
+	{
+		System.Globalization.CultureInfo phone = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		phone.NumberFormat.NumberDecimalSeparator = ",";
+		phone.NumberFormat.NumberGroupSeparator = ".";
+		System.Globalization.CultureInfo before = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = phone;
+		try
+		{
+			LoadSkills();
+			Skill.LoadLevel("0,0,0");
+			Assert.Equal(1.5f, Skill.GetById("skyfall").Rate);
+			DataPoint.LoadAttackSpeed("2\n1\n1.1\n");
+			DataPoint.AttackSpeedLevel = 1;
+			Assert.Equal(1.1f, DataPoint.CurrentAttackSpeed);
+			LevelEntry.Load("0\tFox\tFox power\tskyfall\t1.1\t2\n");
+			Assert.Equal(1.1f, LevelEntry.GetAt(0).MinRatio);
+			PetData.Load("0\tBocksu\tluck\t1\t2\t3\t4\t1.1\t2\n");
+			Assert.Equal(1.1f, PetData.GetAt(0).MinValue);
+			// A table that ends with a newline holds only its lines.
+			SpriteRecord.Load("0\tWood\t1\t10\t1\t60\n1\tIron\t0.3\t20\t2\t600\n");
+			Assert.Equal(2, SpriteRecord.Count);
+			Assert.Equal(0.3f, SpriteRecord.GetAt(SpriteRecord.Count - 1).Weight);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = before; }
+	}
+
+	[Fact]
 	public void DataPointLevelsAreCappedAndReset()
 	{
 		UseLanguage("25\tSpeed", "26\tDamage", "28\tCri", "29\tCriDmg", "30\tCoin", "35\t MAX");

@@ -149,6 +149,8 @@ public class SettingsTests : GameTest
 			Assert.Equal("1 위", TextOf("StoryRankTextUi"));
 			Do("click BtnSetting", "wait 0.2", "click BtnGerman");
 			Assert.Equal(SystemLanguage.German, LocalizeManager.instance.baseLanguage);
+			Do("click BtnBack", "wait 0.2");
+			Assert.Equal("Herausforderung", TextOf("ChallengeLabel"));
 		}
 		finally { Application.systemLanguage = SystemLanguage.English; }
 		Application.systemLanguage = SystemLanguage.French;

@@ -74,6 +74,10 @@ public class StoryTests : GameTest
 		Assert.Equal("1,0,0,", PlayerPrefs.GetString("CHALLENGE_STAGES"));
 		// The skill hint of the first clear shows the stage's coins.
 		Assert.Equal("100", TextOf("tutorialGetSkillCoinText"));
+		// The next stage is the current one on the next start too.
+		Do("click BtnNext", "wait 0.5");
+		Restart(samePhone: true);
+		Assert.Equal(1, Map.CurrentMap.CurrentStageIndex);
 	}
 
 	[Fact]
