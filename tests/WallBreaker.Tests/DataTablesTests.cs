@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -137,11 +138,11 @@ public class DataTablesTests : EngineTest
 	[Fact]
 	public void TablesReadTheServersDecimalsOnAPhoneWithACommaLocaleAndEndAtTheirLastLine()
 	{
-		System.Globalization.CultureInfo phone = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		CultureInfo phone = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		phone.NumberFormat.NumberDecimalSeparator = ",";
 		phone.NumberFormat.NumberGroupSeparator = ".";
-		System.Globalization.CultureInfo before = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo.CurrentCulture = phone;
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = phone;
 		try
 		{
 			LoadSkills();
@@ -159,7 +160,7 @@ public class DataTablesTests : EngineTest
 			Assert.Equal(2, SpriteRecord.Count);
 			Assert.Equal(0.3f, SpriteRecord.GetAt(SpriteRecord.Count - 1).Weight);
 		}
-		finally { System.Globalization.CultureInfo.CurrentCulture = before; }
+		finally { CultureInfo.CurrentCulture = before; }
 	}
 
 	[Fact]
