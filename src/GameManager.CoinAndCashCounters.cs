@@ -30,7 +30,7 @@ public partial class GameManager : MonoBehaviour
 		coinCoroutine = null;
 	}
 
-	IEnumerator AnimateCashCount()
+	IEnumerator IeCashUpdate()
 	{
 		int targetCash = RemainCash;
 

@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 
 public partial class GameManager : MonoBehaviour
 {
-    private IEnumerator IePostWatchVideoCount()
+    private IEnumerator IeSaveObtainMaskAndBox()
     {
         yield return new WaitForSeconds(0.8f);
 

@@ -8,7 +8,7 @@ using System.Linq;
 
 public partial class GameManager : MonoBehaviour
 {	
-	IEnumerator ConnectDefaultAccountTimerFunc()
+	IEnumerator IeNetworkError()
 	{
 		errorAlert.SetActive(true);
 
@@ -26,7 +26,7 @@ public partial class GameManager : MonoBehaviour
 		SceneManager.LoadScene("Loading");
 	}
 
-	IEnumerator SaveDataTimerFunc() {
+	IEnumerator SaveToServer() {
 		while(true) {
 			yield return new WaitForSeconds(10f);
 			StartCoroutine("IeSaveStageClear");

@@ -128,7 +128,7 @@ public partial class GameManager : MonoBehaviour {
 	}
 	public void NetworkError()
 	{
-		StartCoroutine(IeNetworkError(string.Empty));
+		StartCoroutine(IeNetworkError());
 	}
 	public void AlertNetworkError()
 	{

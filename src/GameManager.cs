@@ -189,12 +189,7 @@ public partial class GameManager : MonoBehaviour
 
     public void StartInitializeDataCoroutine()
     {
-        StartCoroutine(InitializeDataCoroutine());
-    }
-
-    IEnumerator InitializeDataCoroutine()
-    {
-        return IeClearData();
+        StartCoroutine(IeClearData());
     }
 
     // ================================================================ Network
@@ -267,11 +262,6 @@ public partial class GameManager : MonoBehaviour
         SaveLocalData_ALL();
     }
 
-    IEnumerator IeSaveObtainMaskAndBox()
-    {
-        return IePostWatchVideoCount();
-    }
-
     IEnumerator IeSavePointData()
     {
         return new StatsUploadIterator { Owner = this };
@@ -281,11 +271,6 @@ public partial class GameManager : MonoBehaviour
     public void StartSaveServerCoroutine()
     {
         StartCoroutine(SaveToServer());
-    }
-
-    IEnumerator SaveToServer()
-    {
-        return SaveDataTimerFunc();
     }
 
     // 스테이지 클리어
@@ -321,11 +306,6 @@ public partial class GameManager : MonoBehaviour
             StoryRank = json.story_rank;
             ChallengeRank = json.challenge_rank;
         }
-    }
-
-    IEnumerator IeNetworkError(string _error = "")
-    {
-        return ConnectDefaultAccountTimerFunc();
     }
 
     public void CouponSubmit(string _couponString)
@@ -392,10 +372,6 @@ public partial class GameManager : MonoBehaviour
     Coroutine coinCoroutine = null;
 
     Coroutine cashRoutine = null;
-    IEnumerator IeCashUpdate()
-    {
-        return AnimateCashCount();
-    }
 
     IEnumerator IeTrollTokenUpdate()
     {

@@ -289,7 +289,7 @@ public partial class LoadingManager : MonoBehaviour
         isLocalLoadComplete = false;
     }
 
-    IEnumerator DataLoadRoutine()
+    IEnumerator IeLoad()
     {
         WWWForm form = new WWWForm();
         form.AddField(" ", SystemInfo.deviceUniqueIdentifier);

@@ -54,9 +54,4 @@ public partial class LoadingManager : MonoBehaviour
     {
         deviceIdText.text = "Device Id : " + SystemInfo.deviceUniqueIdentifier + ", ver" + Application.version;
     }
-
-    private IEnumerator IeLoad()
-    {
-        return DataLoadRoutine();
-    }
 }

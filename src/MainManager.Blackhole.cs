@@ -3,7 +3,7 @@ using UnityEngine;
 
 public partial class MainManager : MonoBehaviour
 {
-	private IEnumerator BlackholeRoutine()
+	private IEnumerator IBlackhole()
 	{
 		// Uses scaled time, so a zero Time.timeScale postpones the hide.
 		yield return new WaitForSeconds(8f);

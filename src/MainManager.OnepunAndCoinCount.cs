@@ -15,7 +15,7 @@ using UnityEngine.Purchasing;
 
 public partial class MainManager : MonoBehaviour
 {
-    private IEnumerator OnepunRoutine()
+    private IEnumerator IOnepun()
     {
         yield return new WaitForSeconds(3.0f);
         OnepunKeyup();

@@ -203,21 +203,6 @@ public partial class MainManager : MonoBehaviour {
         DeathMarkDoor_Gamegi();
     }
 
-    private IEnumerator getCoinUpdate(long targetCoins)
-    {
-        return CoinCountUp(targetCoins);
-    }
-
-    private IEnumerator IOnepun()
-    {
-        return OnepunRoutine();
-    }
-
-    private IEnumerator IBlackhole()
-    {
-        return BlackholeRoutine();
-    }
-
     #region Golem
     private void golemIdleStart()
     {

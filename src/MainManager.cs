@@ -348,7 +348,7 @@ public partial class MainManager : MonoBehaviour
 
         GameManager.Instance.Coin += getmoney;
         GameManager.Instance.CurrentExp += (long)(Map.CurrentMap.ClampedCurrentStage.RewardExp * exMul);
-        StartCoroutine(getCoinUpdate(getmoney));
+        StartCoroutine(CoinCountUp(getmoney));
         switch (Map.ClearCurrentStage())
         {
             case NextAction.깼던것:
