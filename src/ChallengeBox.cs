@@ -8,8 +8,8 @@ public class ChallengeBox
 {
     private static ChallengeBox[] boxes = new ChallengeBox[6];
 
-    private static long[] baseValues;
-    private static long[] growthValues;
+    private static long[] expRewards;
+    private static long[] coinRewards;
 
     public int SlotIndex; // 인덱스
 
@@ -110,9 +110,9 @@ public class ChallengeBox
         get
         {
             if (OpenTime == -1)
-                return LevelData.Category;
+                return LevelData.OpenSeconds;
 
-            return LevelData.Category - (GameManager.Instance.ElapsedTime - OpenTime);
+            return LevelData.OpenSeconds - (GameManager.Instance.ElapsedTime - OpenTime);
         }
     }
 
@@ -124,7 +124,7 @@ public class ChallengeBox
                 return BoxStatus.EMPTY;
 
             int i = RemainingTime;
-            if (i == LevelData.Category)
+            if (i == LevelData.OpenSeconds)
                 return BoxStatus.READY;
 
             if (i > 0)
@@ -134,19 +134,19 @@ public class ChallengeBox
         }
     }
 
-    public long GrowthValue
+    public long RewardCoin
     {
-        get { return growthValues[ChallengeLevel] * LevelData.Slot; }
+        get { return coinRewards[ChallengeLevel] * LevelData.RewardRate; }
     }
 
-    public long BaseValue
+    public long RewardExp
     {
-        get { return baseValues[ChallengeLevel] * LevelData.Slot; }
+        get { return expRewards[ChallengeLevel] * LevelData.RewardRate; }
     }
 
-    public int SlotCapacity
+    public int RewardCash
     {
-        get { return LevelData.Tier; }
+        get { return LevelData.RewardCash; }
     }
 
     private static int TotalOpenCount
@@ -242,13 +242,13 @@ public class ChallengeBox
         string[] columns;
 
         int rowCount = int.Parse(lines[0]);
-        baseValues = new long[rowCount];
-        growthValues = new long[rowCount];
+        expRewards = new long[rowCount];
+        coinRewards = new long[rowCount];
         for (int row = 1; row <= rowCount; row++)
         {
             columns = lines[row].Split('\t');
-            baseValues[row - 1] = long.Parse(columns[0]);
-            growthValues[row - 1] = long.Parse(columns[1]);
+            expRewards[row - 1] = long.Parse(columns[0]);
+            coinRewards[row - 1] = long.Parse(columns[1]);
         }
     }
 

@@ -7,7 +7,7 @@ public class Mask {
 
 	private int maskId;
 	private int upgradeCount;
-	private long exp;
+	private long upgradePrice;
 
 	private float potency;
 	private float damage;
@@ -35,7 +35,7 @@ public class Mask {
 
 	private Mask(int gradeValue, int id, float potencyValue, float[] options) {
 		maskId = id;
-		exp = prices[gradeValue];
+		upgradePrice = prices[gradeValue];
 		potency = potencyValue;
 		damage = options[0];
 		criticalDamage = options[1];
@@ -55,7 +55,7 @@ public class Mask {
 		grade = int.Parse(fields[1]);
 
 		upgradeCount = int.Parse(fields[FieldCount-8]);
-		exp = long.Parse(fields[FieldCount-7]);
+		upgradePrice = long.Parse(fields[FieldCount-7]);
 
 		damage = float.Parse(fields[FieldCount-6]);
 		potency = float.Parse(fields[FieldCount-5]);
@@ -153,7 +153,7 @@ public class Mask {
 
 
 		upgradeCount				= 0;
-		exp							= prices[Grade];
+		upgradePrice				= prices[Grade];
 
 		var optionCount				= grade;
 		var potencyValue			= entry.MinRatio + (entry.MaxRatio - entry.MinRatio) * (level + 1) * 0.01f;
@@ -190,7 +190,7 @@ public class Mask {
 
 	public void Upgrade() {
 		upgradeCount++;
-		exp *= 2;
+		upgradePrice *= 2;
 
 		if (potency != 1.0f)
 			potency *= UpgradeFactor;
@@ -263,8 +263,8 @@ public class Mask {
 		get { return upgradeCount; }
 	}
 
-	public long Exp {
-		get { return exp; }
+	public long UpgradePrice {
+		get { return upgradePrice; }
 	}
 
 	public float Potency {
@@ -366,7 +366,7 @@ public class Mask {
 		builder.Append('\t');
 		builder.Append(upgradeCount);
 		builder.Append('\t');
-		builder.Append(exp);
+		builder.Append(upgradePrice);
 		builder.Append('\t');
 		builder.Append(damage);
 		builder.Append('\t');

@@ -38,8 +38,8 @@ public class MaskManager : SwiperManagerBase
     /// These tables are indexed by mask grade. With four entries, grades 0 to 3 are the only ones
     /// that can be priced.
     /// </summary>
-    private int[] changeOptionNeedGold = { 5, 10, 25, 50 };
-    private int[] changeOptionRewardGold = { 1, 2, 5, 10 };
+    private int[] changeOptionNeedTrollTokens = { 5, 10, 25, 50 };
+    private int[] changeOptionRewardTrollTokens = { 1, 2, 5, 10 };
 
     public static MaskManager Current { get { return _instance; } }
 
@@ -140,35 +140,35 @@ public class MaskManager : SwiperManagerBase
 
 
     #region ChangeOption
-    private int GetNeedTrollToken(int record, int level)
+    private int GetNeedTrollToken(int grade, int level)
     {
         // Grade indexes the price table, so it must be 0 to 3. Each level adds 10% and the result
         // is truncated, then kept within 0 to 10000; for example grade 2 at level 5 gives 25 × 1.5
         // = 37.5, so 37 tokens.
-        return Mathf.Clamp((int)(changeOptionNeedGold[record] * (1f + 0.1f * level)), 0, 10000);
+        return Mathf.Clamp((int)(changeOptionNeedTrollTokens[grade] * (1f + 0.1f * level)), 0, 10000);
     }
 
-    private int GetRewardTrollToken(int record, int level)
+    private int GetRewardTrollToken(int grade, int level)
     {
-        return Mathf.Clamp((int)(changeOptionRewardGold[record] * (1f + 0.1f * level)), 0, 10000);
+        return Mathf.Clamp((int)(changeOptionRewardTrollTokens[grade] * (1f + 0.1f * level)), 0, 10000);
     }
 
 
     private int GetCurrentMaskNeedTrollToken()
     {
-        int current = Mask.Get(currentIndex).Grade;
+        int grade = Mask.Get(currentIndex).Grade;
         int level = Mask.Get(currentIndex).Definition.GetMaskLevel(Mask.Get(currentIndex).Potency, Mask.Get(currentIndex).UpgradeCount);
 
-        return GetNeedTrollToken(current, level);
+        return GetNeedTrollToken(grade, level);
     }
 
     private int GetCurrentMaskRewardTrollToken()
     {
-        int current = Mask.Get(currentIndex).Grade;
+        int grade = Mask.Get(currentIndex).Grade;
         int level = Mask.Get(currentIndex).Definition.GetMaskLevel(Mask.Get(currentIndex).Potency, Mask.Get(currentIndex).UpgradeCount);
         // This uses the same formula as the cost, with the reward table. For example, grade 3 at
         // level 3 gives 10 × 1.3 = 13 tokens.
-        return Mathf.Clamp((int)(changeOptionRewardGold[current] * (1f + 0.1f * level)), 0, 10000);
+        return Mathf.Clamp((int)(changeOptionRewardTrollTokens[grade] * (1f + 0.1f * level)), 0, 10000);
     }
     #endregion
     public void GoUsed()
@@ -198,7 +198,7 @@ public class MaskManager : SwiperManagerBase
             btnUseText.text = LocalizeManager.instance.GetString(15);
         }
         btnBuyText.text = LocalizeManager.instance.GetString(17);
-        btnBuyNeedCoinText.text = Mask.Get(currentIndex).Exp.ToString("N0");
+        btnBuyNeedCoinText.text = Mask.Get(currentIndex).UpgradePrice.ToString("N0");
     }
 
     protected override void Update()
@@ -254,7 +254,7 @@ public class MaskManager : SwiperManagerBase
 
     public void ButAndUpgrade()
     {
-        long needGold = Mask.Get(currentIndex).Exp;
+        long needGold = Mask.Get(currentIndex).UpgradePrice;
         if (GameManager.Instance.Coin < needGold)
         {
             GameManager.Instance.audioCancel.Play();
@@ -285,7 +285,7 @@ public class MaskManager : SwiperManagerBase
     private void UpdateInfo()
     {
         Mask target = Mask.Get(currentIndex);
-        InfoBtnBuyNeedCoinText.text = target.Exp.ToString("N0");
+        InfoBtnBuyNeedCoinText.text = target.UpgradePrice.ToString("N0");
 
         InfoSkillIcon.sprite = target.Definition.Icon;
         InfoSkillData.text = target.Info();

@@ -123,9 +123,9 @@ public class ObtainBox : MonoBehaviour
         // Stops the countdown so it cannot redraw this slot after the box is removed.
         StopAllCoroutines();
         GameManager.Instance.audioClick.Play();
-        GameManager.Instance.Coin += box.GrowthValue;
-        GameManager.Instance.RemainCash += box.SlotCapacity;
-        GameManager.Instance.CurrentExp += box.BaseValue;
+        GameManager.Instance.Coin += box.RewardCoin;
+        GameManager.Instance.RemainCash += box.RewardCash;
+        GameManager.Instance.CurrentExp += box.RewardExp;
         ObtainMaskManager.Instance.Open(box, false);
         box.Remove();
         GameManager.Instance.SaveObtainMaskAndBox();

@@ -58,9 +58,9 @@ public class ObtainMaskManager : MonoBehaviour {
 	// 보유 상품 전달.
 	public void Open(ChallengeBox openBoxInfo, bool isPetBox)
 	{
-		getExp.text =  openBoxInfo.BaseValue.ToString("N0");
-		getCoin.text = openBoxInfo.GrowthValue.ToString("N0");
-		getCash.text = openBoxInfo.SlotCapacity.ToString("N0");
+		getExp.text =  openBoxInfo.RewardExp.ToString("N0");
+		getCoin.text = openBoxInfo.RewardCoin.ToString("N0");
+		getCash.text = openBoxInfo.RewardCash.ToString("N0");
 
 		if (isPetBox)
 		{

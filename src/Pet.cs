@@ -63,12 +63,12 @@ public class Pet
 
     private Pet(string data)
     {
-        string[] pie = data.Split('\t');
-        mpetId = int.Parse(pie[0]);
-        mgrade = int.Parse(pie[1]);
-        mlevel = int.Parse(pie[2]);
-        mcost = long.Parse(pie[3]);
-        mperformance = float.Parse(pie[4]);
+        string[] columns = data.Split('\t');
+        mpetId = int.Parse(columns[0]);
+        mgrade = int.Parse(columns[1]);
+        mlevel = int.Parse(columns[2]);
+        mcost = long.Parse(columns[3]);
+        mperformance = float.Parse(columns[4]);
         mrecord = PetData.GetAt(mpetId);
     }
 
@@ -90,9 +90,9 @@ public class Pet
         return sb.ToString();
     }
 
-    private Pet(int grade, int pk, float performance)
+    private Pet(int grade, int petId, float performance)
     {
-        this.mpetId = pk;
+        this.mpetId = petId;
         mcost = costs[grade];
         this.mperformance = performance;
         this.mgrade = grade;
@@ -102,15 +102,15 @@ public class Pet
     public static Pet AddByPetGrade(int petgrade, int level)
     {
         int newPetKind = UnityEngine.Random.Range(0, PetData.Count);
-        PetData pk = PetData.GetAt(newPetKind);
-        float newgrade = (pk.MaxValue - pk.MinValue) * (level + 1) * 0.01f + pk.MinValue;
+        PetData petData = PetData.GetAt(newPetKind);
+        float performance = (petData.MaxValue - petData.MinValue) * (level + 1) * 0.01f + petData.MinValue;
 
-        Pet retValue = new Pet(petgrade, newPetKind, newgrade);
-        pets.Add(retValue);
+        Pet pet = new Pet(petgrade, newPetKind, performance);
+        pets.Add(pet);
 
         GameManager.Instance.SaveLocalData();
 
-        return retValue;
+        return pet;
     }
 
     public void Upgrade()
@@ -126,13 +126,12 @@ public class Pet
     public void Reset()
     {
         mcost = costs[Grade];
-        PetData pk = PetData.GetAt(PetId);
-        int level = pk.GetPetLevel(mperformance, Level);
+        PetData petData = PetData.GetAt(PetId);
+        int level = petData.GetPetLevel(mperformance, Level);
         mlevel = 0;
 
         Debug.Log("Level : " + level);        
-        float newgrade = (pk.MaxValue - pk.MinValue) * (level + 1) * 0.01f + pk.MinValue;
-        mperformance = newgrade;
+        mperformance = (petData.MaxValue - petData.MinValue) * (level + 1) * 0.01f + petData.MinValue;
         GameManager.Instance.SaveLocalData();
     }
 

@@ -15,20 +15,18 @@ public class PetData
 
     public static void Load(string text)
     {
-        string[] a = text.Split('\n');
+        string[] lines = text.Split('\n');
         pets = new List<PetData>();
         
         icons = Resources.LoadAll<Sprite>("Sprite/PetIcon");
         
-        for(int i = 0; i < a.Length; i++)
+        for(int i = 0; i < lines.Length; i++)
         {
-            if (a[i].Equals(string.Empty))
+            if (lines[i].Equals(string.Empty))
                 break;
 
-            string[] b = a[i].Split('\t');
-            PetData c = new PetData(b);
-            
-            pets.Add(c);
+            string[] columns = lines[i].Split('\t');
+            pets.Add(new PetData(columns));
         }
     }
 

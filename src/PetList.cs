@@ -13,27 +13,27 @@ public class PetList : SwiperListBase
 	private Text            grade;
 
 	private RectTransform	rectTransform;
-	private Vector2			__ani_ori_scale__;
-	private Vector2			__ani_pop_scale__;
+	private Vector2			normalScale;
+	private Vector2			selectedScale;
 	public Pet data;
     private int id;
 
 	private void Awake()
 	{
 		rectTransform = GetComponent<RectTransform>();
-		__ani_ori_scale__ = new Vector2(0.6f, 0.6f);
-		__ani_pop_scale__ = new Vector2(1f, 1f);
+		normalScale = new Vector2(0.6f, 0.6f);
+		selectedScale = new Vector2(1f, 1f);
 	}
 
 	private void Update()
 	{
 		if (Selected)
 		{
-			transform.localScale = Vector2.Lerp(transform.localScale, __ani_pop_scale__, 0.2f);
+			transform.localScale = Vector2.Lerp(transform.localScale, selectedScale, 0.2f);
 		}
 		else
 		{
-			transform.localScale = Vector2.Lerp(transform.localScale, __ani_ori_scale__, 0.2f);
+			transform.localScale = Vector2.Lerp(transform.localScale, normalScale, 0.2f);
 		}
 	}
 	

@@ -137,9 +137,9 @@ public class PetManager : SwiperManagerBase
     // ==========================================
 
     // Disassemble
-    private int GetRewardTrollToken(int PetStarGrade, int PetLevel)
+    private int GetRewardTrollToken(int petGrade, int petLevel)
     {
-        return Mathf.Clamp((int)(rewardTrollTokens[PetStarGrade] * (1f + 0.1f * PetLevel)), 0, 10000);
+        return Mathf.Clamp((int)(rewardTrollTokens[petGrade] * (1f + 0.1f * petLevel)), 0, 10000);
     }
 
     void Disassemble()
@@ -151,17 +151,17 @@ public class PetManager : SwiperManagerBase
     }
     // ==========================================
 
-    protected override void SwiperListInit(SwiperListBase _labelBit, int _idx)
+    protected override void SwiperListInit(SwiperListBase item, int _idx)
     {
-        _labelBit.Init(_idx);
+        item.Init(_idx);
     }
 
-    protected override void Select(SwiperListBase _labelBit)
+    protected override void Select(SwiperListBase item)
     {
         btnUse.interactable = true;
         btnUseText.color = Color.black;
         // Label shows the release text when the selected pet is the equipped one.
-        if (Pet.UsedIndex == _labelBit.Index)
+        if (Pet.UsedIndex == item.Index)
         {
             btnUseText.text = LocalizeManager.instance.GetString(18);
         }
@@ -171,11 +171,11 @@ public class PetManager : SwiperManagerBase
         }
     }
 
-    private int GetNeedTrollToken(int PetStarGrade, int PetLevel)
+    private int GetNeedTrollToken(int petGrade, int petLevel)
     {
         // Base price scales by 10% per petLevel, and the 10000 cap applies only here, before the
         // loop, so the returned value can exceed it.
-        int val = Mathf.Clamp((int)(needTrollTokens[PetStarGrade] * (1f + 0.1f * PetLevel)), 0, 10000);
+        int val = Mathf.Clamp((int)(needTrollTokens[petGrade] * (1f + 0.1f * petLevel)), 0, 10000);
         // Each level of the current pet multiplies the price by 1.5, truncating every step: base 5
         // at level 2 gives 5, 7, then 10.
         for (int i = 0; i < Pet.Get(currentIndex).Level; i++)
@@ -215,8 +215,8 @@ public class PetManager : SwiperManagerBase
 
     public void ChangeOptionBtn()
     {
-        int neTrollToken = GetCurrentPetNeedTrollToken();
-        if (GameManager.Instance.RemainTrollToken < neTrollToken)
+        int needTrollToken = GetCurrentPetNeedTrollToken();
+        if (GameManager.Instance.RemainTrollToken < needTrollToken)
         {
             GameManager.Instance.audioCancel.Play();
             GameManager.Instance.Alert(LocalizeManager.instance.GetString(55));
@@ -230,17 +230,17 @@ public class PetManager : SwiperManagerBase
 
     private int GetCurrentPetRewardTrollToken()
     {
-        int petStarg = Pet.Get(currentIndex).Grade;
+        int petGrade = Pet.Get(currentIndex).Grade;
         int petLevel = Pet.Get(currentIndex).Record.GetPetLevel(Pet.Get(currentIndex).Power, Pet.Get(currentIndex).Level);
         // Refund is the grade base plus 10% per derived level, capped at 10000: grade 3 at level
         // 10 gives 10 * 2 = 20.
-        return Mathf.Clamp((int)(rewardTrollTokens[petStarg] * (1f + 0.1f * petLevel)), 0, 10000);
+        return Mathf.Clamp((int)(rewardTrollTokens[petGrade] * (1f + 0.1f * petLevel)), 0, 10000);
     }
     private int GetCurrentPetNeedTrollToken()
     {
-        int petStarg = Pet.Get(currentIndex).Grade;
+        int petGrade = Pet.Get(currentIndex).Grade;
         int petLevel = Pet.Get(currentIndex).Record.GetPetLevel(Pet.Get(currentIndex).Power, Pet.Get(currentIndex).Level);
-        return GetNeedTrollToken(petStarg, petLevel);
+        return GetNeedTrollToken(petGrade, petLevel);
     }
 
     public void OnClickRemoveConfirm()

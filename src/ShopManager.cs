@@ -111,9 +111,9 @@ public class ShopManager : SwiperManagerBase
 				{
 					ObtainMaskManager.Instance.Open(box, false);
 				}
-				GameManager.Instance.Coin += box.GrowthValue;
-				GameManager.Instance.RemainCash += box.SlotCapacity;
-				GameManager.Instance.CurrentExp += box.BaseValue;
+				GameManager.Instance.Coin += box.RewardCoin;
+				GameManager.Instance.RemainCash += box.RewardCash;
+				GameManager.Instance.CurrentExp += box.RewardExp;
 				box.Remove();
 				GameManager.Instance.RemainCash -= price;
 				GameManager.Instance.SaveObtainMaskAndBox();

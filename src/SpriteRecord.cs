@@ -7,10 +7,10 @@ public class SpriteRecord {
     /// </summary>
     public readonly int Id;
     public readonly string Name;
-    public readonly int Category;
-    public readonly int Tier;
+    public readonly int OpenSeconds;
+    public readonly int RewardCash;
     public readonly Sprite Icon;
-    public readonly int Slot;
+    public readonly int RewardRate;
     public readonly float Weight;
     #endregion Methods
 
@@ -37,9 +37,9 @@ public class SpriteRecord {
         Id = int.Parse(columns[0]);
         Name = columns[1];
         Weight = float.Parse(columns[2], System.Globalization.CultureInfo.InvariantCulture);
-        Tier = int.Parse(columns[3]);
-        Slot = int.Parse(columns[4]);
-        Category = int.Parse(columns[5]);
+        RewardCash = int.Parse(columns[3]);
+        RewardRate = int.Parse(columns[4]);
+        OpenSeconds = int.Parse(columns[5]);
         Icon = sprites[Id];
     }
     /// <summary>

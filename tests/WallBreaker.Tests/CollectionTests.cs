@@ -27,13 +27,13 @@ public class CollectionTests : EngineTest
 
 		Mask mask = Mask.AddByMaskGrade(2, 10);
 		Assert.Equal(2, mask.Grade);
-		Assert.Equal(200000, mask.Exp);
+		Assert.Equal(200000, mask.UpgradePrice);
 		Assert.Equal(2, new[] { mask.Damage, mask.CriticalDamage, mask.CriticalRate, mask.CoinRate, mask.ExpRate, mask.MoveSpeed }.Count(v => v != 1f));
 		float potency = mask.Potency;
 
 		mask.Upgrade();
 		Assert.Equal(1, mask.UpgradeCount);
-		Assert.Equal(400000, mask.Exp);
+		Assert.Equal(400000, mask.UpgradePrice);
 		Assert.Equal(potency * 1.05f, mask.Potency, 4);
 
 		Mask.Use(0);
@@ -44,7 +44,7 @@ public class CollectionTests : EngineTest
 
 		Mask.ChangeOptionAt(0);
 		Assert.Equal(0, Mask.Get(0).UpgradeCount);
-		Assert.Equal(200000, Mask.Get(0).Exp);
+		Assert.Equal(200000, Mask.Get(0).UpgradePrice);
 
 		Mask.RemoveAt(0);
 		Assert.Null(Mask.UsedMask());
@@ -94,9 +94,9 @@ public class CollectionTests : EngineTest
 		ChallengeBox.LoadMember("1,1,-1\n" + EmptyBoxes.Substring(9));
 		ChallengeBox box = ChallengeBox.GetAt(0);
 		Assert.Equal(BoxStatus.READY, box.Status);
-		Assert.Equal(40, box.GrowthValue);
-		Assert.Equal(400, box.BaseValue);
-		Assert.Equal(20, box.SlotCapacity);
+		Assert.Equal(40, box.RewardCoin);
+		Assert.Equal(400, box.RewardExp);
+		Assert.Equal(20, box.RewardCash);
 		Assert.Equal(BoxStatus.EMPTY, ChallengeBox.GetAt(1).Status);
 
 		manager.time = 1000;

@@ -97,7 +97,7 @@ public class GrowthTests : GameTest
 		Do("click btnBuy");
 		Assert.Equal(1, Mask.Get(0).UpgradeCount);
 		Assert.Equal(10000, GameManager.Instance.Coin);
-		Assert.Equal(Mask.Get(0).Exp.ToString("N0"), TextOf("btnBuyNeedCoinText"));
+		Assert.Equal(Mask.Get(0).UpgradePrice.ToString("N0"), TextOf("btnBuyNeedCoinText"));
 		Assert.Equal(Mask.Summary, PlayerPrefs.GetString("OBTAIN_MASK"));
 
 		Do("click btnInfo");
