@@ -75,7 +75,7 @@ public class Block : PoolableObject, HealthComponent {
 		}
 		base.Push();
 		if(TimeattackManager.Instance) {
-			TimeattackManager.Instance.Stage--;
+			TimeattackManager.Instance.BoxCount--;
 
 		}
 		if(BreakDoorBoxManager.Instance) {
@@ -118,7 +118,7 @@ public class Block : PoolableObject, HealthComponent {
 			blockMake.StartMakeBlock();
 		}
 		if(TimeattackManager.Instance != null) {
-			TimeattackManager.Instance.Stage++;
+			TimeattackManager.Instance.BoxCount++;
 		}
 		if(BreakDoorBoxManager.Instance != null) {
 			BreakDoorBoxManager.Instance.Count++;
@@ -132,6 +132,6 @@ public class Block : PoolableObject, HealthComponent {
 		MaxHp = (long)(Map.CurrentMap.ClampedCurrentStage.HitDamage * HpRate);
 	}
 	protected virtual void SetMaxHpByChallenge() {
-		MaxHp = LevelRecord.CurrentPrice;
+		MaxHp = LevelRecord.CurrentBlockHp;
 	}
 }

@@ -5,16 +5,16 @@ public class LevelRecord
 {
 	private static LevelRecord[] records;
 
-	private readonly long price;
-	private readonly int quantity;
-	private readonly int duration;
+	private readonly long blockHp;
+	private readonly int bossHpRate;
+	private readonly int boxLimit;
 	private readonly int id;
-	private readonly int level;
-	readonly int[] bonuses = new int[6];
+	private readonly int bossIndex;
+	readonly int[] spawnCycles = new int[6];
 
-	public static long CurrentPrice {
+	public static long CurrentBlockHp {
 		get {
-			return records [CurrentChallengeLevel].price;
+			return records [CurrentChallengeLevel].blockHp;
 		}
 	}
 
@@ -30,30 +30,30 @@ public class LevelRecord
 	private LevelRecord(string line) {
 		string[] columns = line.Split('\t');
 		id = int.Parse(columns[0]);
-		price = long.Parse(columns[1]);
-		level = int.Parse(columns[2]);
-		quantity = int.Parse(columns[3]);
-		duration = int.Parse(columns[4]);
+		blockHp = long.Parse(columns[1]);
+		bossIndex = int.Parse(columns[2]);
+		bossHpRate = int.Parse(columns[3]);
+		boxLimit = int.Parse(columns[4]);
 		for(int i=0;i<6;i++) {
-			bonuses[i] = int.Parse(columns[5+i]);
+			spawnCycles[i] = int.Parse(columns[5+i]);
 		}
 	}
 
-	public static long CurrentDuration {
+	public static long CurrentBoxLimit {
 		get {
-			return records [CurrentChallengeLevel].duration;
+			return records [CurrentChallengeLevel].boxLimit;
 		}
 	}
 
-	public static long CurrentTotal {
+	public static long CurrentBossHp {
 		get {
-			return records [CurrentChallengeLevel].price * records[CurrentChallengeLevel].quantity;
+			return records [CurrentChallengeLevel].blockHp * records[CurrentChallengeLevel].bossHpRate;
 		}
 	}
 
-	public static int[] CurrentBonuses {
+	public static int[] CurrentSpawnCycles {
 		get {
-			return records [CurrentChallengeLevel].bonuses;
+			return records [CurrentChallengeLevel].spawnCycles;
 		}
 	}
 
@@ -63,9 +63,9 @@ public class LevelRecord
 		}
 	}
 
-	public static long CurrentLevel {
+	public static long CurrentBossIndex {
 		get {
-			return records [CurrentChallengeLevel].level;
+			return records [CurrentChallengeLevel].bossIndex;
 		}
 	}
 

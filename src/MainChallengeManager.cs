@@ -53,15 +53,15 @@ public class MainChallengeManager : MonoBehaviour
         set
         {
             curCount = value;
-            counttext.text = " " + curCount + " / " + LevelRecord.CurrentDuration;
+            counttext.text = " " + curCount + " / " + LevelRecord.CurrentBoxLimit;
 
             // Danger plays only at the exact limit; counts above it leave the current animation as
             // it is.
-            if (curCount == LevelRecord.CurrentDuration)
+            if (curCount == LevelRecord.CurrentBoxLimit)
             {
                 GetComponent<Animator>().Play("Danger", 0, 0);
             }
-            else if (curCount < LevelRecord.CurrentDuration)
+            else if (curCount < LevelRecord.CurrentBoxLimit)
             {
                 GetComponent<Animator>().Play("Normal", 0, 0);
             }
@@ -97,13 +97,13 @@ public class MainChallengeManager : MonoBehaviour
         MainManager.Instance.GameStart();
 
         ie = StartCoroutine(IeBoxManyGen());
-        for (int i = 0; i < LevelRecord.CurrentBonuses.Length; i++)
+        for (int i = 0; i < LevelRecord.CurrentSpawnCycles.Length; i++)
         {
-            int index = LevelRecord.CurrentBonuses[i];
+            int cycle = LevelRecord.CurrentSpawnCycles[i];
             // Slots with zero or less get no extra lane.
-            if (index > 0)
+            if (cycle > 0)
             {
-                StartCoroutine(IeBoxGen(i, index));
+                StartCoroutine(IeBoxGen(i, cycle));
             }
         }
 
@@ -114,14 +114,14 @@ public class MainChallengeManager : MonoBehaviour
         Camera.main.backgroundColor = Color.gray;
         // Viewport y 1.2 places the boss above the top of the screen.
         Vector3 bossGenPos = Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 1.2f, 1));
-        thisBoss = Instantiate(bossArray[LevelRecord.CurrentLevel]);
-        thisBoss.Gen(bossGenPos, LevelRecord.CurrentTotal);
+        thisBoss = Instantiate(bossArray[LevelRecord.CurrentBossIndex]);
+        thisBoss.Gen(bossGenPos, LevelRecord.CurrentBossHp);
         // The setter also plays the hit animation here.
         Score = thisBoss.TotalMaxHealth;
         // This sets the field directly, so the counter text is not refreshed until Progress is
         // next set.
         curCount = 0;
-        MainManager.Instance.SetTitleAndHint(LocalizeManager.instance.GetString(3) + " " + LevelRecord.CurrentChallengeLevel + LocalizeManager.instance.GetString(77), LocalizeManager.instance.GetString(88) + " " + LevelRecord.CurrentDuration + LocalizeManager.instance.GetString(89));
+        MainManager.Instance.SetTitleAndHint(LocalizeManager.instance.GetString(3) + " " + LevelRecord.CurrentChallengeLevel + LocalizeManager.instance.GetString(77), LocalizeManager.instance.GetString(88) + " " + LevelRecord.CurrentBoxLimit + LocalizeManager.instance.GetString(89));
 
     }
 
@@ -151,7 +151,7 @@ public class MainChallengeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// bIndex picks the block pool matching the bonus slot; gen_cycle is the wait in seconds before
+    /// bIndex picks the block pool matching the spawn cycle's slot; gen_cycle is the wait in seconds before
     /// each spawn.
     /// </summary>
     IEnumerator IeBoxGen(int bIndex, int gen_cycle)

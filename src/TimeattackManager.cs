@@ -22,7 +22,7 @@ public class TimeattackManager : MonoBehaviour {
 
 	void Start() {
         Camera.main.backgroundColor = Map.CurrentMap.Color;
-		pass = 0;
+		boxCount = 0;
 		
 		StartCoroutine (Ready());
 	}
@@ -31,24 +31,24 @@ public class TimeattackManager : MonoBehaviour {
     private Canvas timeCanvas;
     [SerializeField]
     private Text counttext;
-    private int pass;
+    private int boxCount;
     private int count;
     void GameEnd()
     {
         gameObject.GetComponent<Animator>().enabled = false;
     }
 
-    public int Stage
+    public int BoxCount
     {
         get
         {
-            return pass;
+            return boxCount;
         }
 
         set
         {
-            pass = value;
-            if (pass == 0)
+            boxCount = value;
+            if (boxCount == 0)
             {
                 StageClear();
             }
