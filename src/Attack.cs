@@ -10,10 +10,10 @@ public class Attack : MonoBehaviour {
     public float etc_rate = 1.0f;
     public float speed;
 	private float _result = 1.0f;
-    Mask magicSetting;
+    Mask usedMask;
 
     void Awake() {
-        magicSetting = Mask.UsedMask();
+        usedMask = Mask.UsedMask();
     }
 
     void Hide() {
@@ -25,37 +25,37 @@ public class Attack : MonoBehaviour {
             _result = 1;
 
             if( skillname != string.Empty ) {
-                if( Skill.CheckById( skillname ) ) {
-                    _result = Skill.GetById( skillname ).Rate * etc_rate;
+                if( Skill.CheckByCode( skillname ) ) {
+                    _result = Skill.GetByCode( skillname ).Rate * etc_rate;
                 } else {
                     _result *= etc_rate;
                 }
                 
-                if( magicSetting != null && skillname.Equals( magicSetting.Definition.ActiveSkillName ) ) {
-                    _result *= magicSetting.Potency;
+                if( usedMask != null && skillname.Equals( usedMask.Definition.ActiveSkillName ) ) {
+                    _result *= usedMask.Potency;
                 }
             } else {
                 _result = 1.0f;
             }
 
-            float minDmg = 1;
-            float maxDmg = 1;
-            float criDmg = 1;
+            float maskDamage = 1;
+            float maskCriticalRate = 1;
+            float maskCriticalDamage = 1;
 
-            if( magicSetting != null ) {
-                minDmg = magicSetting.Damage;
-                maxDmg = magicSetting.CriticalRate;
-                criDmg = magicSetting.CriticalDamage;
+            if( usedMask != null ) {
+                maskDamage = usedMask.Damage;
+                maskCriticalRate = usedMask.CriticalRate;
+                maskCriticalDamage = usedMask.CriticalDamage;
             }
             
-            long result = ( long ) ( DataPoint.CurrentDamage * _result * minDmg );
+            long result = ( long ) ( DataPoint.CurrentDamage * _result * maskDamage );
             isCri = false;
             float randomCriCompare = UnityEngine.Random.Range( 0.0f, 1.0f );
-            if( maxDmg == 1 ) {
-                maxDmg = 0;
+            if( maskCriticalRate == 1 ) {
+                maskCriticalRate = 0;
             }
-            if( randomCriCompare <= DataPoint.CurrentCriticalRate + maxDmg ) {
-                result = ( long ) ( result * DataPoint.CurrentCriticalDamage * criDmg );
+            if( randomCriCompare <= DataPoint.CurrentCriticalRate + maskCriticalRate ) {
+                result = ( long ) ( result * DataPoint.CurrentCriticalDamage * maskCriticalDamage );
                 isCri = true;
             }
             float randomDefaultSkillDamages = UnityEngine.Random.Range( 0.9f, 1.1f );

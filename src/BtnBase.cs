@@ -5,17 +5,17 @@ public class BtnBase : MonoBehaviour {
     [SerializeField] private Sprite up;
     [SerializeField] private Sprite down;
 
-    private SpriteRenderer PetSpriteRenderer;
+    private SpriteRenderer spriteRenderer;
 
     protected virtual void Awake() {
-        PetSpriteRenderer = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
     }
 
     public virtual void OnTouchDown() {
-        PetSpriteRenderer.sprite = down;
+        spriteRenderer.sprite = down;
     }
 
     public virtual void OnTouchUp() {
-        PetSpriteRenderer.sprite = up;
+        spriteRenderer.sprite = up;
     }
 }

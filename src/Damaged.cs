@@ -36,7 +36,7 @@ public class Damaged : MonoBehaviour {
 			long d = aa.Damage;
 			bool hit = false;
 			if(this.d.gameObject.activeInHierarchy){
-				d = (long)(d * Skill.GetById ("deathmark").Rate);
+				d = (long)(d * Skill.GetByCode ("deathmark").Rate);
 				if(Mask.UsedIndex == 13)
 					d = (long)(d * Mask.UsedMask ().Potency);
 				this.d.gameObject.SetActive (false);
@@ -78,7 +78,7 @@ public class Damaged : MonoBehaviour {
 		long damage = attack.Damage;
 		bool marked = false;
 		if(d.gameObject.activeInHierarchy){
-			damage = (long)(damage * Skill.GetById ("deathmark").Rate);
+			damage = (long)(damage * Skill.GetByCode ("deathmark").Rate);
 			if(Mask.UsedIndex == 13)
 				damage = (long)(damage * Mask.UsedMask ().Potency);
 			d.gameObject.SetActive (false);

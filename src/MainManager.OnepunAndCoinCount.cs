@@ -23,20 +23,20 @@ public partial class MainManager : MonoBehaviour
 
     IEnumerator CoinCountUp(long targetCoins)
     {
-        long time = 0;
+        long shownCoins = 0;
         long lastNumber = -1;
-        while (time != targetCoins)
+        while (shownCoins != targetCoins)
         {
-            time = (long)Mathf.Lerp(time, targetCoins, 0.05f);   
+            shownCoins = (long)Mathf.Lerp(shownCoins, targetCoins, 0.05f);   
 
             //this is to avoid number getting stuck between the last two digits
-            if (lastNumber == time) 
+            if (lastNumber == shownCoins) 
             { 
-                time = targetCoins;
+                shownCoins = targetCoins;
                 lastNumber = -1;
             }
-            uiClearStoryGetCoinText.text = time.ToString("N0");
-            lastNumber = time;
+            uiClearStoryGetCoinText.text = shownCoins.ToString("N0");
+            lastNumber = shownCoins;
 
             yield return new WaitForSeconds(0.01f);
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 public partial class MainManager : MonoBehaviour {
 	public static MainManager Instance {
 		get {
-			return Instance2;
+			return instance;
 		}
 	}
 
@@ -87,17 +87,17 @@ public partial class MainManager : MonoBehaviour {
 
 		GameManager.Instance.audioWin.Play ();
 
-		var ObtainMaskAndBox = ChallengeBox.Add (LevelRecord.CurrentChallengeLevel);
-		if (ObtainMaskAndBox == null) {
+		var box = ChallengeBox.Add (LevelRecord.CurrentChallengeLevel);
+		if (box == null) {
 			uiClearChallengeWhenNoneObtainBox.SetActive (true);
 			uiClearChallengeWhenObtainBox.SetActive (false);
 		} else {
 			uiClearChallengeWhenNoneObtainBox.SetActive (false);
 			uiClearChallengeWhenObtainBox.SetActive (true);
 
-			uiClearChallengeBoxName.text = ObtainMaskAndBox.LevelData.Name;
-			uiClearChallengeBoxIcon.sprite = ObtainMaskAndBox.LevelData.Icon;
-			uiClearChallengeBoxInfo.text = ObtainMaskAndBox.LevelInfo;
+			uiClearChallengeBoxName.text = box.LevelData.Name;
+			uiClearChallengeBoxIcon.sprite = box.LevelData.Icon;
+			uiClearChallengeBoxInfo.text = box.LevelInfo;
 
 			GameManager.Instance.SaveObtainMaskAndBox ();
 		}

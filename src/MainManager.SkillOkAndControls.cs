@@ -34,11 +34,11 @@ public partial class MainManager : MonoBehaviour
             case 3:
                 split.Play("33%", 0, 776f);
                 CharacterAnimator.SetFloat("force_update", data.Rate + DataPoint.CurrentAttackSpeed);
-                if (SkyfallCoroutine != null)
+                if (splitRoutine != null)
                 {
-                    StopCoroutine(SkyfallCoroutine);
+                    StopCoroutine(splitRoutine);
                 }
-                SkyfallCoroutine = StartCoroutine(IAttackTrans());
+                splitRoutine = StartCoroutine(IAttackTrans());
                 break;
             case 4:
                 SkillWaitStart();
@@ -78,13 +78,13 @@ public partial class MainManager : MonoBehaviour
                 break;
             case 10:
                 CharacterAnimator.Play("Challenge", 0, 1541f);
-                Cooldown = Time.time;
+                onepunStartTime = Time.time;
                 SkillWaitStart();
-                if (GolemCoroutine != null)
+                if (onepunRoutine != null)
                 {
-                    StopCoroutine(GolemCoroutine);
+                    StopCoroutine(onepunRoutine);
                 }
-                GolemCoroutine = StartCoroutine(IOnepun());
+                onepunRoutine = StartCoroutine(IOnepun());
                 break;
             case 11:
                 CharacterAnimator.Play("Int2", 1, 1868f);
@@ -134,11 +134,11 @@ public partial class MainManager : MonoBehaviour
     /// </summary>
     public void OnepunKeyup()
     {
-        if (GolemCoroutine != null)
+        if (onepunRoutine != null)
         {
-            StopCoroutine(GolemCoroutine);
-            GolemCoroutine = null;
-            float rate = Time.time - Cooldown + 1f;
+            StopCoroutine(onepunRoutine);
+            onepunRoutine = null;
+            float rate = Time.time - onepunStartTime + 1f;
             onepun.etc_rate = rate;
             CharacterAnimator.Play("onepun_end", 0, 0f);
         }

@@ -28,9 +28,9 @@ public partial class MainManager : MonoBehaviour
             case 3:
                 split.Play("split", 0, 0);
                 CharacterAnimator.SetFloat("attack_rate", skill.Rate + DataPoint.CurrentAttackSpeed);
-                if (SkyfallCoroutine != null)
-                    StopCoroutine(SkyfallCoroutine);
-                SkyfallCoroutine = StartCoroutine(IAttackTrans());
+                if (splitRoutine != null)
+                    StopCoroutine(splitRoutine);
+                splitRoutine = StartCoroutine(IAttackTrans());
                 break;
             case 4:
                 SkillWaitStart();
@@ -66,11 +66,11 @@ public partial class MainManager : MonoBehaviour
                 break;
             case 10:
                 CharacterAnimator.Play("onepun", 0, 0);
-                Cooldown = Time.time;
+                onepunStartTime = Time.time;
                 SkillWaitStart();
-                if (GolemCoroutine != null)
-                    StopCoroutine(GolemCoroutine);
-                GolemCoroutine = StartCoroutine(IOnepun());
+                if (onepunRoutine != null)
+                    StopCoroutine(onepunRoutine);
+                onepunRoutine = StartCoroutine(IOnepun());
                 break;
             case 11:
                 CharacterAnimator.Play("laser", 0, 0);
@@ -110,9 +110,9 @@ public partial class MainManager : MonoBehaviour
 
     private void Awake()
     {
-        if (Instance2 == null)
+        if (instance == null)
         {
-            Instance2 = this;
+            instance = this;
             FragmentGenerator = GetComponentInChildren<GenFragment>();
             charactor = GetComponentInChildren<Char>();
             CharacterBody = GetComponentInChildren<Rigidbody2D>();

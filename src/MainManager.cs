@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public partial class MainManager : MonoBehaviour
 {
 
-    private static MainManager Instance2;
+    private static MainManager instance;
     public bool isReady = true;
 
     // UIS
@@ -146,7 +146,7 @@ public partial class MainManager : MonoBehaviour
 
     private float LeftBound;
     private float RightBound;
-    private float Cooldown;
+    private float onepunStartTime;
 
     [SerializeField]
     private PosionCloud poisonCloud;
@@ -172,9 +172,9 @@ public partial class MainManager : MonoBehaviour
 
     private Coroutine blackholeRoutine;
 
-    private Coroutine SkyfallCoroutine;
+    private Coroutine splitRoutine;
     private Coroutine boomRoutine;
-    private Coroutine GolemCoroutine;
+    private Coroutine onepunRoutine;
 
     public bool isSKillWait;
 
@@ -191,24 +191,24 @@ public partial class MainManager : MonoBehaviour
 
         SkillButtons = new BtnSkill[6];
         SkillButtons[0] = Instantiate(btnSkill, keyWrap.transform);
-        var ee = Camera.main.ViewportToWorldPoint(new Vector2(0.9f, 0.1f));
-        ee.z = -1;
+        var position = Camera.main.ViewportToWorldPoint(new Vector2(0.9f, 0.1f));
+        position.z = -1;
         var scale = uirange.x * 0.1f / 157f;
-        SkillButtons[0].transform.position = ee;
+        SkillButtons[0].transform.position = position;
         SkillButtons[0].transform.localScale = Vector2.one * scale;
         SkillButtons[0].inner.sprite = nomralAttackIcon;
 
-        ee = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0.2f));
-        ee.z = 0;
-        charactor.transform.position = ee;
+        position = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0.2f));
+        position.z = 0;
+        charactor.transform.position = position;
 
 
-        ee = Camera.main.ViewportToWorldPoint(new Vector2(0.1f, 0.1f));
-        ee.z = -1;
-        keyLeft.transform.position = ee;
-        ee = Camera.main.ViewportToWorldPoint(new Vector2(0.2f, 0.1f));
-        ee.z = -1;
-        keyRight.transform.position = ee;
+        position = Camera.main.ViewportToWorldPoint(new Vector2(0.1f, 0.1f));
+        position.z = -1;
+        keyLeft.transform.position = position;
+        position = Camera.main.ViewportToWorldPoint(new Vector2(0.2f, 0.1f));
+        position.z = -1;
+        keyRight.transform.position = position;
 
         keyLeft.transform.localScale = Vector2.one * scale;
         keyRight.transform.localScale = Vector2.one * scale;
@@ -219,32 +219,32 @@ public partial class MainManager : MonoBehaviour
             if (usedSkill != null)
             {
                 SkillButtons[i] = Instantiate(btnSkill, keyWrap.transform);
-                ee = Camera.main.ViewportToWorldPoint(new Vector2(0.9f - Skill.UnlockLevel * 0.1f - 0.1f + (0.1f * i), 0.1f));
-                ee.z = -1;
-                SkillButtons[i].transform.position = ee;
+                position = Camera.main.ViewportToWorldPoint(new Vector2(0.9f - Skill.UnlockLevel * 0.1f - 0.1f + (0.1f * i), 0.1f));
+                position.z = -1;
+                SkillButtons[i].transform.position = position;
                 SkillButtons[i].transform.localScale = Vector2.one * scale;
                 SkillButtons[i].Init(Skill.UsedSkillAt(i - 1));
             }
         }
 
-        ee = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 1.3f));
-        ee.z = 0;
-        WallTop.transform.position = ee;
+        position = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 1.3f));
+        position.z = 0;
+        WallTop.transform.position = position;
         WallTop.transform.localScale = new Vector2(uirange.x, uirange.y * 0.1f);
 
-        ee = Camera.main.ViewportToWorldPoint(new Vector2(0, 1f));
-        ee.z = 0;
-        WallLeft.transform.position = ee;
+        position = Camera.main.ViewportToWorldPoint(new Vector2(0, 1f));
+        position.z = 0;
+        WallLeft.transform.position = position;
         WallLeft.transform.localScale = new Vector2(uirange.x * 0.1f, uirange.y * 2f);
 
-        ee = Camera.main.ViewportToWorldPoint(new Vector2(1, 1f));
-        ee.z = 0;
-        WallRight.transform.position = ee;
+        position = Camera.main.ViewportToWorldPoint(new Vector2(1, 1f));
+        position.z = 0;
+        WallRight.transform.position = position;
         WallRight.transform.localScale = new Vector2(uirange.x * 0.1f, uirange.y * 2f);
 
-        ee = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0));
-        ee.z = 0;
-        WallBottom.transform.position = ee;
+        position = Camera.main.ViewportToWorldPoint(new Vector2(0.5f, 0));
+        position.z = 0;
+        WallBottom.transform.position = position;
         WallBottom.transform.localScale = new Vector2(uirange.x, uirange.y * 0.4f);
 
 
@@ -335,11 +335,11 @@ public partial class MainManager : MonoBehaviour
         var exMul = 1f;
 
         // get currency
-        var ddd = Mask.UsedMask();
-        if (ddd != null)
+        var usedMask = Mask.UsedMask();
+        if (usedMask != null)
         {
-            moneyMul *= ddd.CoinRate;
-            exMul *= ddd.ExpRate;
+            moneyMul *= usedMask.CoinRate;
+            exMul *= usedMask.ExpRate;
 
         }
         moneyMul *= DataPoint.CurrentCoinPlus;
@@ -413,27 +413,27 @@ public partial class MainManager : MonoBehaviour
         switch (r)
         {
             case 0:
-                if (Skill.GetById("skyfall").Level != -1)
+                if (Skill.GetByCode("skyfall").Level != -1)
                     BoomStart();
                 break;
             case 1:
-                if (Skill.GetById("poisoncloud").Level != -1)
+                if (Skill.GetByCode("poisoncloud").Level != -1)
                     poisonCloud.StartPoisionCloud();
                 break;
             case 2:
-                if (Skill.GetById("deathmark").Level != -1)
+                if (Skill.GetByCode("deathmark").Level != -1)
                     DeathMark_Gamegi();
                 break;
             case 3:
-                if (Skill.GetById("rift").Level != -1)
+                if (Skill.GetByCode("rift").Level != -1)
                     skillRift.Play("rift");
                 break;
             case 4:
-                if (Skill.GetById("tornado").Level != -1)
+                if (Skill.GetByCode("tornado").Level != -1)
                     tornadoStart_Gamegi();
                 break;
             case 5:
-                if (Skill.GetById("blackhole").Level != -1)
+                if (Skill.GetByCode("blackhole").Level != -1)
                 {
                     if (blackholeRoutine != null)
                         StopCoroutine(blackholeRoutine);

@@ -158,24 +158,14 @@ public class Skill
         return skills[index];
     }
 
-    public static bool CheckByName(string name)
+    public static bool CheckByCode(string code)
     {
-        return skillsByCode.ContainsKey(name);
+        return skillsByCode.ContainsKey(code);
     }
 
-    public static Skill GetByName(string name)
+    public static Skill GetByCode(string code)
     {
-        return skillsByCode[name];
-    }
-
-    public static bool CheckById(string id)
-    {
-        return skillsByCode.ContainsKey(id);
-    }
-
-    public static Skill GetById(string id)
-    {
-        return skillsByCode[id];
+        return skillsByCode[code];
     }
     public void Use()
     {

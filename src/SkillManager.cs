@@ -69,7 +69,7 @@ public class SkillManager : SwiperManagerBase {
             usedSkillButtons = new Button[5];
             for (int i = 0; i < 5; i++) {
                 usedSkillButtons[i] = Instantiate<Button>(usedSkillGrid, usedSkillGrids.transform);
-                usedSkillButtons[i].onClick.AddListener(xw);
+                usedSkillButtons[i].onClick.AddListener(ShowLockOpen);
             }
             UpdateGrid();
             GameManager.Instance.BgmNormal();
@@ -200,7 +200,7 @@ public class SkillManager : SwiperManagerBase {
         btnBuyNeedCoinText.text = selectedSkill.NextCost.ToString("N0");
     }
 
-    void xw() {
+    void ShowLockOpen() {
         LockOpen.SetActive(true);
         LockOpenNeedMoney.text = Skill.CurrentSlotCost.ToString("N0");
     }

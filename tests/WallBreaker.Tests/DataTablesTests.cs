@@ -73,13 +73,13 @@ public class DataTablesTests : EngineTest
 	{
 		LoadSkills();
 		Assert.Equal(3, Skill.SkillCount);
-		Assert.Equal(-1, Skill.GetById("rift").Level);
-		Assert.Equal(500, Skill.GetById("rift").NextCost);
+		Assert.Equal(-1, Skill.GetByCode("rift").Level);
+		Assert.Equal(500, Skill.GetByCode("rift").NextCost);
 
 		Skill.LoadLevel("1,0,x");
 		Assert.Equal("1,0,0", Skill.SaveData());
-		Assert.Equal(2.5f, Skill.GetById("skyfall").Rate);
-		Assert.Equal(0, Skill.GetById("skyfall").NextCost);
+		Assert.Equal(2.5f, Skill.GetByCode("skyfall").Rate);
+		Assert.Equal(0, Skill.GetByCode("skyfall").NextCost);
 
 		// One slot open: the first skill takes it, none is left for the second.
 		Skill.GetAt(0).Use();
@@ -147,7 +147,7 @@ public class DataTablesTests : EngineTest
 		{
 			LoadSkills();
 			Skill.LoadLevel("0,0,0");
-			Assert.Equal(1.5f, Skill.GetById("skyfall").Rate);
+			Assert.Equal(1.5f, Skill.GetByCode("skyfall").Rate);
 			DataPoint.LoadAttackSpeed("2\n1\n1.1\n");
 			DataPoint.AttackSpeedLevel = 1;
 			Assert.Equal(1.1f, DataPoint.CurrentAttackSpeed);
