@@ -25,11 +25,11 @@ public partial class GameManager : MonoBehaviour
         
         audioLeveGauge.Play();
 
-        int BonusExp = targetLevel - displayLevel;
+        int bonusPoints = targetLevel - displayLevel;
 
-        if (BonusExp > 0)
+        if (bonusPoints > 0)
         {
-            RemainPoint += BonusExp * 1; //레벨당 1포인트씩 보상.
+            RemainPoint += bonusPoints * 1; //레벨당 1포인트씩 보상.
         }
         
         while (displayLevel < targetLevel)

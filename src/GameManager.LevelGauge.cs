@@ -12,7 +12,7 @@ public partial class GameManager : MonoBehaviour
         private long StartingExp;
         private int targetLevel;
         private float TargetRate;
-        private int BonusExp;
+        private int bonusPoints;
 
         public object Current {
             get { return current; }
@@ -44,9 +44,9 @@ public partial class GameManager : MonoBehaviour
                     return false;
                 }
                 Owner.audioLeveGauge.Play();
-                BonusExp = (targetLevel - Owner.displayLevel) * 4;
-                if (BonusExp > 0) {
-                    Owner.RemainPoint += BonusExp;
+                bonusPoints = (targetLevel - Owner.displayLevel) * 4;
+                if (bonusPoints > 0) {
+                    Owner.RemainPoint += bonusPoints;
                 }
                 break;
             case 1:

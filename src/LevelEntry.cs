@@ -127,11 +127,9 @@ public class LevelEntry {
         {
             if (lines[i].Equals(string.Empty))
                 break;
-            string[] rowToCompan = lines[i].Split('\t');
+            string[] columns = lines[i].Split('\t');
 
-            LevelEntry varDataImageUpgradeButton= new LevelEntry(rowToCompan);
-
-            entries.Add(varDataImageUpgradeButton);
+            entries.Add(new LevelEntry(columns));
         }
 
     }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public partial class LoadingManager : MonoBehaviour {
 
-    public bool GetCheckRiddle(string text)
+    public bool CheckNotBanned(string text)
     {
         //not empty
         if (!text.Equals(string.Empty))

@@ -43,21 +43,21 @@ private void AddLanguage(SystemLanguage systemLanguage)
 {
 Debug.Log("Load " + systemLanguage.ToString() + " Start...");
 TextAsset textAsset = Resources.Load<TextAsset>("GlobalData_" + systemLanguage.ToString());
-string[] strArray1 = textAsset.text.Split('\n');
+string[] lines = textAsset.text.Split('\n');
 Dictionary <int, string> dictionary = new Dictionary<int, string>();
-for (int index = 0; index < strArray1.Length; ++index)
+for (int index = 0; index < lines.Length; ++index)
 {
-string[] strArray2 = strArray1[index].Split('\t');
-if (strArray2.Length < 2)
-{
-break;
-}
-int result;
-if (!int.TryParse(strArray2[0], out result))
+string[] columns = lines[index].Split('\t');
+if (columns.Length < 2)
 {
 break;
 }
-dictionary.Add(result, strArray2[1]);
+int key;
+if (!int.TryParse(columns[0], out key))
+{
+break;
+}
+dictionary.Add(key, columns[1]);
 }
 if (!this.languageDic.ContainsKey(systemLanguage))
 {

@@ -17,27 +17,27 @@ public class Map {
 		public readonly long RewardExp;
 		
 
-		public Stage(string order, string id, string reward, string value0, string value1, string value2, string value3, string value4, string value5, string value6, string value7, string value8, string value9, string cost, string title, string level, string difficulty, string score) {
-			this.Index = int.Parse(order);
-			this.MoveLimit = int.Parse(id);
-			this.RewardCoin = long.Parse(reward);
-			this.HitDamage = long.Parse(cost);
+		public Stage(string index, string moveLimit, string rewardCoin, string blockCount0, string blockCount1, string blockCount2, string blockCount3, string blockCount4, string blockCount5, string blockCount6, string blockCount7, string blockCount8, string blockCount9, string hitDamage, string sceneName, string boxCountForLevel, string rewardCash, string rewardExp) {
+			this.Index = int.Parse(index);
+			this.MoveLimit = int.Parse(moveLimit);
+			this.RewardCoin = long.Parse(rewardCoin);
+			this.HitDamage = long.Parse(hitDamage);
 
-			this.BlockCounts[0] = int.Parse(value0);
-			this.BlockCounts[1] = int.Parse(value1);
-			this.BlockCounts[2] = int.Parse(value2);
-			this.BlockCounts[3] = int.Parse(value3);
-			this.BlockCounts[4] = int.Parse(value4);
-			this.BlockCounts[5] = int.Parse(value5);
-			this.BlockCounts[6] = int.Parse(value6);
-			this.BlockCounts[7] = int.Parse(value7);
-			this.BlockCounts[8] = int.Parse(value8);
-			this.BlockCounts[9] = int.Parse(value9);
+			this.BlockCounts[0] = int.Parse(blockCount0);
+			this.BlockCounts[1] = int.Parse(blockCount1);
+			this.BlockCounts[2] = int.Parse(blockCount2);
+			this.BlockCounts[3] = int.Parse(blockCount3);
+			this.BlockCounts[4] = int.Parse(blockCount4);
+			this.BlockCounts[5] = int.Parse(blockCount5);
+			this.BlockCounts[6] = int.Parse(blockCount6);
+			this.BlockCounts[7] = int.Parse(blockCount7);
+			this.BlockCounts[8] = int.Parse(blockCount8);
+			this.BlockCounts[9] = int.Parse(blockCount9);
 
-			this.SceneName = title;
-			this.BoxCountForLevel = int.Parse(level);
-			this.RewardCash = int.Parse(difficulty);
-			this.RewardExp = long.Parse(score);
+			this.SceneName = sceneName;
+			this.BoxCountForLevel = int.Parse(boxCountForLevel);
+			this.RewardCash = int.Parse(rewardCash);
+			this.RewardExp = long.Parse(rewardExp);
 		}
 	}
 

@@ -61,12 +61,12 @@ public class SwiperManagerBase : MonoBehaviour {
 		targetX = -pos * space;
 	}
 
-	protected virtual void SwiperListInit (SwiperListBase base1, int p3)
+	protected virtual void SwiperListInit (SwiperListBase item, int index)
     {
-		base1.Init(p3);
+		item.Init(index);
 	}
 
-	protected virtual void Select(SwiperListBase selectStatg) {
+	protected virtual void Select(SwiperListBase item) {
 	}
 
 	protected virtual void Update () {
