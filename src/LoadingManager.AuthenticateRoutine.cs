@@ -60,7 +60,6 @@ public partial class LoadingManager : MonoBehaviour {
 			yield break;
 		}
 
-		string payload;
 
 		loadingText.text = "tornado_end";
 		request = new WWW("setViewForPopups" + localizeManager.currentLanguage.ToString());
@@ -69,9 +68,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		Map.Load(payload);
+		Map.Load(request.text);
 
 		loadingText.text = "TIMEOUT";
 		request = new WWW("RealTimeMultiplayer" + localizeManager.currentLanguage.ToString());
@@ -80,9 +77,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		Skill.Load(payload);
+		Skill.Load(request.text);
 
 		loadingText.text = "(Lcom/google/android/gms/common/api/Api;)Z";
 		request = new WWW("com/google/android/gms/games/Games" + localizeManager.currentLanguage.ToString());
@@ -91,9 +86,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		LevelEntry.Load(payload);
+		LevelEntry.Load(request.text);
 
 		loadingText.text = "Menu";
 		request = new WWW("http://data.example/wb/data/DataPet_" + localizeManager.currentLanguage.ToString());
@@ -102,9 +95,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		PetData.Load(payload);
+		PetData.Load(request.text);
 
 		loadingText.text = "<SECRET_PLACEHOLDER>";
 		request = new WWW("golem");
@@ -113,9 +104,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		DataPoint.LoadCoinPlus(payload);
+		DataPoint.LoadCoinPlus(request.text);
 
 		loadingText.text = "], ";
 		request = new WWW("REMAIN_COIN");
@@ -124,9 +113,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		DataPoint.LoadCriDamage(payload);
+		DataPoint.LoadCriDamage(request.text);
 
 		loadingText.text = "STORY_RANK";
 		request = new WWW(", Encrypt: ");
@@ -135,9 +122,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		DataPoint.LoadCriRate(payload);
+		DataPoint.LoadCriRate(request.text);
 
 		loadingText.text = "daggerstorm";
 		request = new WWW("http://data.example/wb/data/DataPoint.Damage");
@@ -146,9 +131,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		DataPoint.LoadAttackSpeed(payload);
+		DataPoint.LoadAttackSpeed(request.text);
 
 		loadingText.text = "attack_rate";
 		request = new WWW(" Lv.");
@@ -157,9 +140,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		DataPoint.LoadDamage(payload);
+		DataPoint.LoadDamage(request.text);
 
 		loadingText.text = "com/google/android/gms/games/stats/PlayerStats";
 		request = new WWW(" ▶ " + localizeManager.currentLanguage.ToString());
@@ -168,9 +149,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		SpriteRecord.Load(payload);
+		SpriteRecord.Load(request.text);
 
 		loadingText.text = "Menu";
 		request = new WWW("attack_rate");
@@ -179,9 +158,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		ChallengeBox.Load(payload);
+		ChallengeBox.Load(request.text);
 
 		loadingText.text = "Float2";
 		request = new WWW(" ");
@@ -190,9 +167,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		GameManager.Instance.LoadExp(payload);
+		GameManager.Instance.LoadExp(request.text);
 
 		loadingText.text = "35%";
 		request = new WWW("P0");
@@ -201,9 +176,7 @@ public partial class LoadingManager : MonoBehaviour {
 			GameManager.Instance.NetworkError();
 			yield break;
 		}
-		payload = request.text;
-
-		LevelRecord.Load(payload);
+		LevelRecord.Load(request.text);
 
 		loadingText.text = "Int3";
 		if (!GameManager.Instance.isOffline) {

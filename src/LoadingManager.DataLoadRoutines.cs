@@ -98,8 +98,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        string Payload = Request.text;
-        Map.Load(Payload);
+        Map.Load(Request.text);
 
         loadingText.text = "0";
         Request = new WWW("구매 실패 #1" + localizeManager.currentLanguage);
@@ -112,8 +111,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        Skill.Load(Payload);
+        Skill.Load(Request.text);
 
         loadingText.text = "OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}";
         Request = new WWW("IeSaveStageClear Complete" + localizeManager.currentLanguage);
@@ -126,8 +124,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        LevelEntry.Load(Payload);
+        LevelEntry.Load(Request.text);
 
         loadingText.text = "blockingConnect";
         Request = new WWW("CURRENT_MAP_INDEX" + localizeManager.currentLanguage);
@@ -140,8 +137,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        PetData.Load(Payload);
+        PetData.Load(Request.text);
 
         loadingText.text = "P0";
         Request = new WWW("N1");
@@ -154,8 +150,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        DataPoint.LoadCoinPlus(Payload);
+        DataPoint.LoadCoinPlus(Request.text);
 
         loadingText.text = "Menu";
         Request = new WWW("com/google/android/gms/games/Games");
@@ -168,8 +163,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        DataPoint.LoadCriDamage(Payload);
+        DataPoint.LoadCriDamage(Request.text);
 
         loadingText.text = "()F";
         Request = new WWW("N2");
@@ -182,8 +176,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        DataPoint.LoadCriRate(Payload);
+        DataPoint.LoadCriRate(Request.text);
 
         loadingText.text = "-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n";
         Request = new WWW("string 3 is 333");
@@ -196,8 +189,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        DataPoint.LoadAttackSpeed(Payload);
+        DataPoint.LoadAttackSpeed(Request.text);
 
         loadingText.text = "(Lcom/google/android/gms/common/api/GoogleApiClient$OnConnectionFailedListener;)V";
         Request = new WWW("Lcom/google/android/gms/games/GamesMetadata;");
@@ -210,8 +202,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        DataPoint.LoadDamage(Payload);
+        DataPoint.LoadDamage(Request.text);
 
         loadingText.text = "N2";
         Request = new WWW("50%" + localizeManager.currentLanguage);
@@ -224,8 +215,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        SpriteRecord.Load(Payload);
+        SpriteRecord.Load(Request.text);
 
         loadingText.text = "getResolution";
         Request = new WWW("50%");
@@ -238,8 +228,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        ChallengeBox.Load(Payload);
+        ChallengeBox.Load(Request.text);
 
         loadingText.text = "()Z";
         Request = new WWW("equals");
@@ -252,8 +241,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        GameManager.Instance.LoadExp(Payload);
+        GameManager.Instance.LoadExp(Request.text);
 
         loadingText.text = "getNumberOfPurchases";
         Request = new WWW("disconnect");
@@ -266,8 +254,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        Payload = Request.text;
-        LevelRecord.Load(Payload);
+        LevelRecord.Load(Request.text);
 
         loadingText.text = "  +";
         if (!GameManager.Instance.isOffline)
@@ -374,8 +361,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        string responseText = request.text;
-        Map.Load(responseText);
+        Map.Load(request.text);
 
         loadingText.text = "getSettingsIntent";
         request = new WWW("CHALLENGE_STAGES");
@@ -388,8 +374,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        Skill.Load(responseText);
+        Skill.Load(request.text);
 
         loadingText.text = "REMAIN_COIN";
         request = new WWW("S+");
@@ -402,8 +387,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        LevelEntry.Load(responseText);
+        LevelEntry.Load(request.text);
 
         loadingText.text = "COUPON";
         request = new WWW("BOX_OPEN_TIME");
@@ -416,8 +400,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        PetData.Load(responseText);
+        PetData.Load(request.text);
 
         loadingText.text = "Lcom/google/android/gms/games/multiplayer/realtime/RealTimeMultiplayer;";
         request = new WWW("<PLAY_GAMES_ID_2>");
@@ -430,8 +413,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        DataPoint.LoadCoinPlus(responseText);
+        DataPoint.LoadCoinPlus(request.text);
 
         loadingText.text = "SERVICE_UPDATING";
         request = new WWW("(Ljava/lang/String;Ljava/io/FileDescriptor;Ljava/io/PrintWriter;[Ljava/lang/String;)V");
@@ -444,8 +426,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        DataPoint.LoadCriDamage(responseText);
+        DataPoint.LoadCriDamage(request.text);
 
         loadingText.text = "http://auth.example/wb/auth_30.php";
         request = new WWW("</color>");
@@ -458,8 +439,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        DataPoint.LoadCriRate(responseText);
+        DataPoint.LoadCriRate(request.text);
 
         loadingText.text = "-------------------------";
         request = new WWW("GlobalData_");
@@ -472,8 +452,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        DataPoint.LoadAttackSpeed(responseText);
+        DataPoint.LoadAttackSpeed(request.text);
 
         loadingText.text = "OBTAIN_MASK";
         request = new WWW("57%");
@@ -486,8 +465,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        DataPoint.LoadDamage(responseText);
+        DataPoint.LoadDamage(request.text);
 
         loadingText.text = "Normal";
         request = new WWW(" </color>");
@@ -500,8 +478,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        SpriteRecord.Load(responseText);
+        SpriteRecord.Load(request.text);
 
         loadingText.text = "()Z";
         request = new WWW("DEVICE_ID");
@@ -514,8 +491,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        ChallengeBox.Load(responseText);
+        ChallengeBox.Load(request.text);
 
         loadingText.text = "UNLOCK_LEVEL";
         request = new WWW("diamond_2");
@@ -528,8 +504,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        GameManager.Instance.LoadExp(responseText);
+        GameManager.Instance.LoadExp(request.text);
 
         loadingText.text = "Float3";
         request = new WWW("DEVICE_ID");
@@ -542,8 +517,7 @@ public partial class LoadingManager : MonoBehaviour
 
             yield break;
         }
-        responseText = request.text;
-        LevelRecord.Load(responseText);
+        LevelRecord.Load(request.text);
 
         loadingText.text = "deathmark";
         if (resultCode >= 2)

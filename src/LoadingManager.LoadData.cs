@@ -50,7 +50,7 @@ public partial class LoadingManager : MonoBehaviour
                 }
                 else if (json.version_state.Equals("need_update"))
                 {
-                    GameManager.Instance.Alert(localizeManager.GetString(205));
+                    GameManager.Instance.Alert(localizeManager.GetString((int)LocalizeText.ALERT_VERSION_UPDATE));
                 }
                 GameManager.Instance.isOffline = false;
                 GameManager.Instance.Token = json.token;
@@ -86,10 +86,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            Map.Load(responseText);
-        };
+        Map.Load(request.text);
         loadingText.text = "20%";
 
         //Skill
@@ -103,10 +100,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            Skill.Load(responseText);
-        };
+        Skill.Load(request.text);
         loadingText.text = "24%";
 
         //Mask
@@ -120,10 +114,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            LevelEntry.Load(responseText);
-        };
+        LevelEntry.Load(request.text);
         loadingText.text = "27%";
 
         //Pet
@@ -137,10 +128,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            PetData.Load(responseText);
-        };
+        PetData.Load(request.text);
         loadingText.text = "33%";
 
         //DataPoint
@@ -154,10 +142,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            DataPoint.LoadCoinPlus(responseText);
-        };
+        DataPoint.LoadCoinPlus(request.text);
         loadingText.text = "35%";
 
         url = "https://game-server.example/wb/data/DataPoint.CriDamage";
@@ -170,10 +155,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            DataPoint.LoadCriDamage(responseText);
-        };
+        DataPoint.LoadCriDamage(request.text);
         loadingText.text = "42%";
 
         url = "https://game-server.example/wb/data/DataPoint.CriRate";
@@ -186,10 +168,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            DataPoint.LoadCriRate(responseText);
-        };
+        DataPoint.LoadCriRate(request.text);
         loadingText.text = "45%";
 
         url = "https://game-server.example/wb/data/DataPoint.AttackSpeed";
@@ -202,10 +181,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            DataPoint.LoadAttackSpeed(responseText);
-        };
+        DataPoint.LoadAttackSpeed(request.text);
         loadingText.text = "50%";
 
         url = "https://game-server.example/wb/data/DataPoint.Damage";
@@ -218,10 +194,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            DataPoint.LoadDamage(responseText);
-        };
+        DataPoint.LoadDamage(request.text);
         loadingText.text = "57%";
 
         url = "https://game-server.example/wb/data/DataBox_";
@@ -234,10 +207,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            SpriteRecord.Load(responseText);
-        };
+        SpriteRecord.Load(request.text);
         loadingText.text = "58%";
 
         url = "https://game-server.example/wb/data/DataObtainBox";
@@ -250,10 +220,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            ChallengeBox.Load(responseText);
-        };
+        ChallengeBox.Load(request.text);
         loadingText.text = "59%";
 
         url = "https://game-server.example/wb/data/GameManager.Exp";
@@ -266,10 +233,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            GameManager.Instance.LoadExp(responseText);
-        };
+        GameManager.Instance.LoadExp(request.text);
         loadingText.text = "61%";
 
         url = "https://game-server.example/wb/data/DataChallenge";
@@ -282,10 +246,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        {
-            String responseText = request.text;
-            LevelRecord.Load(responseText);
-        };
+        LevelRecord.Load(request.text);
         loadingText.text = "66%";
 
         if (resultCode >= 2)

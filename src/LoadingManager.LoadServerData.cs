@@ -30,8 +30,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                Map.Load(loadServerDataString);
+                Map.Load(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -43,8 +42,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                Skill.Load(loadServerDataString);
+                Skill.Load(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -56,8 +54,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                LevelEntry.Load(loadServerDataString);
+                LevelEntry.Load(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -69,8 +66,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                PetData.Load(loadServerDataString);
+                PetData.Load(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -82,8 +78,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                DataPoint.LoadCoinPlus(loadServerDataString);
+                DataPoint.LoadCoinPlus(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -95,8 +90,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                DataPoint.LoadCriDamage(loadServerDataString);
+                DataPoint.LoadCriDamage(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -108,8 +102,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                DataPoint.LoadCriRate(loadServerDataString);
+                DataPoint.LoadCriRate(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -121,8 +114,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                DataPoint.LoadAttackSpeed(loadServerDataString);
+                DataPoint.LoadAttackSpeed(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -134,8 +126,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                DataPoint.LoadDamage(loadServerDataString);
+                DataPoint.LoadDamage(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -147,8 +138,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                SpriteRecord.Load(loadServerDataString);
+                SpriteRecord.Load(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -160,8 +150,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                ChallengeBox.Load(loadServerDataString);
+                ChallengeBox.Load(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -173,8 +162,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                GameManager.Instance.LoadExp(loadServerDataString);
+                GameManager.Instance.LoadExp(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;
@@ -186,8 +174,7 @@ public partial class LoadingManager : MonoBehaviour {
             yield return www;
 
             if (!www.text.Equals(string.Empty) && !GameManager.Instance.isOffline) {
-                string loadServerDataString = www.text;
-                LevelRecord.Load(loadServerDataString);
+                LevelRecord.Load(www.text);
             } else {
                 GameManager.Instance.NetworkError();
                 yield break;

@@ -97,8 +97,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        string jsonData = www.text;
-        Map.Load(jsonData);
+        Map.Load(www.text);
 
         loadingText.text = "20%";
         www = new WWW("https://game-api.example/wb/data/DataSkill_" + localizeManager.currentLanguage.ToString());
@@ -110,8 +109,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        Skill.Load(jsonData);
+        Skill.Load(www.text);
 
         loadingText.text = "24%";
         www = new WWW("https://game-api.example/wb/data/DataMask_" + localizeManager.currentLanguage.ToString());
@@ -123,8 +121,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        LevelEntry.Load(jsonData);
+        LevelEntry.Load(www.text);
 
         loadingText.text = "27%";
         www = new WWW("https://game-api.example/wb/data/DataPet_" + localizeManager.currentLanguage.ToString());
@@ -136,8 +133,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        PetData.Load(jsonData);
+        PetData.Load(www.text);
 
         loadingText.text = "33%";
         www = new WWW("https://game-api.example/wb/data/DataPoint.CoinPlus");
@@ -149,8 +145,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        DataPoint.LoadCoinPlus(jsonData);
+        DataPoint.LoadCoinPlus(www.text);
 
         loadingText.text = "35%";
         www = new WWW("https://game-api.example/wb/data/DataPoint.CriDamage");
@@ -162,8 +157,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        DataPoint.LoadCriDamage(jsonData);
+        DataPoint.LoadCriDamage(www.text);
 
         loadingText.text = "42%";
         www = new WWW("https://game-api.example/wb/data/DataPoint.CriRate");
@@ -175,8 +169,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        DataPoint.LoadCriRate(jsonData);
+        DataPoint.LoadCriRate(www.text);
 
         loadingText.text = "45%";
         www = new WWW("https://game-api.example/wb/data/DataPoint.AttackSpeed");
@@ -188,8 +181,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        DataPoint.LoadAttackSpeed(jsonData);
+        DataPoint.LoadAttackSpeed(www.text);
 
         loadingText.text = "50%";
         www = new WWW("https://game-api.example/wb/data/DataPoint.Damage");
@@ -201,8 +193,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        DataPoint.LoadDamage(jsonData);
+        DataPoint.LoadDamage(www.text);
 
         loadingText.text = "57%";
         www = new WWW("https://game-api.example/wb/data/DataBox_" + localizeManager.currentLanguage.ToString());
@@ -214,8 +205,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        SpriteRecord.Load(jsonData);
+        SpriteRecord.Load(www.text);
 
         loadingText.text = "58%";
         www = new WWW("https://game-api.example/wb/data/DataObtainBox");
@@ -227,8 +217,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        ChallengeBox.Load(jsonData);
+        ChallengeBox.Load(www.text);
 
         loadingText.text = "59%";
         www = new WWW("https://game-api.example/wb/data/GameManager.Exp");
@@ -240,8 +229,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        GameManager.Instance.LoadExp(jsonData);
+        GameManager.Instance.LoadExp(www.text);
 
         loadingText.text = "61%";
         www = new WWW("https://game-api.example/wb/data/DataChallenge");
@@ -253,8 +241,7 @@ public partial class LoadingManager : MonoBehaviour
             yield break;
         }
 
-        jsonData = www.text;
-        LevelRecord.Load(jsonData);
+        LevelRecord.Load(www.text);
 
         loadingText.text = "66%";
         if (!GameManager.Instance.isOffline)
