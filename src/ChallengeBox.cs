@@ -212,7 +212,7 @@ public class ChallengeBox
         {
             StringBuilder builder = new StringBuilder();
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameStorageKeys.BoxSlotLimit; i++)
             {
                 // A slot that was never loaded or made is empty, as FreeSlotIndex takes it.
                 builder.Append(GetAt(i) == null ? "-1,-1,-1" + System.Environment.NewLine : GetAt(i).ToString());
@@ -277,7 +277,7 @@ public class ChallengeBox
         {
             int result = -1;
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < GameStorageKeys.BoxSlotLimit; i++)
             {
                 if (GetAt(i) == null || GetAt(i).Grade == -1)
                 {

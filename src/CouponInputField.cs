@@ -16,7 +16,7 @@ public class CouponInputField : MonoBehaviour {
     {
         GameManager.Instance.audioBeep.Play();
 
-        if (isBackSpace == true && inputField.text.Length > 0)
+        if (isBackSpace && inputField.text.Length > 0)
         {
             inputField.text = inputField.text.Substring(0, inputField.text.Length - 1);
         }

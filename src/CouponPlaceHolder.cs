@@ -13,6 +13,6 @@ public class CouponPlaceHolder : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        text.enabled = inputField.text.Equals(string.Empty) ? true : false;
+        text.enabled = inputField.text.Equals(string.Empty);
 	}
 }

@@ -37,7 +37,7 @@ public partial class GameManager : MonoBehaviour
 			}
 			if (this.TargetValue != this.owner.displayedTrolltoken)
 			{
-				this.owner.displayedTrolltoken = (int)Mathf.Lerp((float)this.owner.displayedTrolltoken, (float)this.TargetValue, 0.2f);
+				this.owner.displayedTrolltoken = (int)Mathf.Lerp(this.owner.displayedTrolltoken, this.TargetValue, 0.2f);
 				if (this.owner.displayedTrolltoken == this.owner.previousDisplayedTrolltoken)
 				{
 					this.owner.displayedTrolltoken = this.TargetValue;

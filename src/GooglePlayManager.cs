@@ -37,13 +37,11 @@ public class GooglePlayManager : MonoBehaviour
 
     public void PostLeaderboard(int leaderBoard_id, int score)
     {
-
-        long scoreToPost = (long)score;
         // leaderBoard_id must be 0 or 1; other values throw before any score is sent.
         string tableIDToPost = leaderboardIds[leaderBoard_id];
         if (scoreCallback == null)
             scoreCallback = OnScoreReported;
-        Social.ReportScore(scoreToPost, tableIDToPost, scoreCallback);
+        Social.ReportScore(score, tableIDToPost, scoreCallback);
     }
 
     static private void OnScoreReported(bool success)
@@ -88,11 +86,10 @@ public class GooglePlayManager : MonoBehaviour
         {
            
             string achievementID = achievementIds[level_id];
-            // 100 percent reports the achievement as fully unlocked.
-            double Progress = 100.0;
             if (achievementCallback == null)
                 achievementCallback = (success) => { return; };
-            Social.ReportProgress(achievementID, Progress, achievementCallback);
+            // 100 percent reports the achievement as fully unlocked.
+            Social.ReportProgress(achievementID, GameStorageKeys.PercentFull, achievementCallback);
         }
     }
 

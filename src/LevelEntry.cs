@@ -57,23 +57,23 @@ public class LevelEntry {
 
 	private const int LevelSpread = 5;
 	public static float MinDamageByChallengeLevel(int challengeLevel) {
-		float damageRange = 13.5f; // MaxCriDamageCap - MinDamageBase
+		float damageRange = 13.5f; // MaxDamageCap - MinDamageBase
 		return Mathf.Max(MinDamageBase, MinDamageBase + damageRange * ((challengeLevel - LevelSpread + 1) / (float)LevelRecord.RecordCount));
 	}
 
 	public static float MaxDamageByChallengeLevel(int challengeLevel) {
 		float damageRange = 13.5f;
-		return Mathf.Min(MaxCriDamageCap, MinDamageBase + damageRange * ((challengeLevel + LevelSpread + 1) / (float)LevelRecord.RecordCount));
+		return Mathf.Min(MaxDamageCap, MinDamageBase + damageRange * ((challengeLevel + LevelSpread + 1) / (float)LevelRecord.RecordCount));
 	}
 
 	public static float MinCriDamageChallengeLevel(int challengeLevel) {
-		float damageRange = 13.5f; // MaxDamageCap - MinCriDamageBase
+		float damageRange = 13.5f; // MaxCriDamageCap - MinCriDamageBase
 		return Mathf.Max(MinCriDamageBase, MinCriDamageBase + damageRange * ((challengeLevel - LevelSpread + 1) / (float)LevelRecord.RecordCount));
 	}
 
 	public static float MaxCriDamageByChallengeLevel(int challengeLevel) {
 		float damageRange = 13.5f;
-		return Mathf.Min(MaxDamageCap, MinCriDamageBase + damageRange * ((challengeLevel + LevelSpread + 1) / (float)LevelRecord.RecordCount));
+		return Mathf.Min(MaxCriDamageCap, MinCriDamageBase + damageRange * ((challengeLevel + LevelSpread + 1) / (float)LevelRecord.RecordCount));
 	}
 
 	public static float MinCriRateChallengeLevel(int challengeLevel) {

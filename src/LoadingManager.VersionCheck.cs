@@ -23,7 +23,7 @@ public partial class LoadingManager : MonoBehaviour
             else if (data.version_state.Equals("need_update"))
             {
                 // 업데이트 필요
-                GameManager.Instance.Alert(localizeManager.GetString(205));
+                GameManager.Instance.Alert(localizeManager.GetString((int)LocalizeText.ALERT_VERSION_UPDATE));
             }
 
             GameManager.Instance.isOffline = false;
@@ -38,7 +38,7 @@ public partial class LoadingManager : MonoBehaviour
         else
         {
             GameManager.Instance.Token = "";
-            GameManager.Instance.MemberNo = -1; ;
+            GameManager.Instance.MemberNo = -1;
             GameManager.Instance.NetworkError();
         }
 

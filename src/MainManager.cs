@@ -186,7 +186,7 @@ public partial class MainManager : MonoBehaviour
 
     private void SetUiPos()
     {
-        var ratio = (float)Screen.width / (float)Screen.height;
+        var ratio = (float)Screen.width / Screen.height;
         var uirange = new Vector2(1000 * ratio, 1000);
 
         SkillButtons = new BtnSkill[6];

@@ -7,7 +7,7 @@ public class Menu : MonoBehaviour
 {
     public void BackInMain()
     {
-        if ((UnityEngine.Object)MainChallengeManager.Instance == (UnityEngine.Object)null)
+        if (MainChallengeManager.Instance == null)
         {
             MainManager.Instance.StoryFail();
         }

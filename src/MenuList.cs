@@ -7,18 +7,18 @@ public class MenuList : SwiperListBase
 	private Button button;
 	private void Awake()
 	{
-rectTransform = ((Component)this).GetComponent<RectTransform>();
-button = ((Component)this).GetComponent<Button>();
+rectTransform = GetComponent<RectTransform>();
+button = GetComponent<Button>();
 	}
 	private void Update()
 	{
 if (MenuManager.Instance.IsMoving)
 {
-((UnityEngine.UI.Selectable)button).interactable = false;
+button.interactable = false;
 }
 else
 {
-((UnityEngine.UI.Selectable)button).interactable = true;
+button.interactable = true;
 }
 	}
 }

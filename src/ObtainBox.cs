@@ -161,9 +161,9 @@ public class ObtainBox : MonoBehaviour
     /// </summary>
     private string timeToString(int passSecond)
     {
-        int hour = (int)passSecond / 3600;
-        int min = (int)(passSecond % 3600) / 60;
-        int sec = (int)passSecond % 60;
+        int hour = passSecond / 3600;
+        int min = (passSecond % 3600) / 60;
+        int sec = passSecond % 60;
 
         StringBuilder builder = new StringBuilder();
 

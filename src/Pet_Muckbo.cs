@@ -55,7 +55,7 @@ public class Pet_Muckbo : PetAction
 				PetAnimator.Play("eat");
 				eatTarget.GetComponent<Damaged>().TriggerOn(eatAttack);
 			}
-			yield return new WaitForSeconds((float)PetData.GetAt(Pet.UsedPet().PetId).Stats[Pet.UsedPet().Grade]);
+			yield return new WaitForSeconds(PetData.GetAt(Pet.UsedPet().PetId).Stats[Pet.UsedPet().Grade]);
 		}
 	}
 }

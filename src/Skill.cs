@@ -103,8 +103,8 @@ public class Skill
         string[] values = data.Split(',');
         for (int i = 0; i < values.Length; i++)
         {
-            int parsed;
-            if (int.TryParse(values[i], out parsed) == true) GetAt(i).Level = int.Parse(values[i]);
+            int level;
+            if (int.TryParse(values[i], out level)) GetAt(i).Level = level;
             else GetAt(i).Level = 0;
         }
     }
@@ -121,10 +121,10 @@ public class Skill
 
     public static void LoadUsedData(string data)
     {
-        if (data.Equals(string.Empty) == true) return;
+        if (data.Equals(string.Empty)) return;
 
         string[] values = data.Split(',');
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameStorageKeys.SkillSlotLimit; i++)
         {
             Skill skill = UsedSkillAt(i);
             if (skill != null) skill.Release();
@@ -132,10 +132,9 @@ public class Skill
 
         for (int i = 0; i < UnlockLevel; i++)
         {
-            int parsed;
-            if (int.TryParse(values[i], out parsed) == true)
+            int id;
+            if (int.TryParse(values[i], out id))
             {
-                int id = int.Parse(values[i]);
                 if (id != -1) GetAt(id).Use();
             }
         }
@@ -143,12 +142,12 @@ public class Skill
     public static string UsedSaveData()
     {
         StringBuilder sb = new StringBuilder();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameStorageKeys.SkillSlotLimit; i++)
         {
             Skill skill = UsedSkillAt(i);
             if (skill == null) sb.Append(-1);
             else sb.Append(skill.Id);
-            if (i < 4) sb.Append(',');
+            if (i < GameStorageKeys.SkillSlotLimit - 1) sb.Append(',');
         }
         return sb.ToString();
     }

@@ -66,8 +66,8 @@ public class SkillManager : SwiperManagerBase {
             PaddingRight = (int)(space * 0.5f);
             Init();
             Go(0);
-            usedSkillButtons = new Button[5];
-            for (int i = 0; i < 5; i++) {
+            usedSkillButtons = new Button[GameStorageKeys.SkillSlotLimit];
+            for (int i = 0; i < GameStorageKeys.SkillSlotLimit; i++) {
                 usedSkillButtons[i] = Instantiate<Button>(usedSkillGrid, usedSkillGrids.transform);
                 usedSkillButtons[i].onClick.AddListener(ShowLockOpen);
             }
@@ -77,7 +77,7 @@ public class SkillManager : SwiperManagerBase {
     }
 
     void UpdateGrid() {
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < GameStorageKeys.SkillSlotLimit; i++) {
             if (i < Skill.UnlockLevel) {
                 usedSkillButtons[i].GetComponent<Animator>().enabled = false;
             } else {
