@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Masks, pets and the challenge box slots (issue 2's first jobs, no scene).
+// Masks, pets and the challenge box slots (no scene).
 public class CollectionTests : EngineTest
 {
 	private const string EmptyBoxes = "-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The loaded tables and the progress kept in PlayerPrefs (issue 2's first jobs, no scene).
+// The loaded tables and the progress kept in PlayerPrefs (no scene).
 public class DataTablesTests : EngineTest
 {
 	private const string Stage = "\t3\t100\t5\t0\t0\t0\t0\t0\t0\t0\t0\t0\t10\tStage1\t10\t5\t50";
