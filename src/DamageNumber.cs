@@ -15,23 +15,23 @@ public class DamageNumber : PoolableObject
 		childs = GetComponentsInChildren<SpriteRenderer>();
 	}
 	
-	public void SetText(string tx, bool type = false, bool playSound = false)
+	public void SetText(string tx, bool isCritical = false, bool playSound = false)
 	{
 		num = tx;
-		Init(type, playSound);
+		Init(isCritical, playSound);
 	}
 	
-	public void SetText(long tx, bool type = false, bool playSound = false)
+	public void SetText(long tx, bool isCritical = false, bool playSound = false)
 	{
 		num = tx.ToString();
-		Init(type, playSound);
+		Init(isCritical, playSound);
 	}
-	private void Init(bool type=false, bool playSound=false)
+	private void Init(bool isCritical=false, bool playSound=false)
 	{
 		anim.Play("reset", 0, 0);
 		
 		float gap = 0.3f;
-		if(type) gap = 0.45f;
+		if(isCritical) gap = 0.45f;
 		
 		for (int i = 0; i < childs.Length; ++i)
 		{
@@ -40,7 +40,7 @@ public class DamageNumber : PoolableObject
 				childs[i].transform.localPosition = Vector3.right * (((float)i - (num.Length / 2.0f)) * gap);
 				
 				int charIndex = num[i] - 48;
-				if (type) childs[i].sprite = GameManager.Instance.number2Sprites[charIndex];
+				if (isCritical) childs[i].sprite = GameManager.Instance.number2Sprites[charIndex];
 				else childs[i].sprite = GameManager.Instance.number1Sprites[charIndex];
 
 				childs[i].enabled = true;
