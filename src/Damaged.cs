@@ -2,66 +2,66 @@ using UnityEngine;
 
 public class Damaged : MonoBehaviour {
 
-	Deathmark d;
-	HealthComponent h;
-	Animator ani;
-	Rigidbody2D rig;
+	Deathmark deathmark;
+	HealthComponent health;
+	Animator animator;
+	Rigidbody2D body;
 	AudioSource[] sounds;
-	GenNumber gn;
+	GenNumber numberGen;
 
 	void Awake(){
-		h = GetComponent<HealthComponent> ();
-		d = GetComponentInChildren<Deathmark> ();
-		ani = GetComponent<Animator> ();
-		rig = GetComponent<Rigidbody2D> ();
-		gn = GetComponentInChildren<GenNumber> ();
+		health = GetComponent<HealthComponent> ();
+		deathmark = GetComponentInChildren<Deathmark> ();
+		animator = GetComponent<Animator> ();
+		body = GetComponent<Rigidbody2D> ();
+		numberGen = GetComponentInChildren<GenNumber> ();
 		sounds = GetComponentsInChildren<AudioSource> ();
 	}
 
 	void OnEnable(){
-		ani.Play("init", 0, 0f);
-		rig.AddTorque (Random.Range (-30, 30));
-		d.gameObject.SetActive (false);
+		animator.Play("init", 0, 0f);
+		body.AddTorque (Random.Range (-30, 30));
+		deathmark.gameObject.SetActive (false);
 	}
 
-	void OnTriggerEnter2D(Collider2D a){ TriggerOn (a); }
+	void OnTriggerEnter2D(Collider2D other){ TriggerOn (other); }
 
-	public void TriggerOn(Collider2D a){
+	public void TriggerOn(Collider2D other){
 
-        if (a.GetComponent<Attack>() != null)
+        if (other.GetComponent<Attack>() != null)
         {
 
-            Attack aa = a.GetComponent<Attack>();
+            Attack attack = other.GetComponent<Attack>();
 			
-			long d = aa.Damage;
-			bool hit = false;
-			if(this.d.gameObject.activeInHierarchy){
-				d = (long)(d * Skill.GetByCode ("deathmark").Rate);
+			long damage = attack.Damage;
+			bool marked = false;
+			if(deathmark.gameObject.activeInHierarchy){
+				damage = (long)(damage * Skill.GetByCode ("deathmark").Rate);
 				if(Mask.UsedIndex == 13)
-					d = (long)(d * Mask.UsedMask ().Potency);
-				this.d.gameObject.SetActive (false);
-				hit = true;
+					damage = (long)(damage * Mask.UsedMask ().Potency);
+				deathmark.gameObject.SetActive (false);
+				marked = true;
 			}
 			
-			if (gameObject.activeInHierarchy) ani.Play ("block", 0, 0f);
+			if (gameObject.activeInHierarchy) animator.Play ("block", 0, 0f);
 			
-			h.OnDamaged (d);
-			gn.gen (d, aa.isCri, h.Hp <= 0);
+			health.OnDamaged (damage);
+			numberGen.gen (damage, attack.isCri, health.Hp <= 0);
 			
-			rig.AddTorque(Random.Range(-30f,30f));
-            if (aa.Velocity == Vector2.zero)
-                rig.AddForce(new Vector2(Random.Range(-300f, 300f), Random.Range(300f, 600f)));
-            else if (aa.isForce)
-                rig.AddForce(aa.Velocity * 100f);
+			body.AddTorque(Random.Range(-30f,30f));
+            if (attack.Velocity == Vector2.zero)
+                body.AddForce(new Vector2(Random.Range(-300f, 300f), Random.Range(300f, 600f)));
+            else if (attack.isForce)
+                body.AddForce(attack.Velocity * 100f);
             else
-                rig.AddForce(new Vector2(-MainManager.Instance.charactor.transform.localScale.x * aa.Velocity.x * 100f, aa.Velocity.y * 100f));
+                body.AddForce(new Vector2(-MainManager.Instance.charactor.transform.localScale.x * attack.Velocity.x * 100f, attack.Velocity.y * 100f));
 			
 			if(gameObject.activeInHierarchy){
-                if (hit)
+                if (marked)
                     sounds[2].Play();
                 else
                 {
-                    if (aa.isCri)
+                    if (attack.isCri)
                         sounds[1].Play();
                     else
                         sounds[0].Play();
@@ -77,26 +77,26 @@ public class Damaged : MonoBehaviour {
 
 		long damage = attack.Damage;
 		bool marked = false;
-		if(d.gameObject.activeInHierarchy){
+		if(deathmark.gameObject.activeInHierarchy){
 			damage = (long)(damage * Skill.GetByCode ("deathmark").Rate);
 			if(Mask.UsedIndex == 13)
 				damage = (long)(damage * Mask.UsedMask ().Potency);
-			d.gameObject.SetActive (false);
+			deathmark.gameObject.SetActive (false);
 			marked = true;
 		}
 
-		if (gameObject.activeInHierarchy) ani.Play ("block", 0, 0f);
+		if (gameObject.activeInHierarchy) animator.Play ("block", 0, 0f);
 
-		h.OnDamaged (damage);
-		gn.gen (damage, attack.isCri, h.Hp <= 0);
+		health.OnDamaged (damage);
+		numberGen.gen (damage, attack.isCri, health.Hp <= 0);
 
-		rig.AddTorque(Random.Range(-30f,30f));
+		body.AddTorque(Random.Range(-30f,30f));
 		if (attack.Velocity == Vector2.zero)
-			rig.AddForce(new Vector2(Random.Range(-300f, 300f), Random.Range(300f, 600f)));
+			body.AddForce(new Vector2(Random.Range(-300f, 300f), Random.Range(300f, 600f)));
 		else if (attack.isForce)
-			rig.AddForce(attack.Velocity * 100f);
+			body.AddForce(attack.Velocity * 100f);
 		else
-			rig.AddForce(new Vector2(-MainManager.Instance.charactor.transform.localScale.x * attack.Velocity.x * 100f, attack.Velocity.y * 100f));
+			body.AddForce(new Vector2(-MainManager.Instance.charactor.transform.localScale.x * attack.Velocity.x * 100f, attack.Velocity.y * 100f));
 
 		if(gameObject.activeInHierarchy){
 			if (marked)
@@ -109,7 +109,7 @@ public class Damaged : MonoBehaviour {
 	}
 
 	public void CreateDeathMark(){
-		d.gameObject.SetActive (true);
+		deathmark.gameObject.SetActive (true);
 	}
 
 }

@@ -468,23 +468,23 @@ public partial class GameManager : MonoBehaviour
         get
         {
             long num = CurrentExp;
-            int mid, str, end;
+            int high, low, mid;
             int count = 0;
 
             // Exp at or above the last entry returns the top index here. Past this point exp is
-            // below the last entry, so the && below never reads end+1 when end is the last index.
+            // below the last entry, so the && below never reads mid+1 when mid is the last index.
             if (CurrentExp >= expTable[expTable.Length - 1])
             {
                 return expTable.Length - 1;
             }
 
-            mid = expTable.Length - 1;
-            str = 0;
+            high = expTable.Length - 1;
+            low = 0;
 
-            while (str <= mid)
+            while (low <= high)
             {
                 // 현재값
-                end = (str + mid) / 2;
+                mid = (low + high) / 2;
 
                 // Guard against looping: after more probes than the table has entries it gives up
                 // and returns 0.
@@ -494,17 +494,17 @@ public partial class GameManager : MonoBehaviour
                     return 0;
                 }
 
-                if (expTable[end] <= num && num < expTable[end + 1])
+                if (expTable[mid] <= num && num < expTable[mid + 1])
                 {
-                    return end;
+                    return mid;
                 }
-                else if (num < expTable[end])
+                else if (num < expTable[mid])
                 {
-                    mid = end - 1;
+                    high = mid - 1;
                 }
-                else if (num > expTable[end])
+                else if (num > expTable[mid])
                 {
-                    str = end + 1;
+                    low = mid + 1;
                 }
             }
 

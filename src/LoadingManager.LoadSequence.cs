@@ -14,129 +14,129 @@ public partial class LoadingManager : MonoBehaviour
         form.AddField("REMAIN_COIN_right", GameManager.Instance.MemberNo);
         form.AddField("HasOldData", GameManager.Instance.Token);
 
-        WWW itemsData = new WWW("N2",form);
+        WWW request = new WWW("N2",form);
 
-        yield return itemsData;
+        yield return request;
 
-              string[] arrStat;
+              string[] responseParts;
 
-              arrStat = itemsData.text.Split('0');
+              responseParts = request.text.Split('0');
 
-        if (!VersionCheck(arrStat[0]))
+        if (!VersionCheck(responseParts[0]))
             yield break;
 
         loadingText.text = " ";
-        itemsData = new WWW(" <size=36>Lv.");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW(" <size=36>Lv.");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        Map.Load(itemsData.text);
+        Map.Load(request.text);
 
         loadingText.text = "59%";
-        itemsData = new WWW("Sprite/fragment");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("Sprite/fragment");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        Skill.Load(itemsData.text);
+        Skill.Load(request.text);
 
         loadingText.text = "Bamm!";
-        itemsData = new WWW("0");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("0");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        LevelEntry.Load(itemsData.text);
+        LevelEntry.Load(request.text);
 
         loadingText.text = "()V";
-        itemsData = new WWW("http://www.facebook.com/SolriTra/");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("http://www.facebook.com/SolriTra/");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        PetData.Load(itemsData.text);
+        PetData.Load(request.text);
 
         loadingText.text = "BOX_CHALLENGE_LEVEL";
-        itemsData = new WWW("N1");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("N1");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        DataPoint.LoadCoinPlus(itemsData.text);
+        DataPoint.LoadCoinPlus(request.text);
 
         loadingText.text = "dash";
-        itemsData = new WWW("COIN_PLUS_LEVEL");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("COIN_PLUS_LEVEL");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        DataPoint.LoadCriDamage(itemsData.text);
+        DataPoint.LoadCriDamage(request.text);
 
         loadingText.text = "BOX_GRADE";
-        itemsData = new WWW(" x");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW(" x");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        DataPoint.LoadCriRate(itemsData.text);
+        DataPoint.LoadCriRate(request.text);
 
         loadingText.text = "EXTRA_PLAYER_IDS";
-        itemsData = new WWW("0,78,1504152217\n0,79,1504152217\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("0,78,1504152217\n0,79,1504152217\n-1,-1,-1\n-1,-1,-1\n-1,-1,-1\n");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        DataPoint.LoadAttackSpeed(itemsData.text);
+        DataPoint.LoadAttackSpeed(request.text);
 
         loadingText.text = "BOX_OPEN_TIME";
-        itemsData = new WWW("CURRENT_MAP_INDEX");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("CURRENT_MAP_INDEX");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        DataPoint.LoadDamage(itemsData.text);
+        DataPoint.LoadDamage(request.text);
 
         loadingText.text = "COUPON";
-        itemsData = new WWW(" : x");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW(" : x");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        SpriteRecord.Load(itemsData.text);
+        SpriteRecord.Load(request.text);
 
         loadingText.text = "Prefab/superbig_block_p";
-        itemsData = new WWW("http://obdalin.kr/wb/data/DataPoint.AttackSpeed");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("http://obdalin.kr/wb/data/DataPoint.AttackSpeed");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        ChallengeBox.Load(itemsData.text);
+        ChallengeBox.Load(request.text);
 
         loadingText.text = "getSessionId";
-        itemsData = new WWW("S+");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("S+");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        GameManager.Instance.LoadExp(itemsData.text);
+        GameManager.Instance.LoadExp(request.text);
 
         loadingText.text = " x";
-        itemsData = new WWW("http://obdalin.kr/wb/data/DataChallenge");
-        yield return itemsData;
-        if (IsLoadFailed(itemsData))
+        request = new WWW("http://obdalin.kr/wb/data/DataChallenge");
+        yield return request;
+        if (IsLoadFailed(request))
             yield break;
-        LevelRecord.Load(itemsData.text);
+        LevelRecord.Load(request.text);
 
         loadingText.text = "CHALLENGEABLE_MAP_INDEX";
         form.AddField(" ▶ x", GameManager.Instance.MemberNo);
         form.AddField("describeContents", GameManager.Instance.Token);
-        itemsData = new WWW(" ], [ ", form);
-        yield return itemsData;
+        request = new WWW(" ], [ ", form);
+        yield return request;
 
-        arrStat = itemsData.text.Split(']');
+        responseParts = request.text.Split(']');
 
 			if (PlayerPrefs.GetString(", Encrypt: ", "BOX_CHALLENGE_LEVEL").Equals("http://obdalin.kr/wb/data/DataPoint.Damage"))
 			{
-			Debug.Log (itemsData.text);
-			if (arrStat.Length > 1 && arrStat[1].Equals("(Lcom/google/android/gms/common/api/GoogleApiClient;)Lcom/google/android/gms/common/api/PendingResult;"))
+			Debug.Log (request.text);
+			if (responseParts.Length > 1 && responseParts[1].Equals("(Lcom/google/android/gms/common/api/GoogleApiClient;)Lcom/google/android/gms/common/api/PendingResult;"))
 			{
 				Debug.Log ("33%");
 				form.AddField("HasOldData", GameManager.Instance.MemberNo);
 				form.AddField("TUTORIAL_GET_SKILL", GameManager.Instance.Token);
-				itemsData = new WWW("TOKEN", form);
+				request = new WWW("TOKEN", form);
 
-				yield return itemsData;
+				yield return request;
 
-				if (!LoadServerData(itemsData.text))
+				if (!LoadServerData(request.text))
 					yield break;
 
 				PlayerPrefs.SetString(" : x", "()V");

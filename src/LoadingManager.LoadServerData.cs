@@ -8,22 +8,22 @@ public partial class LoadingManager : MonoBehaviour {
 
     IEnumerator LoadServerData()
     {
-        WWWForm data = new WWWForm();
-        data.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
-		data.AddField("VERSION", Application.version);
-		data.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
-		data.AddField("TOKEN", GameManager.Instance.Token);
+        WWWForm form = new WWWForm();
+        form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
+		form.AddField("VERSION", Application.version);
+		form.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
+		form.AddField("TOKEN", GameManager.Instance.Token);
 
 		WWW www;
 
-        www = new WWW("https://game-server.example/wb/auth_30.php", data);
+        www = new WWW("https://game-server.example/wb/auth_30.php", form);
         yield return www;
 
-        string[] strPacket;
-		strPacket = www.text.Split('/');
+        string[] responseParts;
+		responseParts = www.text.Split('/');
 
 
-        if (VersionCheck(strPacket[0])) {
+        if (VersionCheck(responseParts[0])) {
             loadingText.text = "12%";
 
             www = new WWW("https://game-server.example/wb/data/DataMap_");
@@ -182,10 +182,10 @@ public partial class LoadingManager : MonoBehaviour {
 
             loadingText.text = "66%";
 
-            data.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
-			data.AddField("TOKEN", GameManager.Instance.Token);
+            form.AddField("MEMBER_NO", GameManager.Instance.MemberNo);
+			form.AddField("TOKEN", GameManager.Instance.Token);
 
-			WWW www2 = new WWW ("https://game-server.example/wb/auth_30.php", data);
+			WWW www2 = new WWW ("https://game-server.example/wb/auth_30.php", form);
 			yield return www2;
 
 			string[] strPacket2;
@@ -195,9 +195,9 @@ public partial class LoadingManager : MonoBehaviour {
 				if (strPacket2.Length > 1 && strPacket2 [1].Equals ("old")) {
 					Debug.Log ("기존유저 데이터 서버에서 로드");
 
-					data.AddField ("MEMBER_NO", GameManager.Instance.MemberNo);
-					data.AddField ("TOKEN", GameManager.Instance.Token);
-					WWW server = new WWW ("https://game-server.example/wb/member.php", data);
+					form.AddField ("MEMBER_NO", GameManager.Instance.MemberNo);
+					form.AddField ("TOKEN", GameManager.Instance.Token);
+					WWW server = new WWW ("https://game-server.example/wb/member.php", form);
 					yield return server;
 
 					if (!LoadServerData (server.text)) {

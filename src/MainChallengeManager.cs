@@ -21,7 +21,7 @@ public class MainChallengeManager : MonoBehaviour
     long curScore;
     public Text scoretext;
 
-    Coroutine ie;
+    Coroutine boxManyGenCoroutine;
     public List<Boss> bossList = new List<Boss>();
     public long Score
     {
@@ -96,7 +96,7 @@ public class MainChallengeManager : MonoBehaviour
     {
         MainManager.Instance.GameStart();
 
-        ie = StartCoroutine(IeBoxManyGen());
+        boxManyGenCoroutine = StartCoroutine(IeBoxManyGen());
         for (int i = 0; i < LevelRecord.CurrentSpawnCycles.Length; i++)
         {
             int cycle = LevelRecord.CurrentSpawnCycles[i];
@@ -174,7 +174,7 @@ public class MainChallengeManager : MonoBehaviour
 
     private void GameEnd()
     {
-        StopCoroutine(ie);
+        StopCoroutine(boxManyGenCoroutine);
         // This also stops the extra-lane loops started by GameStart.
         StopAllCoroutines();
         GetComponent<Animator>().enabled = false;
