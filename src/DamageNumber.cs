@@ -37,7 +37,7 @@ public class DamageNumber : PoolableObject
 		{
 			if (i < num.Length)
 			{
-				childs[i].transform.localPosition = Vector3.right * (((float)i - (num.Length / 2.0f)) * gap);
+				childs[i].transform.localPosition = Vector3.right * ((i - (num.Length / 2.0f)) * gap);
 				
 				int charIndex = num[i] - 48;
 				if (isCritical) childs[i].sprite = GameManager.Instance.number2Sprites[charIndex];

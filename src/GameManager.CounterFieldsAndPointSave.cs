@@ -33,7 +33,7 @@ public partial class GameManager : MonoBehaviour
 
         public bool MoveNext()
         {
-            uint step = (uint)State;
+            int step = State;
             State = -1;
 
             switch (step)

@@ -17,11 +17,11 @@ public partial class GameManager : MonoBehaviour
 
 		public bool MoveNext()
 		{
-			uint num = (uint)this.state;
+			int num = this.state;
 			this.state = -1;
 			switch (num)
 			{
-			case 0U:
+			case 0:
 				this.TargetValue = this.owner.RemainTrollToken;
 				if (this.owner.isLoading)
 				{
@@ -30,7 +30,7 @@ public partial class GameManager : MonoBehaviour
 					return false;
 				}
 				break;
-			case 1U:
+			case 1:
 				break;
 			default:
 				return false;
