@@ -71,7 +71,7 @@ public class BtnSkill : BtnBase {
     #region IEnumerator Method
 
     IEnumerator Cooldown() {
-        float delay = skill.Power / 100f;
+        float delay = skill.Cooldown / 100f;
         cooldown.gameObject.SetActive(true);
         GetComponent<BoxCollider2D>().enabled = false;
         cooldownTime = 0;

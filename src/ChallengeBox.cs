@@ -98,7 +98,7 @@ public class ChallengeBox
         get { return PlayerPrefs.GetInt("BOX_OPEN_TIME" + SlotIndex, -1); }
     }
 
-    public SpriteRecord LevelData
+    public SpriteRecord GradeData
     {
         get { return SpriteRecord.GetAt(Grade); }
     }
@@ -110,9 +110,9 @@ public class ChallengeBox
         get
         {
             if (OpenTime == -1)
-                return LevelData.OpenSeconds;
+                return GradeData.OpenSeconds;
 
-            return LevelData.OpenSeconds - (GameManager.Instance.ElapsedTime - OpenTime);
+            return GradeData.OpenSeconds - (GameManager.Instance.ElapsedTime - OpenTime);
         }
     }
 
@@ -124,7 +124,7 @@ public class ChallengeBox
                 return BoxStatus.EMPTY;
 
             int i = RemainingTime;
-            if (i == LevelData.OpenSeconds)
+            if (i == GradeData.OpenSeconds)
                 return BoxStatus.READY;
 
             if (i > 0)
@@ -136,17 +136,17 @@ public class ChallengeBox
 
     public long RewardCoin
     {
-        get { return coinRewards[ChallengeLevel] * LevelData.RewardRate; }
+        get { return coinRewards[ChallengeLevel] * GradeData.RewardRate; }
     }
 
     public long RewardExp
     {
-        get { return expRewards[ChallengeLevel] * LevelData.RewardRate; }
+        get { return expRewards[ChallengeLevel] * GradeData.RewardRate; }
     }
 
     public int RewardCash
     {
-        get { return LevelData.RewardCash; }
+        get { return GradeData.RewardCash; }
     }
 
     private static int TotalOpenCount

@@ -135,7 +135,7 @@ public class DataPoint : MonoBehaviour
             return CriticalDamageLevel + 1 == criDamage.Length;
         }
     }
-    public static int TotalStageNumber
+    public static int ResetCost
     {
         get
         {

@@ -95,8 +95,8 @@ public partial class MainManager : MonoBehaviour {
 			uiClearChallengeWhenNoneObtainBox.SetActive (false);
 			uiClearChallengeWhenObtainBox.SetActive (true);
 
-			uiClearChallengeBoxName.text = box.LevelData.Name;
-			uiClearChallengeBoxIcon.sprite = box.LevelData.Icon;
+			uiClearChallengeBoxName.text = box.GradeData.Name;
+			uiClearChallengeBoxIcon.sprite = box.GradeData.Icon;
 			uiClearChallengeBoxInfo.text = box.LevelInfo;
 
 			GameManager.Instance.SaveObtainMaskAndBox ();

@@ -62,18 +62,18 @@ public class ObtainBox : MonoBehaviour
                 break;
             case BoxStatus.READY:
                 ready.SetActive(true);
-                readyBoxName.text = box.LevelData.Name + "\nLv." + box.ChallengeLevel;
+                readyBoxName.text = box.GradeData.Name + "\nLv." + box.ChallengeLevel;
                 int passSecond = box.RemainingTime;
                 readyTime.text = timeToString(passSecond);
-                readyIcon.sprite = box.LevelData.Icon;
+                readyIcon.sprite = box.GradeData.Icon;
                 break;
             case BoxStatus.OPENING:
                 opening.SetActive(true);
-                openingIcon.sprite = box.LevelData.Icon;
+                openingIcon.sprite = box.GradeData.Icon;
                 StartCoroutine(CountDown());
                 break;
             case BoxStatus.OPENED:
-                openedIcon.sprite = box.LevelData.Icon;
+                openedIcon.sprite = box.GradeData.Icon;
                 opened.SetActive(true);
                 break;
         }

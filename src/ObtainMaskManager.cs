@@ -76,7 +76,7 @@ public class ObtainMaskManager : MonoBehaviour {
 		}
 		else
 		{
-			boxIcon.sprite = openBoxInfo.LevelData.Icon;
+			boxIcon.sprite = openBoxInfo.GradeData.Icon;
 
 			float rand = Random.Range (0f, 100f);
 

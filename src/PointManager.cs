@@ -157,7 +157,7 @@ public class PointManager : SwiperManagerBase
     //초기화 관련
     public void DoPointReset()
     {
-        int fee = DataPoint.TotalStageNumber;
+        int fee = DataPoint.ResetCost;
 
         if (GameManager.Instance.RemainCash < fee)
         {
@@ -181,7 +181,7 @@ public class PointManager : SwiperManagerBase
 
         UpdateUiRemainPoint();
 
-        ResetText.text = DataPoint.TotalStageNumber.ToString("N0");
+        ResetText.text = DataPoint.ResetCost.ToString("N0");
 
         PointReset.SetActive(false);
 
@@ -193,7 +193,7 @@ public class PointManager : SwiperManagerBase
     public void OpenPointReset()
     {
         GameManager.Instance.audioClick.Play();
-        ResetText.text = DataPoint.TotalStageNumber.ToString("N0");
+        ResetText.text = DataPoint.ResetCost.ToString("N0");
         PointReset.SetActive(true);
     }
 }

@@ -14,19 +14,19 @@ public class Skill
             switch (Id)
             {
                 case 1:
-                    if (Level == -1) str = LocalizeManager.instance.GetString(22) + " " + powers[0].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(24) + rates[0].ToString("P1");
-                    else if (Level >= powers.Length - 1) str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(24) + rates[Level].ToString("P1");
-                    else str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + " ▶ " + powers[Level + 1].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(24) + rates[Level].ToString("P1") + " ▶ " + rates[Level + 1].ToString("P1");
+                    if (Level == -1) str = LocalizeManager.instance.GetString(22) + " " + cooldowns[0].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(24) + rates[0].ToString("P1");
+                    else if (Level >= cooldowns.Length - 1) str = LocalizeManager.instance.GetString(22) + " " + cooldowns[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(24) + rates[Level].ToString("P1");
+                    else str = LocalizeManager.instance.GetString(22) + " " + cooldowns[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + " ▶ " + cooldowns[Level + 1].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(24) + rates[Level].ToString("P1") + " ▶ " + rates[Level + 1].ToString("P1");
                     break;
                 case 3:
-                    if (Level == -1) str = LocalizeManager.instance.GetString(22) + " " + powers[0].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[0].ToString("N2");
-                    else if (Level >= powers.Length - 1) str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[Level].ToString("N2");
-                    else str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + " ▶ " + powers[Level + 1].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[Level].ToString("N2") + " ▶ x" + rates[Level + 1].ToString("N2");
+                    if (Level == -1) str = LocalizeManager.instance.GetString(22) + " " + cooldowns[0].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[0].ToString("N2");
+                    else if (Level >= cooldowns.Length - 1) str = LocalizeManager.instance.GetString(22) + " " + cooldowns[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[Level].ToString("N2");
+                    else str = LocalizeManager.instance.GetString(22) + " " + cooldowns[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + " ▶ " + cooldowns[Level + 1].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(25) + " x" + rates[Level].ToString("N2") + " ▶ x" + rates[Level + 1].ToString("N2");
                     break;
                 default:
-                    if (Level == -1) str = LocalizeManager.instance.GetString(22) + " " + powers[0].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(26) + " x" + rates[0].ToString("N2");
-                    else if (Level >= powers.Length - 1) str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(26) + " x" + rates[Level].ToString("N2");
-                    else str = LocalizeManager.instance.GetString(22) + " " + powers[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + " ▶ " + powers[Level + 1].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(26) + " x" + rates[Level].ToString("N2") + " ▶ x" + rates[Level + 1].ToString("N2");
+                    if (Level == -1) str = LocalizeManager.instance.GetString(22) + " " + cooldowns[0].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(26) + " x" + rates[0].ToString("N2");
+                    else if (Level >= cooldowns.Length - 1) str = LocalizeManager.instance.GetString(22) + " " + cooldowns[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(26) + " x" + rates[Level].ToString("N2");
+                    else str = LocalizeManager.instance.GetString(22) + " " + cooldowns[Level].ToString("N1") + LocalizeManager.instance.GetString(23) + " ▶ " + cooldowns[Level + 1].ToString("N1") + LocalizeManager.instance.GetString(23) + "\n" + LocalizeManager.instance.GetString(26) + " x" + rates[Level].ToString("N2") + " ▶ x" + rates[Level + 1].ToString("N2");
                     break;
             }
             return str;
@@ -40,7 +40,7 @@ public class Skill
     private static readonly int[] slotCosts = { 0, 500, 7000, 100000, 2400000 };
     private static Sprite[] icons;
     private readonly long[] costs;
-    private readonly float[] powers;
+    private readonly float[] cooldowns;
     private readonly float[] rates;
 
     public readonly int Id;
@@ -51,7 +51,7 @@ public class Skill
     public readonly Sprite Icon;
 
     public int Level { get { return PlayerPrefs.GetInt("CONST_SKILL_LEVEL" + Id, -1); } set { PlayerPrefs.SetInt("CONST_SKILL_LEVEL" + Id, value); } }
-    public float Power { get { return powers[Level]; } }
+    public float Cooldown { get { return cooldowns[Level]; } }
     public float Rate { get { return rates[Level]; } }
 
     public static int SkillCount { get { return skills.Count; } }
@@ -64,13 +64,13 @@ public class Skill
         Description = columns[3];
         LevelCount = int.Parse(columns[4]);
         costs = new long[LevelCount];
-        powers = new float[LevelCount];
+        cooldowns = new float[LevelCount];
         rates = new float[LevelCount];
 
         for (int i = 0; i < LevelCount; i++)
         {
             costs[i] = long.Parse(columns[5 + i]);
-            powers[i] = float.Parse(columns[5 + LevelCount + i], System.Globalization.CultureInfo.InvariantCulture);
+            cooldowns[i] = float.Parse(columns[5 + LevelCount + i], System.Globalization.CultureInfo.InvariantCulture);
             rates[i] = float.Parse(columns[5 + LevelCount * 2 + i], System.Globalization.CultureInfo.InvariantCulture);
         }
 

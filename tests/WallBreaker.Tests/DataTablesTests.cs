@@ -60,7 +60,7 @@ public class DataTablesTests : EngineTest
 		Assert.Equal(0, Map.TotalStageProgress);
 	}
 
-	// Three skills of two levels: id, code, name, description, level count, costs, powers, rates.
+	// Three skills of two levels: id, code, name, description, level count, costs, cooldowns, rates.
 	private static void LoadSkills()
 	{
 		Skill.Load("0\tskyfall\tSkyfall\tRain\t2\t100\t200\t1\t2\t1.5\t2.5\n"
