@@ -63,7 +63,7 @@ public partial class GameManager : MonoBehaviour
         expCoroutine = null;
     }
 
-    IEnumerator IeCouponSubmit(string Payload)
+    IEnumerator IeCouponSubmit(string couponCode)
     {
         WWWForm form = new WWWForm();
         form.AddField("TOKEN", Token);
@@ -71,7 +71,7 @@ public partial class GameManager : MonoBehaviour
         form.AddField("DEVICE_ID", SystemInfo.deviceUniqueIdentifier);
         form.AddField("REMAIN_COIN", Coin.ToString());
         form.AddField("REMAIN_CASH", RemainCash);
-        form.AddField("COUPON", Payload);
+        form.AddField("COUPON", couponCode);
         WWW request = new WWW("https://game-server.example/wb/coupon.php", form);
         yield return request;
         if (!request.text.Equals(string.Empty))

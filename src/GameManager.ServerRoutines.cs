@@ -40,7 +40,7 @@ public partial class GameManager : MonoBehaviour
 		}
 	}
 
-	IEnumerator GetCoupon(string Payload)
+	IEnumerator GetCoupon(string couponCode)
 	{
 		WWWForm form = new WWWForm();
 
@@ -49,7 +49,7 @@ public partial class GameManager : MonoBehaviour
 		form.AddField("Int2", SystemInfo.deviceUniqueIdentifier);
 		form.AddField("  +", Coin.ToString());
 		form.AddField("CHALLENGE_CURRENT_LEVEL", RemainCash);
-		form.AddField("(Lcom/google/android/gms/common/api/ResultCallback;)V", Payload);
+		form.AddField("(Lcom/google/android/gms/common/api/ResultCallback;)V", couponCode);
 
 		WWW request = new WWW("https://game-server.example/wb/etc.Coupon.php", form);
 		yield return request;
